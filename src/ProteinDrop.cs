@@ -1,0 +1,18 @@
+using AntidoteServer.Responses;
+using UnityEngine;
+
+public class ProteinDrop : ItemDrop
+{
+	public override void PickUp ()
+	{
+		// Unlike the base PickUp, this plays no Collect animation.
+		Singleton<ServerManager>.Instance.PickUpProtein (this, PickUpComplete);
+	}
+
+	private void PickUpComplete (ProteinDrop drop, PlayerStatResponse response)
+	{
+		Singleton<ProteinManager>.Instance.Protein = response.ProteinAmount;
+		// Removed immediately, whether or not the response succeeded.
+		Destroy (gameObject);
+	}
+}

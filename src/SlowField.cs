@@ -1,0 +1,43 @@
+using Gamelogic.Grids;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SlowField : MonoBehaviour
+{
+	public float SlowMultiplier = 0.7f;
+	public float BuffSlowAmountMultiplicative = 0.04f;
+
+	public void SlowSurroundingEnemies()
+	{
+		IEnumerable<Enemy> enemyList =
+			EnemyContainer.Instance.GetEnemiesInNeighborhoodAllTypes(GridDataContainer.Instance.Map[transform.position]);
+		foreach (Enemy t in enemyList)
+		{
+			t.ApplySlowFromSurroundingLymphocytes();
+		}
+	}
+
+	public void RemoveSlowOnSurroundingEnemies()
+	{
+		if (GridDataContainer.Instance == null)
+		{
+			return;
+		}
+        FlatHexPoint slowFieldPosition = GridDataContainer.Instance.Map[transform.position];
+		IEnumerable<Enemy> enemyList = EnemyContainer.Instance.GetEnemiesInNeighborhoodAllTypes(slowFieldPosition);
+		foreach (Enemy t in enemyList)
+		{
+			// Dividing by the multiplier undoes the slow: 0.7 × (1 / 0.7) = 1. This holds only if
+			// SlowMultiplier has not changed since the slow was applied.
+			t.GetComponent<Enemy>().ChangeCurrentSpeed(1 / SlowMultiplier);
+		}
+	}
+
+	public void ApplyBuff()
+	{
+		// Each T-helper level lowers the multiplier by 0.04, so two levels take 0.7 to 0.62. This
+		// subtracts again on every call.
+		SlowMultiplier -= GridDataContainer.Instance.Grid[GridDataContainer.Instance.Map[transform.position]].THelperBuff * BuffSlowAmountMultiplicative;
+		SlowSurroundingEnemies();
+	}
+}

@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+
+public class UIDropSlotGenerator : MonoBehaviour {
+	[Header("Slot Generation Options")]
+	public uint SlotCount;
+	public GameObject SlotPrefab;
+	public RectTransform SlotContainer;
+
+	#region Unity Lifecycle
+
+	void Awake()
+	{
+		Generate();
+	}
+	#endregion
+
+	public void Generate()
+	{
+		// Counts children of this transform but adds to SlotContainer; removal assumes both are
+		// the same.
+		int slotDelta = (int)SlotCount - transform.childCount;
+
+		if (slotDelta > 0)
+		{
+			for (int i = 0; i < slotDelta; i++)
+			{
+				// Add slots
+				GameObject slot = GameObject.Instantiate(SlotPrefab);
+
+				slot.transform.SetParent(SlotContainer, false);
+			}
+		}
+		else if (slotDelta < 0)
+		{
+			// Removes the first children by index; Destroy is deferred, so childCount stays
+			// unchanged until frame end.
+			for (int i = Math.Abs(slotDelta) - 1; i >= 0; i--)
+			{
+				// Remove arbitrary slots
+				Destroy(transform.GetChild(i).gameObject);
+			}
+		}
+	}
+}
