@@ -17,8 +17,16 @@ namespace Persistence
         public AntidoteData Read()
         {
             string json = PlayerPrefs.GetString(prefsKey);
-            AntidoteData data = LitJson.JsonMapper.ToObject<AntidoteData>(json);
-            return data;
+            try
+            {
+                AntidoteData data = LitJson.JsonMapper.ToObject<AntidoteData>(json);
+                return data;
+            }
+            catch (LitJson.JsonException)
+            {
+                // Nothing that can be read is stored, so the caller starts afresh.
+                return null;
+            }
         }
 
         public bool Write(AntidoteData data)

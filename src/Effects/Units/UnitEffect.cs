@@ -11,7 +11,9 @@ namespace Effects.Units
         Damage,
         Infection,
         Burning,
-        Armor
+        Armor,
+        HardeningEffect,
+        HardenedEffect
     }
 
     public class UnitEffect : Effect<UnitEffectType>

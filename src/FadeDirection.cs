@@ -1,0 +1,8 @@
+/// <summary>
+/// Which way a fade goes.
+/// </summary>
+public enum FadeDirection
+{
+    FadeIn,
+    FadeOut
+}

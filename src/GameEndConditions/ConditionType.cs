@@ -1,0 +1,11 @@
+namespace GameEndConditions
+{
+    /// <summary>
+    /// What meeting a game end condition means; a Lose outranks a Win.
+    /// </summary>
+    public enum ConditionType
+    {
+        Win,
+        Lose
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A unit that can be turned back into the cell it was upgraded from.
+/// </summary>
+public interface IDowngradable
+{
+    void Downgrade();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that dies: HealthSystem calls Kill when its hitpoints run out.
+/// </summary>
+public interface IKillable
+{
+    void Kill();
+}

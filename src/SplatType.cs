@@ -1,0 +1,12 @@
+/// <summary>
+/// The kinds of text splat that SplatManager shows.
+/// </summary>
+public enum SplatType
+{
+    SugarGenerated,
+    SugarSpent,
+    SugarRefunded,
+    FriendlyDamaged,
+    NotEnoughSugar,
+    MaxUpgradesReached
+}

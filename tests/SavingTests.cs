@@ -1,0 +1,45 @@
+using System.IO;
+using Persistence;
+using UnityEngine;
+using Xunit;
+
+public class SavingTests : GameTest
+{
+    [Fact]
+    public void ProgressIsWrittenByAutoSaveAndReadBackAfterARestart()
+    {
+        Load(Scenes.First);
+        AntidoteData.Instance.SettingsData.MusicMuted = true;
+        AntidoteData.Instance.LevelData.Levels.Add(new SingleLevelData { Id = "Level1" });
+        EngineLoop.Run(0.5f);
+        SingleLevelData level = AntidoteData.Instance.LevelData.Levels[0];
+        level.Completed = true;
+        level.Score = 1234;
+        EngineLoop.Run(1.5f);
+        Assert.Contains("1234", File.ReadAllText(PrefsPath));
+
+        EngineLoop.Reset(PrefsPath);
+        AntidoteData.Reload();
+
+        Assert.True(AntidoteData.Instance.SettingsData.MusicMuted);
+        level = AntidoteData.Instance.LevelData.Levels.Find(l => l.Id == "Level1");
+        Assert.True(level.Completed);
+        Assert.Equal(1234, level.Score);
+
+        AntidoteData.Reset();
+        Assert.False(AntidoteData.Instance.SettingsData.MusicMuted);
+        Assert.Empty(AntidoteData.Instance.LevelData.Levels);
+    }
+
+    [Theory]
+    [InlineData("")]
+    [InlineData("{ not json")]
+    public void AnEmptyOrUnreadableSaveGivesTheDefaults(string stored)
+    {
+        PlayerPrefs.SetString("antidoteLocalData", stored);
+        AntidoteData.Reload();
+
+        Assert.False(AntidoteData.Instance.SettingsData.MusicMuted);
+        Assert.Empty(AntidoteData.Instance.LevelData.Levels);
+    }
+}
