@@ -1,4 +1,4 @@
-// The LitJson mapper the game calls: Newtonsoft.Json does the JSON text, a contract resolver applies LitJson's member rules.
+// Small working replacement of the LitJson core: JsonMapper hands the JSON text to Newtonsoft.Json; a contract resolver applies LitJson's member rules.
 using System;
 using System.Collections.Generic;
 using System.Linq;

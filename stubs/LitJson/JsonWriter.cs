@@ -1,4 +1,4 @@
-// The LitJson writer the game's extensions call: JSON text written through Newtonsoft.Json's text writer.
+// Small working replacement of LitJson's JsonWriter: JSON text written through Newtonsoft.Json's text writer.
 using System.Globalization;
 using System.IO;
 using Newtonsoft.Json;
