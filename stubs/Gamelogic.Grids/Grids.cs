@@ -21,13 +21,6 @@ namespace Gamelogic.Grids
             Y = y;
         }
 
-        /// <summary>Number of steps between two hexes.</summary>
-        public int DistanceFrom(FlatHexPoint other)
-        {
-            int dx = X - other.X, dy = Y - other.Y;
-            return (Math.Abs(dx) + Math.Abs(dy) + Math.Abs(dx + dy)) / 2;
-        }
-
         public bool Equals(FlatHexPoint other) => X == other.X && Y == other.Y;
         public override bool Equals(object obj) => obj is FlatHexPoint p && Equals(p);
         public override int GetHashCode() => unchecked(X * 397 ^ Y);

@@ -1,5 +1,6 @@
 // Plain stand-in of Unity's Camera, Screen and RectTransformUtility: a simple projection between screen and world.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -14,17 +15,7 @@ namespace UnityEngine
         /// <summary>The first live enabled camera.</summary>
         public static Camera main
         {
-            get
-            {
-                foreach (Camera c in FindObjectsOfType<Camera>())
-                {
-                    if (c.isActiveAndEnabled)
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
+            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled); }
         }
 
         /// <summary>Half height and half width of the view at distance 1 (perspective) or in world units (orthographic).</summary>

@@ -1,5 +1,6 @@
 // Plain stand-in of Unity's event system: the host names the object clicked or dragged, and the handlers get the events.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -36,17 +37,7 @@ namespace UnityEngine.EventSystems
         /// <summary>The first live enabled event system.</summary>
         public static EventSystem current
         {
-            get
-            {
-                foreach (EventSystem e in FindObjectsOfType<EventSystem>())
-                {
-                    if (e.isActiveAndEnabled)
-                    {
-                        return e;
-                    }
-                }
-                return null;
-            }
+            get { return FindObjectsOfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled); }
         }
 
         /// <summary>True when the host's last pointer input said it was over UI.</summary>
