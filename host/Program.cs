@@ -1,34 +1,123 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// The start. Does Unity's part for the game's scripts: registers the scenes, loads the first one,
-/// runs the frame loop for the seconds given, and prints the log as it goes and the texts that are
-/// on screen at the end.
-/// Usage: Host [seconds]
+/// runs the frame loop for the seconds given while feeding the player's input from an input file,
+/// and prints the log as it goes and the texts that are on screen at the end.
+/// Usage: Host [seconds] [input file]
 /// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+        Queue<string[]> actions = new Queue<string[]>(args.Length > 1 ? ReadInput(args[1]) : new string[0][]);
 
         EngineLoop.Reset();
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("-- Scene " + scene.name + " --");
         Scenes.RegisterAll();
         SceneManager.LoadScene(Scenes.First);
-        EngineLoop.Run(seconds);
+        while (Time.realtimeSinceStartup < seconds - 0.001f && !EngineLoop.QuitRequested)
+        {
+            while (actions.Count > 0 && Number(actions.Peek()[0]) <= Time.realtimeSinceStartup + 0.001f)
+            {
+                Perform(actions.Dequeue());
+            }
+            EngineLoop.Step();
+        }
 
+        PrintTexts();
+        return 0;
+    }
+
+    /// <summary>
+    /// One action a line: the time in seconds, the action and its arguments; '#' starts a comment.
+    /// </summary>
+    private static IEnumerable<string[]> ReadInput(string path)
+    {
+        return File.ReadAllLines(path)
+            .Select(line => line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+            .Where(words => words.Length > 1)
+            .OrderBy(words => Number(words[0]));
+    }
+
+    private static void Perform(string[] action)
+    {
+        Console.WriteLine("> " + string.Join(" ", action.Skip(1)));
+        switch (action[1])
+        {
+            case "click":
+                GameObject target = GameObject.Find(action[2]);
+                if (target == null || !EventSystem.Click(target))
+                {
+                    Console.WriteLine("Nothing to click named " + action[2]);
+                }
+                break;
+            case "swipe":
+                Vector2 direction = action[2] == "left" ? Vector2.right * -1f : action[2] == "right" ? Vector2.right : action[2] == "up" ? Vector2.up : Vector2.up * -1f;
+                Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                Input.QueuePointerDown(centre - direction * Screen.width * 0.45f);
+                Input.QueuePointerMove(centre);
+                Input.QueuePointerUp(centre + direction * Screen.width * 0.45f);
+                break;
+            case "tap":
+                Vector2 point = BoardPoint(action, 2);
+                Input.QueuePointerDown(point);
+                for (float held = action.Length > 5 ? Number(action[5]) : 0f; held > 0f; held -= EngineLoop.FrameTime)
+                {
+                    Input.QueuePointerMove(point);
+                }
+                Input.QueuePointerUp(point);
+                break;
+            case "drag":
+                Vector2 from = BoardPoint(action, 2), to = BoardPoint(action, 5);
+                Input.QueuePointerDown(from);
+                for (int i = 1; i <= 10; i++)
+                {
+                    Input.QueuePointerMove(from + (to - from) * (i / 10f));
+                }
+                Input.QueuePointerUp(to);
+                break;
+            case "key":
+                Input.QueueKeyPress((KeyCode)Enum.Parse(typeof(KeyCode), action[2]));
+                break;
+            case "texts":
+                PrintTexts();
+                break;
+            default:
+                Console.WriteLine("Unknown action " + action[1]);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The screen point where the main camera sees the board point (x y z) given from the index on.
+    /// </summary>
+    private static Vector2 BoardPoint(string[] action, int index)
+    {
+        Vector3 world = new Vector3(Number(action[index]), Number(action[index + 1]), Number(action[index + 2]));
+        return Camera.main.WorldToScreenPoint(world);
+    }
+
+    private static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    private static void PrintTexts()
+    {
         Console.WriteLine("-- Texts on screen --");
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0))
         {
             Console.WriteLine(text.name + ": " + text.text);
         }
-
-        return 0;
     }
 }

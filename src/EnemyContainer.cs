@@ -71,7 +71,7 @@ public class EnemyContainer
         }
     }
 
-    public IEnumerable<Enemy> GetEnemiesOfType(System.Type[] types)
+    public IEnumerable<Enemy> GetEnemiesOfType(params System.Type[] types)
     {
         IEnumerable<Enemy> allEnemiesOfTypes = new List<Enemy>();
 
@@ -107,7 +107,7 @@ public class EnemyContainer
 
         var neighborhood = Singleton<GridDataContainer>.Instance.Grid.GetNeighbors(point);
 
-        return this.GetEnemiesInNeighborhood(enemies, neighborhood);
+        return GetEnemiesInNeighborhood(enemies, neighborhood);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class EnemyContainer
     {
         var neighborhood = Singleton<GridDataContainer>.Instance.Grid.GetNeighbors(point);
 
-        return this.GetEnemiesInNeighborhood(enemies, neighborhood);
+        return GetEnemiesInNeighborhood(enemies, neighborhood);
     }
 
     public IEnumerable<Enemy> GetAllEnemiesBut(System.Type[] types)

@@ -227,7 +227,7 @@ public class Infection : MonoBehaviour, IKillable
 
         foreach (Enemy e in SpawnedEnemies)
         {
-            spawn = EnemyInstantiator.InstantiateEnemy(e, this.spawnPosition);
+            spawn = EnemyInstantiator.InstantiateEnemy(e, this.spawnPosition, 0);
 
             if (OnSpawnSound != null && !soundPlayed)
             {

@@ -66,7 +66,8 @@ public class LevelManager : Singleton<LevelManager>
 	}
 
 	/// <summary>
-	/// Matching is by LevelID. New levels are added with Id set from LevelID. Existing ones take
+	/// Matching is by LevelID. New levels are added as copies with Id set from LevelID, so progress
+	/// never changes the authored levels and a reset starts from them again. Existing ones take
 	/// the current Data but keep their saved Locked and Completed.
 	/// </summary>
 	private void SynchronizeLevelData()
@@ -78,7 +79,7 @@ public class LevelManager : Singleton<LevelManager>
 			if (savedLevel == null)
 			{
 				level.Id = level.Data.LevelID;
-				SavedLevels.Add(level);
+				SavedLevels.Add(new SingleLevelData { Id = level.Id, Data = level.Data, Locked = level.Locked, Completed = level.Completed, Score = level.Score });
 			}
 			else
 			{

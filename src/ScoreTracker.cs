@@ -179,7 +179,7 @@ public class ScoreTracker : Singleton<ScoreTracker>
     /// <param name="unit">The unit to be lost.</param>
     public void UnitLost(Upgrade unit)
     {
-        if (unit.Identifier == UpgradeIdentifier.CellWall)
+        if (unit.Identifier == UnitNames.CellWall)
         {
             // A cell wall costs a flat penalty. Other units cost the multiplier times the unit's
             // Cost.

@@ -10,7 +10,7 @@ public static class StemCellToolKit
 	/// </summary>
 	/// <param name="point"></param>
 	/// <returns></returns>
-	public static bool IsValidPlacementLocation(FlatHexPoint point)
+	public static bool IsValidPlacementLocation(this FlatHexPoint point)
 	{
 		// A cell qualifies only if it is on the grid, passable, not reserved and holds no enemy
 		// other than a Toxin or Allergen; those two types never block placement.
@@ -38,7 +38,7 @@ public static class StemCellToolKit
 	/// </summary>
 	/// <param name="v3Coordinate"></param>
 	/// <returns></returns>
-	public static FlatHexPoint HexPointCoordinate(Vector3 v3Coordinate)
+	public static FlatHexPoint HexPointCoordinate(this Vector3 v3Coordinate)
 	{
 		return Singleton<GridDataContainer>.Instance.Map[v3Coordinate];
 	}

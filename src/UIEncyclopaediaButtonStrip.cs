@@ -79,7 +79,7 @@ public class UIEncyclopaediaButtonStrip : Singleton<UIEncyclopaediaButtonStrip>
     /// <summary>
     /// Every listed page is unlocked, but a pop-up button is shown only for pages not yet seen.
     /// </summary>
-    public void ShowButtons(PageNames[] pages)
+    public void ShowButtons(params PageNames[] pages)
     {
         ObservableList<PageNames> seenPages = AntidoteData.Instance.EncyclopediaData.SeenPages;
         foreach (PageNames page in pages)

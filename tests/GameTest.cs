@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,7 +17,27 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        Restart();
+    }
+
+    /// <summary>
+    /// As a new run of the game: the engine starts afresh, and the game's static events forget the
+    /// objects of the last run and the saved data is read again.
+    /// </summary>
+    protected void Restart()
+    {
         EngineLoop.Reset(PrefsPath);
+        foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !type.ContainsGenericParameters && field.GetValue(null) is Delegate handlers)
+                {
+                    field.SetValue(null, handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object)).Aggregate((Delegate)null, Delegate.Combine));
+                }
+            }
+        }
+        Persistence.AntidoteData.Reload();
         Scenes.RegisterAll();
     }
 

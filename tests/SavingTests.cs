@@ -10,7 +10,6 @@ public class SavingTests : GameTest
     {
         Load(Scenes.First);
         AntidoteData.Instance.SettingsData.MusicMuted = true;
-        AntidoteData.Instance.LevelData.Levels.Add(new SingleLevelData { Id = "Level1" });
         EngineLoop.Run(0.5f);
         SingleLevelData level = AntidoteData.Instance.LevelData.Levels[0];
         level.Completed = true;
@@ -18,11 +17,10 @@ public class SavingTests : GameTest
         EngineLoop.Run(1.5f);
         Assert.Contains("1234", File.ReadAllText(PrefsPath));
 
-        EngineLoop.Reset(PrefsPath);
-        AntidoteData.Reload();
+        Restart();
 
         Assert.True(AntidoteData.Instance.SettingsData.MusicMuted);
-        level = AntidoteData.Instance.LevelData.Levels.Find(l => l.Id == "Level1");
+        level = AntidoteData.Instance.LevelData.Levels.Find(l => l.Id == "Level01");
         Assert.True(level.Completed);
         Assert.Equal(1234, level.Score);
 

@@ -591,7 +591,7 @@ namespace UnityEngine
             }
             foreach (GameObject g in root.Below(false))
                 foreach (Component c in g.m_components.ToArray())
-                    if (g.InScene) Wake(c);
+                    if (g.InScene && g.activeInHierarchy) Wake(c);
             return original is Component ? map[original] : root;
         }
 

@@ -87,11 +87,12 @@ namespace UnityEngine
 
         List<GameObject> Self() { return new List<GameObject> { this }; }
 
-        /// <summary>This object and its descendants, depth first; inactive ones only when asked.</summary>
+        /// <summary>This object, always, and its descendants, depth first; inactive ones only when asked.</summary>
         internal List<GameObject> Below(bool includeInactive)
         {
             List<GameObject> list = new List<GameObject>();
             if (includeInactive || activeInHierarchy) AddBelow(list, includeInactive);
+            else list.Add(this);
             return list;
         }
 

@@ -84,7 +84,7 @@ namespace UnityEngine
             List<T> found = new List<T>();
             foreach (GameObject go in EngineLoop.s_objects)
             {
-                if (go.m_destroyed || !go.InScene) continue;
+                if (go.m_destroyed || !go.InScene || !go.activeInHierarchy) continue;
                 if (go is T g) found.Add(g);
                 foreach (Component c in go.m_components)
                     if (c is T t) found.Add(t);

@@ -32,7 +32,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads at the start of the next frame.</summary>
         public static void LoadScene(string sceneName) { s_next = sceneName; }
 
-        /// <summary>Progress climbs to 0.9 over three frames, then the scene loads once allowSceneActivation is true.</summary>
+        /// <summary>Progress climbs to 0.9 over three seconds of real time, then the scene loads once allowSceneActivation is true.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             if (!s_builders.ContainsKey(sceneName))
@@ -58,7 +58,7 @@ namespace UnityEngine.SceneManagement
             }
             foreach (AsyncOperation op in s_loading.ToArray())
             {
-                if (op.progress < 0.9f) op.progress = Math.Min(0.9f, op.progress + 0.3f);
+                if (op.progress < 0.9f) op.progress = Math.Min(0.9f, op.progress + 0.3f * EngineLoop.FrameTime);
                 else if (op.allowSceneActivation)
                 {
                     s_loading.Remove(op);
