@@ -35,6 +35,8 @@ public static class Program
         }
 
         PrintTexts();
+        // Quitting: the game's objects are destroyed, and what they hold is saved.
+        EngineLoop.Reset();
         return 0;
     }
 
