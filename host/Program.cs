@@ -63,6 +63,14 @@ public static class Program
                     Console.WriteLine("Nothing to click named " + action[2]);
                 }
                 break;
+            case "press":
+            case "release":
+                GameObject pressed = GameObject.Find(action[2]);
+                if (pressed == null || !(action[1] == "press" ? EventSystem.Press(pressed) : EventSystem.Release(pressed)))
+                {
+                    Console.WriteLine("Nothing to " + action[1] + " named " + action[2]);
+                }
+                break;
             case "swipe":
                 Vector2 direction = action[2] == "left" ? Vector2.right * -1f : action[2] == "right" ? Vector2.right : action[2] == "up" ? Vector2.up : Vector2.up * -1f;
                 Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
@@ -90,6 +98,17 @@ public static class Program
                 break;
             case "key":
                 Input.QueueKeyPress((KeyCode)Enum.Parse(typeof(KeyCode), action[2]));
+                break;
+            case "health":
+                HealthSystem health = StemCell.CurrentStemCell.GetComponent<HealthSystem>();
+                int shown = StemCell.CurrentStemCell.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("HealthChunk") && t.localScale != Vector3.zero);
+                Console.WriteLine("Stem cell health " + health.CurrentHitpoints + " of " + health.MaxHitpoints + ", " + shown + " health chunks shown");
+                break;
+            case "enemies":
+                foreach (Enemy enemy in EnemyContainer.Instance.Enemies)
+                {
+                    Console.WriteLine(enemy.TypeName + " at " + enemy.MyFlatHexPoint);
+                }
                 break;
             case "texts":
                 PrintTexts();

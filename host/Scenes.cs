@@ -1,4 +1,5 @@
 using System.Reflection;
+using Effects.Levels;
 using Encyclopedia;
 using IAP;
 using IAP.Products;
@@ -13,7 +14,7 @@ using UnityEngine.UI;
 /// that creates its objects with their components and the values a scene would set. Art and sound
 /// are blank placeholders.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     public const string First = "SplashScene";
     public const string LevelSelect = "LevelSelect";
@@ -22,6 +23,7 @@ public static class Scenes
     {
         SceneManager.RegisterScene(First, BuildSplashScene);
         SceneManager.RegisterScene(LevelSelect, BuildLevelSelect);
+        RegisterLevels();
     }
 
     /// <summary>
@@ -41,12 +43,25 @@ public static class Scenes
         music.LoopingAudioSource = Add<AudioSource>("MusicLoop", manager.transform);
         manager.AddComponent<SFXManager>().AudioSourceGameObjectTemplate = EngineLoop.CreatePrefab("Sound").AddComponent<AudioSource>();
         manager.AddComponent<CheatManager>();
+        manager.AddComponent<AchievementManager>();
         manager.AddComponent<UpgradeManager>();
         IAPManager store = manager.AddComponent<IAPManager>();
         store.EnergyStoreProducts = ScriptableObject.CreateInstance<StoreProductList>();
         store.EnergyStoreProducts.Products.Add(Product<StoreProduct>("InfiniteCharge"));
         store.StoreProducts = ScriptableObject.CreateInstance<StoreProductList>();
         Sounds(manager);
+
+        // The player's items and the mock server, kept across scenes and replaced by a progress reset.
+        GameObject inventory = new GameObject("Inventory");
+        Object.DontDestroyOnLoad(inventory);
+        ServerManager server = inventory.AddComponent<ServerManager>();
+        server.ItemsToServer = ScriptableObject.CreateInstance<ItemList>();
+        Item item = EngineLoop.CreatePrefab("ScoreItem").AddComponent<Item>();
+        item.Effect = Add<LevelEffect>("ScoreEffect", item.transform);
+        Set(server.ItemsToServer, "ItemPrefabs", new[] { item });
+        // No drops yet.
+        server.ChanceToDrop = 0f;
+        inventory.AddComponent<InventoryManager>();
 
         GameObject encyclopedia = new GameObject("Encyclopedia");
         encyclopedia.AddComponent<CanvasGroup>();
@@ -128,7 +143,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The charge manager with its menus, the charge timer, the batteries and the power plant.
+    /// The charge timer, the batteries and the power plant, with the charge menus.
     /// </summary>
     private static void BuildCharges(Transform canvas, Text levelCost)
     {
@@ -138,6 +153,28 @@ public static class Scenes
         plant.UpgradedPowerPlant = Panel("UpgradedPowerPlant", plant.transform, false);
         plant.Poof = plant.gameObject.AddComponent<ParticleSystem>();
         Button("Hamster", canvas, plant.gameObject.AddComponent<HamsterTap>().OnHamsterTap);
+        BuildChargeMenus(canvas);
+
+        LevelSelectChargeTImer timer = Add<LevelSelectChargeTImer>("ChargeTimer", canvas);
+        timer.ChargeTimer = Label("ChargeTimerText", timer.transform);
+        timer.LevelCost = levelCost;
+
+        BatteryStateSwitcher batteries = Add<BatteryStateSwitcher>("Batteries", null);
+        batteries.FullChargeMaterial = new Material((Shader)null) { name = "Full" };
+        batteries.ChargingMaterial = new Material((Shader)null) { name = "Charging" };
+        batteries.NoChargeMaterial = new Material((Shader)null) { name = "Empty" };
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject battery = Panel("Battery" + (i + 1), batteries.transform);
+            batteries.Batteries.Add(new BatteryStateSwitcher.BatteryVisuals { Battery = battery.AddComponent<MeshRenderer>(), Animator = battery.AddComponent<Animator>() });
+        }
+    }
+
+    /// <summary>
+    /// The charge manager with its menus: out of charges, the hamster's offer, thank you and the alert.
+    /// </summary>
+    private static ChargeManagerUI BuildChargeMenus(Transform canvas)
+    {
         ChargeManagerUI ui = Add<ChargeManagerUI>("ChargeMenus", canvas);
         Add<ChargeManager>("ChargeManager", null).UIRef = ui;
         ui.BuyMenu = Panel("OutOfChargesMenu", ui.transform, false);
@@ -162,21 +199,7 @@ public static class Scenes
         ui.Alert.TitleText = Label("AlertTitle", ui.Alert.Container.transform);
         ui.Alert.MessageText = Label("AlertMessage", ui.Alert.Container.transform);
         Button("AlertOk", ui.Alert.Container.transform, ui.Alert.Ok, "OK");
-
-        LevelSelectChargeTImer timer = Add<LevelSelectChargeTImer>("ChargeTimer", canvas);
-        timer.ChargeTimer = Label("ChargeTimerText", timer.transform);
-        timer.LevelCost = levelCost;
-
-        BatteryStateSwitcher batteries = Add<BatteryStateSwitcher>("Batteries", null);
-        batteries.FullChargeMaterial = new Material((Shader)null) { name = "Full" };
-        batteries.ChargingMaterial = new Material((Shader)null) { name = "Charging" };
-        batteries.NoChargeMaterial = new Material((Shader)null) { name = "Empty" };
-        for (int i = 0; i < 5; i++)
-        {
-            GameObject battery = Panel("Battery" + (i + 1), batteries.transform);
-            batteries.Batteries.Add(new BatteryStateSwitcher.BatteryVisuals { Battery = battery.AddComponent<MeshRenderer>(), Animator = battery.AddComponent<Animator>() });
-        }
-
+        return ui;
     }
 
     private static SingleLevelData Level(string id, string name, LevelTheme theme, int cost, bool locked)

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Lives across scene loads with the managers under it: loads the level select and the levels (a
-/// level's scene is named by its LevelID) and holds the game state and the pause.
+/// level's scene is named by its LevelID), drives a loaded level's state and holds the game state and the pause.
 /// </summary>
 public class GameManager : Singleton<GameManager>
 {
@@ -69,11 +69,53 @@ public class GameManager : Singleton<GameManager>
 		}
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
+		SceneManager.sceneLoaded += OnSceneLoaded;
+		CurrentLevelStateManager.OnGameWon += LogGameWon;
+		CurrentLevelStateManager.OnGameLost += LogGameLost;
 	}
 
 	private void OnDestroy()
 	{
 		GamePaused = false;
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+		CurrentLevelStateManager.OnGameWon -= LogGameWon;
+		CurrentLevelStateManager.OnGameLost -= LogGameLost;
+	}
+
+	/// <summary>
+	/// A level's scene has woken (its spawners are registered) and nothing in it has started: its play begins.
+	/// </summary>
+	private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (scene.name != LastLoadedLevel)
+		{
+			return;
+		}
+		CurrentGameState = GameDefines.GameState.GameplayScreen;
+		AchievementManager.Instance.ResetAchievementLevelProgress();
+		CurrentLevelStateManager.Instance.StartBuildPhase();
+		if (OnGamePlayStarted != null)
+		{
+			OnGamePlayStarted();
+		}
+	}
+
+	private void Update()
+	{
+		if (CurrentGameState == GameDefines.GameState.GameplayScreen)
+		{
+			CurrentLevelStateManager.Instance.DoUpdate();
+		}
+	}
+
+	private void LogGameWon()
+	{
+		AntidoteAnalyticLogger.Log(AntidoteEventType.GameWon);
+	}
+
+	private void LogGameLost()
+	{
+		AntidoteAnalyticLogger.Log(AntidoteEventType.GameLost);
 	}
 
 	/// <summary>
@@ -117,10 +159,13 @@ public class GameManager : Singleton<GameManager>
 		SceneManager.LoadScene(LevelSelectScene);
 	}
 
+	/// <summary>
+	/// The level's spawners register anew when its scene wakes; play starts once it has loaded.
+	/// </summary>
 	public void LoadLevel(string levelId)
 	{
 		LastLoadedLevel = levelId;
-		CurrentGameState = GameDefines.GameState.GameplayScreen;
+		CurrentLevelStateManager.Instance.ClearSpawners();
 		SceneManager.LoadScene(levelId);
 	}
 

@@ -11,6 +11,18 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+
+    /// <summary>Plain stand-in of Unity's EventTrigger: a scene wires the pointer going down and up on the object to methods.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public Events.UnityEvent PointerDown = new Events.UnityEvent();
+        public Events.UnityEvent PointerUp = new Events.UnityEvent();
+
+        public void OnPointerDown(PointerEventData eventData) { PointerDown.Invoke(); }
+        public void OnPointerUp(PointerEventData eventData) { PointerUp.Invoke(); }
+    }
 
     public struct RaycastResult
     {
@@ -52,6 +64,17 @@ namespace UnityEngine.EventSystems
             PointerEventData data = Data(target);
             data.pointerPress = HandlerObject<IPointerClickHandler>(target);
             return Execute<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+        }
+
+        /// <summary>Stand-in only: the pointer goes down on target (held until Release), as Click delivers it.</summary>
+        public static bool Press(GameObject target)
+        {
+            return Execute<IPointerDownHandler>(target, h => h.OnPointerDown(Data(target)));
+        }
+
+        public static bool Release(GameObject target)
+        {
+            return Execute<IPointerUpHandler>(target, h => h.OnPointerUp(Data(target)));
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
-// Plain stand-in of Unity's UnityEvent: listeners are added in code and invoked in order.
+// Plain stand-in of Unity's UnityEvent: listeners are added in code and invoked in order; a clone's listeners on
+// objects of the template call their clones.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +10,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
+        private List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }

@@ -99,6 +99,7 @@ namespace UnityEngine
             if (!ReferenceEquals(o, null)) return map.TryGetValue(o, out Object m) ? m : o;
             Type t = v.GetType();
             if (v is string || t.IsPrimitive || t.IsEnum) return v;
+            if (v is Events.UnityAction call) return call.Target is Object target && map.TryGetValue(target, out Object clone) ? Delegate.CreateDelegate(t, clone, call.Method) : v;
             if (v is Delegate || depth + 1 >= MaxDepth) return Skip;
             if (v is Array a)
             {

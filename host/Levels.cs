@@ -1,0 +1,325 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Effects.Levels;
+using Gamelogic.Grids;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The levels' scenes, each named by its LevelID: the board, the stem cell, the spawners with their waves and the
+/// enemies they send, and the in-level menus.
+/// </summary>
+public static partial class Scenes
+{
+    private static void RegisterLevels()
+    {
+        SceneManager.RegisterScene("Level01", () => BuildLevel(10f,
+            PreBuiltWall(new FlatHexPoint(2, -1)),
+            Spawner(new FlatHexPoint(6, -3),
+                Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
+                Wave(10f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f),
+                Wave(18f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f))));
+        SceneManager.RegisterScene("Level02", () => BuildLevel(10f,
+            Spawner(new FlatHexPoint(6, -3),
+                Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
+                Wave(12f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 5, 1f)),
+            Spawner(new FlatHexPoint(-6, 3),
+                Wave(8f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 4, 1f))));
+        SceneManager.RegisterScene("Level03", () => BuildLevel(12f,
+            Spawner(new FlatHexPoint(6, -3),
+                Wave(2f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 5, 1f),
+                Wave(14f, Bacteria(EnemyUnitNames.TheKingBacteria, 1f, 12f, 30, 3f), 1, 1f)),
+            Spawner(new FlatHexPoint(0, -6),
+                Wave(6f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 6, 1f))));
+    }
+
+    /// <summary>
+    /// A level: the camera over the board, the stem cell at its centre, the spawners and the in-level menus.
+    /// </summary>
+    private static void BuildLevel(float stemCellHealth, params Component[] placed)
+    {
+        Transform camera = Add<Camera>("Main Camera", null).transform;
+        camera.position = new Vector3(0f, 20f, 0f);
+        camera.rotation = Quaternion.Euler(90f, 0f, 0f);
+        GameObject board = new GameObject("Board");
+        board.AddComponent<GridDataContainer>();
+        board.AddComponent<PathContainer>();
+        // The level effects' manager is internal to the game.
+        board.AddComponent(typeof(LevelEffect).Assembly.GetType("Effects.Levels.LevelEffectsManager"));
+        board.AddComponent<DropManager>();
+        BuildStemCell(stemCellHealth);
+
+        Transform canvas = new GameObject("InGameCanvas").transform;
+        canvas.gameObject.AddComponent<ScoreTracker>();
+        canvas.gameObject.AddComponent<ScoreDataManager>();
+        MenuController menus = canvas.gameObject.AddComponent<MenuController>();
+        menus.InGameOverlay = Panel("InGameOverlay", canvas);
+        Transform overlay = menus.InGameOverlay.transform;
+        menus.CurrentLevelNumber = Label("CurrentLevelNumber", overlay);
+        menus.CurrentLevelName = Label("CurrentLevelName", overlay);
+        menus.PauseButtonImage = Button("PauseButton", overlay, menus.PauseButtonPress).GetComponent<Image>();
+        menus.PauseImage = Sprite("Pause");
+        menus.PlayImage = Sprite("Play");
+        SpeedChanger speed = Add<SpeedChanger>("SpeedButton", overlay);
+        EventTrigger hold = speed.gameObject.AddComponent<EventTrigger>();
+        hold.PointerDown.AddListener(speed.OnPointerDown);
+        hold.PointerUp.AddListener(speed.OnPointerUp);
+        menus.ScoreCanvas = Panel("ScoreCanvas", overlay);
+        Add<ScoreUI>("ScoreUI", menus.ScoreCanvas.transform).Amount = Label("Score", menus.ScoreCanvas.transform);
+        menus.SugarCanvas = Panel("SugarCanvas", overlay);
+        UISugar sugar = Add<UISugar>("UISugar", menus.SugarCanvas.transform);
+        sugar.Amount = Label("Sugar", sugar.transform);
+        sugar.SugarIcon = (RectTransform)Panel("SugarIcon", sugar.transform).AddComponent<Image>().transform;
+        Set(sugar, "sugarProgressSpinner", Add<Image>("SugarSpinner", sugar.transform));
+        UICellWall walls = Add<UICellWall>("UICellWall", overlay);
+        walls.Amount = Label("WallStock", walls.transform);
+        walls.SugarIcon = (RectTransform)Panel("WallIcon", walls.transform).AddComponent<Image>().transform;
+        Set(walls, "wallProgressSpinner", Add<Image>("WallSpinner", walls.transform));
+        GameObject page = EngineLoop.CreatePrefab("EncyclopediaLink");
+        EncyclopediaLink link = page.AddComponent<EncyclopediaLink>();
+        link.Image = page.AddComponent<Image>();
+        page.AddComponent<Button>().onClick.AddListener(link.ButtonPressed);
+        Add<HorizontalLayoutGroup>("EncyclopediaButtons", overlay).gameObject.AddComponent<UIEncyclopaediaButtonStrip>().ButtonPrefab = page;
+        BuildDebugMenu(overlay);
+
+        menus.PauseMenu = Panel("PauseMenu", canvas, false);
+        Transform pause = menus.PauseMenu.transform;
+        Label("PauseTitle", pause, "PAUSED");
+        Button("ResumeButton", pause, menus.PauseButtonPress, "RESUME");
+        Button("RestartButton", pause, menus.RestartCurrentLevel, "RESTART");
+        Button("MenuButton", pause, menus.BackToMenu, "MENU");
+        Button("PauseEncyclopediaButton", pause, menus.OpenEncyclopedia, "ENCYCLOPEDIA");
+        menus.SoundIcon = Button("PauseSoundButton", pause, menus.ToggleSound, "SOUND ON");
+        menus.SoundsMutedIcon = Label("PauseSoundsMuted", pause, "SOUND OFF").gameObject;
+        menus.MusicIcon = Button("PauseMusicButton", pause, menus.ToggleMusic, "MUSIC ON");
+        menus.MusicMutedIcon = Label("PauseMusicMuted", pause, "MUSIC OFF").gameObject;
+        ChargeManagerUI charges = BuildChargeMenus(canvas);
+        menus.OutOfChargesMenu = charges.BuyMenu;
+        menus.GameWonMenuPrefab = GameWonMenu(charges.BuyMenu);
+        menus.GameLostMenuPrefab = GameLostMenu();
+        menus.WaveIndicatorPrefab = WaveIndicator();
+        BuildReplayMenus(canvas);
+
+        Sounds(canvas.gameObject);
+    }
+
+    /// <summary>
+    /// The stem cell with its health display, its sugar, the face and the slots where wall pieces grow.
+    /// </summary>
+    private static void BuildStemCell(float hitpoints)
+    {
+        GameObject stem = new GameObject("StemCell");
+        HealthSystem health = stem.AddComponent<HealthSystem>();
+        health.MaxHitpoints = hitpoints;
+        stem.AddComponent<StemCell>();
+        SugarGenerator sugar = stem.AddComponent<SugarGenerator>();
+        sugar.SugarDripAmount = 1;
+        sugar.BaseDripInterval = 2f;
+        sugar.SugarGeneratedParticles = stem.AddComponent<ParticleSystem>();
+        CellWallSpawner spawner = stem.AddComponent<CellWallSpawner>();
+        spawner.InitialSpawnInterval = 5f;
+        spawner.CellBubbleBase = new GameObject("CellBubble");
+        spawner.CellBubbleBase.transform.SetParent(stem.transform, false);
+        for (int i = 0; i < 6; i++)
+        {
+            DummyCellScript piece = Add<DummyCellScript>("WallPiece" + (i + 1), stem.transform);
+            piece.Appearance = new GameObject("Appearance");
+            piece.Appearance.transform.SetParent(piece.transform, false);
+            spawner.Slots.Add(new CellWallSlot { DummyCell = piece, RotationAngleDeg = i * 60f });
+        }
+        // The face is set before the face controller starts.
+        StemCellFace face = stem.AddComponent<StemCellFace>();
+        stem.AddComponent<UVFaceController>();
+        face.damagedFaceDuration = 0.5f;
+        foreach (UVFaceController.Face look in new[] { face.idleFace, face.damagedFace })
+        {
+            Set(look, "Frames", new[] { new UVFaceController.Face.FaceFrame { DurationMin = 1f, DurationMax = 2f, Chance = 1f } }.ToList());
+        }
+        Sounds(stem);
+
+        Canvas display = Add<Canvas>("HealthDisplay", stem.transform);
+        StemCellHealthVisuals visuals = display.gameObject.AddComponent<StemCellHealthVisuals>();
+        Set(visuals, "healthSystem", health);
+        Set(visuals, "healthChunkPrefab", EngineLoop.CreatePrefab("HealthChunk"));
+    }
+
+    /// <summary>
+    /// The debug menu: a button shows the win and lose state, and the cheats' handlers.
+    /// </summary>
+    private static void BuildDebugMenu(Transform overlay)
+    {
+        Transform debug = Panel("DebugMenu", overlay).transform;
+        DebugUI state = Add<DebugUI>("DebugState", debug);
+        state.TextField = state.gameObject.AddComponent<Text>();
+        Button("DebugButton", debug, () => state.gameObject.SetActive(!state.gameObject.activeSelf), "DEBUG");
+        Button("KillAllEnemies", debug, () => CheatManager.Instance.KillAllActiveEnemies(), "KILL ENEMIES");
+    }
+
+    private static GameObject GameWonMenu(GameObject outOfCharges)
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("GameWonMenu");
+        GameWonMenuController won = prefab.AddComponent<GameWonMenuController>();
+        Label("WonTitle", prefab.transform, "YOU WON!");
+        won.ScoreCurrent = Label("ScoreCurrent", prefab.transform);
+        won.ScoreBest = Label("ScoreBest", prefab.transform);
+        won.TimeTaken = Label("TimeTaken", prefab.transform);
+        won.ScoreBreakdown = Label("ScoreBreakdown", prefab.transform);
+        won.BonusExplanation = Label("BonusExplanation", prefab.transform, "Enemies marked, slowed or buffed score more.").gameObject;
+        won.BonusExplanation.SetActive(false);
+        won.NoMoreChargeMenu = outOfCharges;
+        Button("BonusButton", prefab.transform, won.ToggleBonusExplanation, "?");
+        Button("NextLevelButton", prefab.transform, won.OnPlayNextLevel, "NEXT LEVEL");
+        Button("WonRestartButton", prefab.transform, won.RestartCurrentLevel, "RESTART");
+        Button("WonMenuButton", prefab.transform, won.ChangeSceneToLevelSelect, "MENU");
+        return prefab;
+    }
+
+    private static GameObject GameLostMenu()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("GameLostMenu");
+        BaseMenuController lost = prefab.AddComponent<BaseMenuController>();
+        Label("LostTitle", prefab.transform, "THE STEM CELL IS LOST");
+        Button("LostRestartButton", prefab.transform, lost.RestartCurrentLevel, "RESTART");
+        Button("LostMenuButton", prefab.transform, lost.ChangeSceneToLevelSelect, "MENU");
+        return prefab;
+    }
+
+    /// <summary>
+    /// The strip where the coming waves' enemies slide by, with the flag of the last wave.
+    /// </summary>
+    private static GameObject WaveIndicator()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("WaveIndicator");
+        WaveIndicatorUI strip = Panel("WaveStrip", prefab.transform).AddComponent<WaveIndicatorUI>();
+        strip.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 100f);
+        GameObject model = EngineLoop.CreatePrefab("IncomingEnemy");
+        model.AddComponent<RectTransform>();
+        model.AddComponent<Image>().sprite = Sprite("Incoming");
+        strip.ModelIndicator = model;
+        strip.CheckFlag = Label("LastWaveFlag", strip.transform, "LAST WAVE").gameObject;
+        return prefab;
+    }
+
+    /// <summary>
+    /// Replaying from the pause or game-over menus asks first, or offers charges when too few are left.
+    /// </summary>
+    private static void BuildReplayMenus(Transform canvas)
+    {
+        ReplayChargeUI replay = Add<ReplayChargeUI>("ReplayMenus", canvas);
+        Transform menus = replay.transform;
+        replay.BgPanel = Panel("ReplayBackground", menus);
+        replay.GameOverConfirmReplayMenu = Question("GameOverReplay", menus, "REPLAY FOR A CHARGE?", replay.OnReplayClick, replay.OnBackClick);
+        replay.PauseConfirmReplayMenu = Question("PauseReplay", menus, "RESTART FOR A CHARGE?", replay.OnReplayClick, replay.OnBackClick);
+        replay.GameOverOutOfChargesReplayMenu = Question("GameOverNoCharges", menus, "OUT OF CHARGES", replay.OnBuyChargesClick, replay.OnBackToMenuClick);
+        replay.PauseOutOfChargesReplayMenu = Question("PauseNoCharges", menus, "OUT OF CHARGES", replay.OnBuyChargesClick, replay.OnBackClick);
+        replay.ConfirmReplayMenu = Question("ConfirmReplay", menus, "REPLAY?", replay.OnReplayClick, replay.OnBackClick);
+        replay.ConfirmExitMenu = Question("ConfirmExit", menus, "BACK TO THE MENU?", replay.OnBackToMenuClick, replay.OnBackClick);
+    }
+
+    /// <summary>
+    /// A menu asking a question, with a yes and a no button (named after the menu).
+    /// </summary>
+    private static GameObject Question(string name, Transform parent, string question, UnityEngine.Events.UnityAction yes, UnityEngine.Events.UnityAction no)
+    {
+        GameObject menu = Panel(name, parent);
+        Label(name + "Text", menu.transform, question);
+        Button(name + "Yes", menu.transform, yes, "YES");
+        Button(name + "No", menu.transform, no, "NO");
+        return menu;
+    }
+
+    /// <summary>
+    /// A cell wall that stands on the hex from the level's start.
+    /// </summary>
+    private static PreBuiltUnit PreBuiltWall(FlatHexPoint point)
+    {
+        PreBuiltUnit unit = Add<PreBuiltUnit>("PreBuiltWall", null);
+        unit.transform.position = Hex(point);
+        unit.UnitType = UnitNames.CellWall;
+        unit.CellWallPrefab = EngineLoop.CreatePrefab("CellWall");
+        unit.CellWallPrefab.AddComponent<HealthSystem>().MaxHitpoints = 10f;
+        CellWall wall = unit.CellWallPrefab.AddComponent<CellWall>();
+        wall.MaxHealth = 10;
+        wall.Weight = 20;
+        wall.CurrentState = new Upgrade { Identifier = UnitNames.Leukocyte };
+        Sounds(unit.CellWallPrefab);
+        return unit;
+    }
+
+    private static Vector3 Hex(FlatHexPoint point)
+    {
+        return new FlatHexMap(new Vector2(2f, 1.7320508f))[point];
+    }
+
+    private static Spawner Spawner(FlatHexPoint point, params Wave[] waves)
+    {
+        GameObject go = new GameObject("Spawner" + point);
+        go.transform.position = Hex(point);
+        Spawner spawner = go.AddComponent<Spawner>();
+        spawner.BuildTimeSeconds = 3f;
+        spawner.Waves = waves;
+        WaveIndicator indicator = go.AddComponent<WaveIndicator>();
+        indicator.EnemyImages = ScriptableObject.CreateInstance<EnemyImagesScriptableObject>();
+        foreach (EnemyUnitNames type in waves.Select(w => w.SpawnPattern.EnemyToSpawn.TypeName).Distinct())
+        {
+            indicator.EnemyImages.EnemyImages.Add(new WaveIndicatorData { EnemyUnitName = type, EnemyImage = Sprite(type.ToString()) });
+        }
+        return spawner;
+    }
+
+    private static Wave Wave(float delay, Enemy enemy, int count, float interval)
+    {
+        EnemySpawnPattern pattern = EngineLoop.CreatePrefab(count + " " + enemy.name).AddComponent<EnemySpawnPattern>();
+        pattern.EnemyToSpawn = enemy;
+        pattern.HowManyEnemiesTotal = count;
+        pattern.SpawnInterval = interval;
+        return new Wave { Delay = delay, SpawnPattern = pattern };
+    }
+
+    /// <summary>
+    /// A bacterium that walks to the stem cell, emitting toxins on the way.
+    /// </summary>
+    private static Enemy Bacteria(EnemyUnitNames type, float speed, float hitpoints, int points, float damage = 1f)
+    {
+        Bacteria bacteria = EnemyPrefab<Bacteria>(type, speed, hitpoints, points);
+        bacteria.gameObject.AddComponent<Mutation>();
+        bacteria.Damage = damage;
+        Toxin toxin = EnemyPrefab<Toxin>(EnemyUnitNames.Toxin, 3f, 1f, 1);
+        Transform pivot = new GameObject("WanderPivot").transform;
+        pivot.SetParent(toxin.transform, false);
+        Set(toxin, "wanderVisualizerPivot", pivot);
+        bacteria.Toxin = toxin;
+        return bacteria;
+    }
+
+    private static T EnemyPrefab<T>(EnemyUnitNames type, float speed, float hitpoints, int points) where T : Enemy
+    {
+        GameObject prefab = EngineLoop.CreatePrefab(type.ToString());
+        prefab.AddComponent<HealthSystem>().MaxHitpoints = hitpoints;
+        T enemy = prefab.AddComponent<T>();
+        enemy.TypeName = type;
+        enemy.OriginalSpeed = speed;
+        enemy.PointsValue = points;
+        enemy.MovePattern = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+        Sounds(prefab);
+        return enemy;
+    }
+
+    private static Sprite Sprite(string name)
+    {
+        Sprite sprite = UnityEngine.Sprite.Create(null, new Rect(0f, 0f, 64f, 64f), Vector2.zero);
+        sprite.name = name;
+        return sprite;
+    }
+
+    /// <summary>
+    /// Sets a serialized private field, as a scene does.
+    /// </summary>
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}
