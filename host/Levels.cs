@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Effects.Levels;
@@ -17,7 +18,7 @@ public static partial class Scenes
     private static void RegisterLevels()
     {
         SceneManager.RegisterScene("Level01", () => BuildLevel(10f,
-            PreBuiltWall(new FlatHexPoint(2, -1)),
+            PreBuilt(UnitNames.Monocyte, new FlatHexPoint(2, -1)),
             Spawner(new FlatHexPoint(6, -3),
                 Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
                 Wave(10f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f),
@@ -53,7 +54,10 @@ public static partial class Scenes
         BuildStemCell(stemCellHealth);
 
         Transform canvas = new GameObject("InGameCanvas").transform;
-        canvas.gameObject.AddComponent<ScoreTracker>();
+        ScoreTracker score = canvas.gameObject.AddComponent<ScoreTracker>();
+        score.AntibodyMultiplier = score.SlowedMultiplier = score.THelperMultiplier = score.BasophilMultiplier = 2;
+        score.FriendlyDeathMultiplier = 1;
+        score.CellWallDeathMultiplier = 5;
         canvas.gameObject.AddComponent<ScoreDataManager>();
         MenuController menus = canvas.gameObject.AddComponent<MenuController>();
         menus.InGameOverlay = Panel("InGameOverlay", canvas);
@@ -232,14 +236,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A cell wall that stands on the hex from the level's start.
+    /// A cell wall, turned into the unit, that stands on the hex from the level's start.
     /// </summary>
-    private static PreBuiltUnit PreBuiltWall(FlatHexPoint point)
+    private static PreBuiltUnit PreBuilt(UnitNames type, FlatHexPoint point)
     {
-        PreBuiltUnit unit = Add<PreBuiltUnit>("PreBuiltWall", null);
+        PreBuiltUnit unit = Add<PreBuiltUnit>("PreBuilt" + type, null);
         unit.transform.position = Hex(point);
-        unit.UnitType = UnitNames.CellWall;
+        unit.UnitType = type;
         unit.CellWallPrefab = EngineLoop.CreatePrefab("CellWall");
+        Panel("Graphics", unit.CellWallPrefab.transform).AddComponent<MeshRenderer>();
         unit.CellWallPrefab.AddComponent<HealthSystem>().MaxHitpoints = 10f;
         CellWall wall = unit.CellWallPrefab.AddComponent<CellWall>();
         wall.MaxHealth = 10;
@@ -247,6 +252,39 @@ public static partial class Scenes
         wall.CurrentState = new Upgrade { Identifier = UnitNames.Leukocyte };
         Sounds(unit.CellWallPrefab);
         return unit;
+    }
+
+    /// <summary>
+    /// The upgrade tree's units: their costs and prefabs.
+    /// </summary>
+    private static List<Upgrade> Units()
+    {
+        return new List<Upgrade> { new Upgrade { Identifier = UnitNames.Monocyte, Cost = 10, Prefab = Monocyte() } };
+    }
+
+    /// <summary>
+    /// Grabs an enemy next to it with its arm and digests it.
+    /// </summary>
+    private static GameObject Monocyte()
+    {
+        GameObject prefab = EngineLoop.CreatePrefab("Monocyte");
+        Add<Animator>("Visual", Panel("VisualRoot", prefab.transform).transform);
+        Grabber grabber = prefab.AddComponent<Grabber>();
+        grabber.MyArm = Panel("Arm", prefab.transform);
+        grabber.MyArm.AddComponent<MeshRenderer>();
+        grabber.BaseSize = 0.2f;
+        grabber.TargetScaleTo = 0.2f;
+        Digester digester = prefab.AddComponent<Digester>();
+        digester.DigestionRateBase = 1.5f;
+        ParticleSystem chew = EngineLoop.CreatePrefab("ChewParticles").AddComponent<ParticleSystem>();
+        ParticleSystem.EmissionModule emission = chew.emission;
+        emission.rate = new ParticleSystem.MinMaxCurve(1f, new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f)));
+        digester.ChewParticleSystemPrefab = chew.gameObject;
+        MonocyteLogic monocyte = prefab.AddComponent<MonocyteLogic>();
+        monocyte.MaxHealth = 20;
+        monocyte.Weight = 20;
+        Sounds(prefab);
+        return prefab;
     }
 
     private static Vector3 Hex(FlatHexPoint point)

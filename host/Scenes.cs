@@ -44,7 +44,7 @@ public static partial class Scenes
         manager.AddComponent<SFXManager>().AudioSourceGameObjectTemplate = EngineLoop.CreatePrefab("Sound").AddComponent<AudioSource>();
         manager.AddComponent<CheatManager>();
         manager.AddComponent<AchievementManager>();
-        manager.AddComponent<UpgradeManager>();
+        Set(manager.AddComponent<UpgradeManager>(), "units", Units());
         IAPManager store = manager.AddComponent<IAPManager>();
         store.EnergyStoreProducts = ScriptableObject.CreateInstance<StoreProductList>();
         store.EnergyStoreProducts.Products.Add(Product<StoreProduct>("InfiniteCharge"));

@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -45,6 +47,27 @@ public abstract class GameTest : IDisposable
     {
         SceneManager.LoadScene(scene);
         EngineLoop.Step();
+    }
+
+    protected void ToLevelSelect()
+    {
+        Load(Scenes.First);
+        EngineLoop.Run(3.1f);
+    }
+
+    protected static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    protected static string TextOf(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
+    }
+
+    protected static void Click(string name)
+    {
+        Assert.True(EventSystem.Click(GameObject.Find(name)), name);
     }
 
     public void Dispose()

@@ -136,25 +136,4 @@ public class StartTests : GameTest
         Assert.Equal(3, notRotating);
         Assert.False(table.IsRotating);
     }
-
-    private void ToLevelSelect()
-    {
-        Load(Scenes.First);
-        EngineLoop.Run(3.1f);
-    }
-
-    private static bool Shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
-    private static string TextOf(string name)
-    {
-        return GameObject.Find(name).GetComponent<Text>().text;
-    }
-
-    private static void Click(string name)
-    {
-        Assert.True(EventSystem.Click(GameObject.Find(name)), name);
-    }
 }
