@@ -243,46 +243,22 @@ public static partial class Scenes
         PreBuiltUnit unit = Add<PreBuiltUnit>("PreBuilt" + type, null);
         unit.transform.position = Hex(point);
         unit.UnitType = type;
-        unit.CellWallPrefab = EngineLoop.CreatePrefab("CellWall");
-        Panel("Graphics", unit.CellWallPrefab.transform).AddComponent<MeshRenderer>();
-        unit.CellWallPrefab.AddComponent<HealthSystem>().MaxHitpoints = 10f;
-        CellWall wall = unit.CellWallPrefab.AddComponent<CellWall>();
-        wall.MaxHealth = 10;
-        wall.Weight = 20;
-        wall.CurrentState = new Upgrade { Identifier = UnitNames.Leukocyte };
-        Sounds(unit.CellWallPrefab);
+        unit.CellWallPrefab = CellWallPrefab();
         return unit;
     }
 
     /// <summary>
-    /// The upgrade tree's units: their costs and prefabs.
+    /// A bare cell wall, which the upgrades turn into the units.
     /// </summary>
-    private static List<Upgrade> Units()
+    private static GameObject CellWallPrefab()
     {
-        return new List<Upgrade> { new Upgrade { Identifier = UnitNames.Monocyte, Cost = 10, Prefab = Monocyte() } };
-    }
-
-    /// <summary>
-    /// Grabs an enemy next to it with its arm and digests it.
-    /// </summary>
-    private static GameObject Monocyte()
-    {
-        GameObject prefab = EngineLoop.CreatePrefab("Monocyte");
-        Add<Animator>("Visual", Panel("VisualRoot", prefab.transform).transform);
-        Grabber grabber = prefab.AddComponent<Grabber>();
-        grabber.MyArm = Panel("Arm", prefab.transform);
-        grabber.MyArm.AddComponent<MeshRenderer>();
-        grabber.BaseSize = 0.2f;
-        grabber.TargetScaleTo = 0.2f;
-        Digester digester = prefab.AddComponent<Digester>();
-        digester.DigestionRateBase = 1.5f;
-        ParticleSystem chew = EngineLoop.CreatePrefab("ChewParticles").AddComponent<ParticleSystem>();
-        ParticleSystem.EmissionModule emission = chew.emission;
-        emission.rate = new ParticleSystem.MinMaxCurve(1f, new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 0f)));
-        digester.ChewParticleSystemPrefab = chew.gameObject;
-        MonocyteLogic monocyte = prefab.AddComponent<MonocyteLogic>();
-        monocyte.MaxHealth = 20;
-        monocyte.Weight = 20;
+        GameObject prefab = EngineLoop.CreatePrefab("CellWall");
+        Panel("Graphics", prefab.transform).AddComponent<MeshRenderer>();
+        prefab.AddComponent<HealthSystem>().MaxHitpoints = 10f;
+        CellWall wall = prefab.AddComponent<CellWall>();
+        wall.MaxHealth = 10;
+        wall.Weight = 20;
+        wall.CurrentState = new Upgrade { Identifier = UnitNames.Leukocyte };
         Sounds(prefab);
         return prefab;
     }
@@ -315,35 +291,6 @@ public static partial class Scenes
         pattern.HowManyEnemiesTotal = count;
         pattern.SpawnInterval = interval;
         return new Wave { Delay = delay, SpawnPattern = pattern };
-    }
-
-    /// <summary>
-    /// A bacterium that walks to the stem cell, emitting toxins on the way.
-    /// </summary>
-    private static Enemy Bacteria(EnemyUnitNames type, float speed, float hitpoints, int points, float damage = 1f)
-    {
-        Bacteria bacteria = EnemyPrefab<Bacteria>(type, speed, hitpoints, points);
-        bacteria.gameObject.AddComponent<Mutation>();
-        bacteria.Damage = damage;
-        Toxin toxin = EnemyPrefab<Toxin>(EnemyUnitNames.Toxin, 3f, 1f, 1);
-        Transform pivot = new GameObject("WanderPivot").transform;
-        pivot.SetParent(toxin.transform, false);
-        Set(toxin, "wanderVisualizerPivot", pivot);
-        bacteria.Toxin = toxin;
-        return bacteria;
-    }
-
-    private static T EnemyPrefab<T>(EnemyUnitNames type, float speed, float hitpoints, int points) where T : Enemy
-    {
-        GameObject prefab = EngineLoop.CreatePrefab(type.ToString());
-        prefab.AddComponent<HealthSystem>().MaxHitpoints = hitpoints;
-        T enemy = prefab.AddComponent<T>();
-        enemy.TypeName = type;
-        enemy.OriginalSpeed = speed;
-        enemy.PointsValue = points;
-        enemy.MovePattern = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
-        Sounds(prefab);
-        return enemy;
     }
 
     private static Sprite Sprite(string name)
