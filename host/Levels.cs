@@ -51,6 +51,11 @@ public static partial class Scenes
         // The level effects' manager is internal to the game.
         board.AddComponent(typeof(LevelEffect).Assembly.GetType("Effects.Levels.LevelEffectsManager"));
         board.AddComponent<DropManager>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        board.AddComponent<InputShouter>();
+        // The ground the pointer hits, its top at the board's height.
+        board.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+        board.GetComponent<BoxCollider>().center = new Vector3(0f, -0.5f, 0f);
         BuildStemCell(stemCellHealth);
 
         Transform canvas = new GameObject("InGameCanvas").transform;
@@ -78,6 +83,8 @@ public static partial class Scenes
         sugar.Amount = Label("Sugar", sugar.transform);
         sugar.SugarIcon = (RectTransform)Panel("SugarIcon", sugar.transform).AddComponent<Image>().transform;
         Set(sugar, "sugarProgressSpinner", Add<Image>("SugarSpinner", sugar.transform));
+        Set(sugar, "outOfSugarBounce", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.5f, 1.2f)));
+        Set(sugar, "outOfSugarColor", Color.red);
         UICellWall walls = Add<UICellWall>("UICellWall", overlay);
         walls.Amount = Label("WallStock", walls.transform);
         walls.SugarIcon = (RectTransform)Panel("WallIcon", walls.transform).AddComponent<Image>().transform;
@@ -106,6 +113,8 @@ public static partial class Scenes
         menus.GameLostMenuPrefab = GameLostMenu();
         menus.WaveIndicatorPrefab = WaveIndicator();
         BuildReplayMenus(canvas);
+        BuildUpgradeMenu(canvas);
+        BuildSplats(canvas);
 
         Sounds(canvas.gameObject);
     }
@@ -142,6 +151,18 @@ public static partial class Scenes
         {
             Set(look, "Frames", new[] { new UVFaceController.Face.FaceFrame { DurationMin = 1f, DurationMax = 2f, Chance = 1f } }.ToList());
         }
+        // Walls are dragged from the stem cell, or grown by holding on a free hex.
+        stem.AddComponent<SphereCollider>().radius = 1f;
+        stem.AddComponent<CellWallPlacer>().CellWallPrefab = CellWallPrefab();
+        GameObject ghost = new GameObject("GhostCell");
+        ghost.AddComponent<Enlargen>();
+        TapToPlace tap = stem.AddComponent<TapToPlace>();
+        tap.GhostCell = ghost;
+        tap.TapToPlaceConfirmTime = 1f;
+        DragToPlace drag = stem.AddComponent<DragToPlace>();
+        drag.GhostCell = ghost;
+        drag.MinimumDragDuration = 0.3f;
+        drag.SignificantDragDistanceInches = 0.5f;
         Sounds(stem);
 
         Canvas display = Add<Canvas>("HealthDisplay", stem.transform);
@@ -160,6 +181,68 @@ public static partial class Scenes
         state.TextField = state.gameObject.AddComponent<Text>();
         Button("DebugButton", debug, () => state.gameObject.SetActive(!state.gameObject.activeSelf), "DEBUG");
         Button("KillAllEnemies", debug, () => CheatManager.Instance.KillAllActiveEnemies(), "KILL ENEMIES");
+        Button("UnlockUnits", debug, () => CheatManager.Instance.UnlockAllUnits(true), "UNLOCK UNITS");
+    }
+
+    /// <summary>
+    /// The units a wall's unit can become, first the unit: a wall takes two upgrades.
+    /// </summary>
+    private static readonly UnitNames[][] UpgradeTree =
+    {
+        new[] { UnitNames.Leukocyte, UnitNames.Monocyte, UnitNames.Myeloblast, UnitNames.Lymphocyte },
+        new[] { UnitNames.Monocyte, UnitNames.M1Macrophage, UnitNames.M2Macrophage, UnitNames.MyeloidDentritic },
+        new[] { UnitNames.Myeloblast, UnitNames.Neutrophil, UnitNames.Basophil, UnitNames.Eosinophil },
+        new[] { UnitNames.Lymphocyte, UnitNames.BCell, UnitNames.THelper, UnitNames.NKCell }
+    };
+
+    /// <summary>
+    /// The menu of a tapped wall: for each unit a wall can hold, the buttons of the units it can become; and selling.
+    /// </summary>
+    private static void BuildUpgradeMenu(Transform canvas)
+    {
+        UpgradeGUI upgrades = Add<UpgradeGUI>("UpgradeGUI", canvas);
+        upgrades.Panel = Panel("UpgradeMenu", upgrades.transform);
+        Button("SellButton", upgrades.Panel.transform, upgrades.Sell, "SELL");
+        foreach (UnitNames[] branch in UpgradeTree)
+        {
+            Transform buttons = Panel("Upgrades" + branch[0], upgrades.Panel.transform).transform;
+            upgrades.Menus.Add(new UpgradeGUI.UpgradeMenu { Unit = branch[0], Buttons = buttons.gameObject });
+            foreach (UnitNames unit in branch.Skip(1))
+            {
+                BuyUpgrade buy = Add<BuyUpgrade>("Buy" + unit, buttons);
+                buy.MyUnit = unit;
+                Button(unit + "Button", buy.transform, buy.OnClick, unit.ToString().ToUpper());
+                buy.LockedIndicator = Label(unit + "Locked", buy.transform, "LOCKED").gameObject;
+                SugarSpinner spinner = Panel(unit + "Sugar", buy.transform, false).AddComponent<SugarSpinner>();
+                spinner.Fill = spinner.gameObject.AddComponent<Image>();
+                spinner.Missing = Label(unit + "SugarMissing", spinner.transform);
+                buy.SugarComponent = spinner.gameObject;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The splats: short-lived texts over the board for sugar made, spent and refunded, and a wall at its last upgrade.
+    /// </summary>
+    private static void BuildSplats(Transform canvas)
+    {
+        SplatManager splats = Add<SplatManager>("Splats", canvas);
+        splats.SugarSplat = Splat("SugarMade", "+");
+        splats.SugarSpentSplat = Splat("SugarSpent", "");
+        splats.SugarRefundedSplat = Splat("SugarRefunded", "");
+        splats.DamageSplat = Splat("Damaged", "!");
+        splats.NotEnoughSugarSplat = Splat("NotEnoughSugar", "NOT ENOUGH SUGAR");
+        splats.MaxUpgradesReachedSplat = Splat("MaxUpgrades", "MAX UPGRADES");
+    }
+
+    private static Splat Splat(string name, string text)
+    {
+        GameObject prefab = EngineLoop.CreatePrefab(name + "Splat");
+        prefab.AddComponent<RectTransform>();
+        Splat splat = prefab.AddComponent<Splat>();
+        splat.SplatDuration = 1f;
+        splat.TextTarget = Label(name, prefab.transform, text);
+        return splat;
     }
 
     private static GameObject GameWonMenu(GameObject outOfCharges)
@@ -255,6 +338,7 @@ public static partial class Scenes
         GameObject prefab = EngineLoop.CreatePrefab("CellWall");
         Panel("Graphics", prefab.transform).AddComponent<MeshRenderer>();
         prefab.AddComponent<HealthSystem>().MaxHitpoints = 10f;
+        prefab.AddComponent<SphereCollider>().radius = 0.8f;
         CellWall wall = prefab.AddComponent<CellWall>();
         wall.MaxHealth = 10;
         wall.Weight = 20;

@@ -29,7 +29,16 @@ public static class Program
         {
             while (actions.Count > 0 && Number(actions.Peek()[0]) <= Time.realtimeSinceStartup + 0.001f)
             {
-                Perform(actions.Dequeue());
+                string[] action = actions.Dequeue();
+                try
+                {
+                    Perform(action);
+                }
+                catch (Exception e)
+                {
+                    // As the engine logs an exception thrown by a handler, and goes on.
+                    Console.WriteLine("[Error] " + e);
+                }
             }
             EngineLoop.Step();
         }

@@ -152,7 +152,7 @@ public class FriendlyContainer
 
             SugarBank.Instance.AddSugar(costOfRemovedUnit);
 
-            Singleton<SplatManager>.Instance.ShowSplat(SplatType.SugarRefunded, f.transform.position, f.GetComponent<CellWall>().CurrentState.Cost + f.GetComponent<CellWall>().CurrentState.Cost);
+            Singleton<SplatManager>.Instance.ShowSplat(SplatType.SugarRefunded, f.transform.position, costOfRemovedUnit);
 
             f.GetComponent<HealthSystem>().InstakillFriendly();
 

@@ -127,8 +127,8 @@ public class TapToPlace : StemCellUI
 
 	public void TimeOver()
 	{
-		// If the dummy cell has already left the Spawning state, the timer finishing does nothing.
-		if (package.CurrentDummyCellScript.CurrentState != DummyCell.DummyCellState.Spawning)
+		// The wall is placed only once its piece is ready at the base; otherwise the timer finishing does nothing.
+		if (package.CurrentDummyCellScript.CurrentState != DummyCellScript.DummyCellState.SpawnedAtBase)
 		{
 			return;
 		}

@@ -55,6 +55,35 @@ public abstract class GameTest : IDisposable
         EngineLoop.Run(3.1f);
     }
 
+    protected float loadedAt;
+
+    /// <summary>
+    /// Loads the level from the level select (as the won menu's next level does) and waits for its scene.
+    /// </summary>
+    protected void Play(string level)
+    {
+        ToLevelSelect();
+        GameManager.Instance.LoadLevel(level);
+        WaitForLevel(level);
+    }
+
+    protected void WaitForLevel(string level)
+    {
+        while (SceneManager.GetActiveScene().name != level)
+        {
+            EngineLoop.Step();
+        }
+        loadedAt = Time.realtimeSinceStartup;
+    }
+
+    /// <summary>
+    /// Runs until the seconds since the level loaded.
+    /// </summary>
+    protected void RunTo(float seconds)
+    {
+        EngineLoop.Run(loadedAt + seconds - Time.realtimeSinceStartup);
+    }
+
     protected static bool Shown(string name)
     {
         return GameObject.Find(name) != null;

@@ -16,8 +16,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class LevelTests : GameTest
 {
-    private float loadedAt;
-
     [Fact]
     public void PlaySpendsTheChargeResetsTheSugarAndTheWavesComeAtTheirTimesAnnounced()
     {
@@ -239,33 +237,6 @@ public class LevelTests : GameTest
         Assert.True(wall == null && GridDataContainer.Instance.Grid[hex].AntidoteObject == null && !GridDataContainer.Instance.Grid[hex].IsReserved);
         Assert.Empty(FriendlyContainer.Instance.Friendlies);
         Assert.Equal(-10, ScoreTracker.Instance.Score);
-    }
-
-    /// <summary>
-    /// Loads the level from the level select (as the won menu's next level does) and waits for its scene.
-    /// </summary>
-    private void Play(string level)
-    {
-        ToLevelSelect();
-        GameManager.Instance.LoadLevel(level);
-        WaitForLevel(level);
-    }
-
-    private void WaitForLevel(string level)
-    {
-        while (SceneManager.GetActiveScene().name != level)
-        {
-            EngineLoop.Step();
-        }
-        loadedAt = Time.realtimeSinceStartup;
-    }
-
-    /// <summary>
-    /// Runs until the seconds since the level loaded.
-    /// </summary>
-    private void RunTo(float seconds)
-    {
-        EngineLoop.Run(loadedAt + seconds - Time.realtimeSinceStartup);
     }
 
     /// <summary>

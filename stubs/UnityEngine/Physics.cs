@@ -39,6 +39,16 @@ namespace UnityEngine
         }
     }
 
+    public class BoxCollider : Collider
+    {
+        [field: SerializeField] public Vector3 center { get; set; }
+        [field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
+
+        internal override Vector3 LocalCenter { get { return center; } }
+
+        internal override Vector3 WorldSize(Vector3 absScale) { return Vector3.Scale(size, absScale); }
+    }
+
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
