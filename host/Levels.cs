@@ -343,6 +343,7 @@ public static partial class Scenes
         wall.MaxHealth = 10;
         wall.Weight = 20;
         wall.CurrentState = new Upgrade { Identifier = UnitNames.Leukocyte };
+        wall.FortifiedWallsPrefab = FortifiedWalls();
         Sounds(prefab);
         return prefab;
     }

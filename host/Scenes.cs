@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using Effects.Levels;
 using Encyclopedia;
@@ -285,7 +286,7 @@ public static partial class Scenes
         }
         foreach (MonoBehaviour behaviour in root.GetComponents<MonoBehaviour>())
         {
-            foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))))
             {
                 if (field.FieldType == typeof(AudioEvent) && ((AudioEvent)field.GetValue(behaviour)).Clips.Count == 0)
                 {

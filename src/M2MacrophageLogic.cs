@@ -14,6 +14,7 @@ public class M2MacrophageLogic : FriendlyUnit, IDowngradable, IKillable
 
     private List<FlatHexPoint> neighborhood;
     private List<GameObject> fortifiedCells;
+    private List<SugarGenerator> boostedGenerators;
     public int SugarProductionAdditive = 2;
     public float SugarIntervalMultiplier = 0.5f;
     public float HealthBuff = 10;
@@ -30,6 +31,7 @@ public class M2MacrophageLogic : FriendlyUnit, IDowngradable, IKillable
         UpdateStamp.OnNewBuff += NewBuff;
         UpdateStamp.OnPathChanged += UpdateFortified;
         fortifiedCells = new List<GameObject>();
+        boostedGenerators = new List<SugarGenerator>();
         // With no THelper nearby only the direct ring is fortified; otherwise ApplyBuff widens it
         // to two rings.
         if (FriendlyContainer.Instance.GetFriendliesOfTypeInNeighborHood<THelperLogic>(MyFlatHexPoint).Count < 1)
@@ -67,7 +69,7 @@ public class M2MacrophageLogic : FriendlyUnit, IDowngradable, IKillable
 
     void RemoveFortifications()
     {
-        // Every buff in the list is undone; destroyed cells are dropped without undoing.
+        // Every buff in the lists is undone; destroyed cells are dropped without undoing.
         while (fortifiedCells.Count > 0)
         {
             if (fortifiedCells[0] == null)
@@ -77,13 +79,31 @@ public class M2MacrophageLogic : FriendlyUnit, IDowngradable, IKillable
             }
             // Undoes the HealthBuff added when the cell was fortified.
             fortifiedCells[0].GetComponent<HealthSystem>().SetMaxHealth(fortifiedCells[0].GetComponent<HealthSystem>().GetMaxHealth() - HealthBuff);
-            if (fortifiedCells[0].GetComponentInChildren<SugarGenerator>() != null)
-            {
-                fortifiedCells[0].GetComponentInChildren<SugarGenerator>().M2BuffRemove(SugarProductionAdditive, SugarIntervalMultiplier);
-            }
             fortifiedCells[0].GetComponent<CellWall>().ResetAllWalls();
             fortifiedCells.RemoveAt(0);
         }
+        foreach (var generator in boostedGenerators)
+        {
+            if (generator != null)
+            {
+                generator.M2BuffRemove(SugarProductionAdditive, SugarIntervalMultiplier);
+            }
+        }
+        boostedGenerators.Clear();
+    }
+
+    /// <summary>
+    /// Boosts a generator once; false when there is none or it is boosted already.
+    /// </summary>
+    bool BoostGenerator(SugarGenerator generator)
+    {
+        if (generator == null || boostedGenerators.Contains(generator))
+        {
+            return false;
+        }
+        boostedGenerators.Add(generator);
+        generator.M2Buff(SugarProductionAdditive, SugarIntervalMultiplier);
+        return true;
     }
 
     void FortifySurrounding()
@@ -104,12 +124,10 @@ public class M2MacrophageLogic : FriendlyUnit, IDowngradable, IKillable
         }
         foreach (var item in FriendlyContainer.Instance.GetFriendliesInNeighborhood(MyFlatHexPoint))
         {
-            if (item.GetComponentInChildren<SugarGenerator>()!=null)
+            // The sugar boost is given once per generator too, and only to the direct ring around
+            // this unit.
+            if (BoostGenerator(item.GetComponentInChildren<SugarGenerator>()))
             {
-
-                // The sugar boost has no such check, so each call adds it again, and it uses only
-                // the direct ring around this unit.
-                item.GetComponentInChildren<SugarGenerator>().M2Buff(SugarProductionAdditive, SugarIntervalMultiplier);
                 if(!boostSugarPlaying) {
                     BoostSugar.PlaySound(this.transform);
                     boostSugarPlaying = true;
@@ -127,14 +145,15 @@ public class M2MacrophageLogic : FriendlyUnit, IDowngradable, IKillable
             if(Singleton<GridDataContainer>.Instance.Grid[point].AntidoteObject != null)
             {
                 GameObject AntidoteObject = Singleton<GridDataContainer>.Instance.Grid[point].AntidoteObject;
-                // Added without a duplicate check, so a repeat path change for the same point adds
-                // the health bonus again.
-                fortifiedCells.Add(AntidoteObject);
                 AntidoteObject.GetComponent<CellWall>().SetupWalls(neighborhood);
-                AntidoteObject.GetComponent<HealthSystem>().SetMaxHealth(AntidoteObject.GetComponent<HealthSystem>().GetMaxHealth() + HealthBuff);
-                if (AntidoteObject.GetComponentInChildren<SugarGenerator>() != null)
+                // A cell already fortified keeps its one health bonus on a repeat path change.
+                if (!fortifiedCells.Contains(AntidoteObject))
                 {
-                    AntidoteObject.GetComponentInChildren<SugarGenerator>().M2Buff(SugarProductionAdditive, SugarIntervalMultiplier);
+                    fortifiedCells.Add(AntidoteObject);
+                    AntidoteObject.GetComponent<HealthSystem>().SetMaxHealth(AntidoteObject.GetComponent<HealthSystem>().GetMaxHealth() + HealthBuff);
+                }
+                if (BoostGenerator(AntidoteObject.GetComponentInChildren<SugarGenerator>()))
+                {
                     BoostSugar.PlaySound(transform);
                 }
             }

@@ -81,7 +81,7 @@ public class MyeloblastLogic : FriendlyUnit, IBasophilAffectable, IDowngradable,
 	    if (target != null)
 	    {
 		    Vector3 relativePos =  target.transform.position - VisualRoot.position;
-			relativePos.y = VisualRoot.position.y;
+			relativePos.y = 0;
 			targetRotation = Quaternion.LookRotation(relativePos, Vector3.up);
 
 			currentTurnspeed = TurnToEnemySpeed;

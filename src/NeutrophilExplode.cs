@@ -27,8 +27,8 @@ public class NeutrophilExplode: MonoBehaviour {
       blobMesh = rend.sharedMesh.Copy().ScaleMesh(0.01f);
       Mesh sphereMesh = MorphMeshGenerator.Spherify(blobMesh.Copy(), transform.position, 0.5f, 0.5f);
       // Blend shape deltas move each vertex and normal toward the spherified shape, and the frame
-      // is full at weight 100.
-      blobMesh.AddBlendShapeFrame("blob", 100, blobMesh.vertices.VertexDeltas(sphereMesh.vertices), blobMesh.normals.VertexDeltas(sphereMesh.normals), null);
+      // is full at weight 1, the most Update sets.
+      blobMesh.AddBlendShapeFrame("blob", 1, blobMesh.vertices.VertexDeltas(sphereMesh.vertices), blobMesh.normals.VertexDeltas(sphereMesh.normals), null);
       rend.sharedMesh = blobMesh;
 
       bsIndex = blobMesh.GetBlendShapeIndex("blob");

@@ -45,7 +45,6 @@ public class NeutrophilLogic : MonoBehaviour
 	private float angle;
 	private bool moveToStation;
 	private bool attacking;
-	private float startTime;
 
 
 	protected void Start()
@@ -68,16 +67,16 @@ public class NeutrophilLogic : MonoBehaviour
 		var randomEnd = Random.Range(1 - HeightCurveVariation, 1 + HeightCurveVariation);
 		// Each key's time is shifted by randomStart plus randomEnd, each drawn from 1 ±
 		// HeightCurveVariation. With variation 0.2 the total shift lies between 1.6 and 2.4.
-		for (int i = 0; i < FlightHeight.keys.Length; i++)
+		Keyframe[] keys = FlightHeight.keys;
+		for (int i = 0; i < keys.Length; i++)
 		{
-			FlightHeight.keys[i].time += randomStart;
-			FlightHeight.keys[i].time += randomEnd;
+			keys[i].time += randomStart;
+			keys[i].time += randomEnd;
 		}
+		FlightHeight.keys = keys;
 
 		if (Visual == null)
 			Visual = GetComponentInChildren<Renderer>().transform;
-
-		startTime = Time.time;
 	}
 
 	protected void Update()
@@ -197,7 +196,7 @@ public class NeutrophilLogic : MonoBehaviour
 		if (Vector3.Distance(transform.position, ParentNeutrophilStation.transform.position) < DistanceFromStation)
 		{
 			Vector3 upPosition = new Vector3(ParentNeutrophilStation.transform.position.x + DistanceFromStation, 0, ParentNeutrophilStation.transform.position.z);
-			transform.position = Vector3.MoveTowards(transform.position, upPosition, Time.deltaTime - startTime);
+			transform.position = Vector3.MoveTowards(transform.position, upPosition, PatrolSpeed * Time.deltaTime);
 			angle = 0;
 		}
 		else

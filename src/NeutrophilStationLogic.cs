@@ -144,13 +144,14 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 	}
 
 	/// <summary>
-	/// The count is lowered even when sender is not in the list, so each cell must be removed only
-	/// once.
+	/// The count is lowered only when sender was in the list.
 	/// </summary>
 	public void RemoveFromList(GameObject sender)
 	{
-		CurrentlyActiveNeutrophils.Remove(sender);
-		curCount--;
+		if (CurrentlyActiveNeutrophils.Remove(sender))
+		{
+			curCount--;
+		}
 	}
 
 	public void StopBeingBasophilBoosted(BasophilLogic sender)

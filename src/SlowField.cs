@@ -6,6 +6,12 @@ public class SlowField : MonoBehaviour
 {
 	public float SlowMultiplier = 0.7f;
 	public float BuffSlowAmountMultiplicative = 0.04f;
+	private float baseSlowMultiplier;
+
+	private void Awake()
+	{
+		baseSlowMultiplier = SlowMultiplier;
+	}
 
 	public void SlowSurroundingEnemies()
 	{
@@ -35,9 +41,8 @@ public class SlowField : MonoBehaviour
 
 	public void ApplyBuff()
 	{
-		// Each T-helper level lowers the multiplier by 0.04, so two levels take 0.7 to 0.62. This
-		// subtracts again on every call.
-		SlowMultiplier -= GridDataContainer.Instance.Grid[GridDataContainer.Instance.Map[transform.position]].THelperBuff * BuffSlowAmountMultiplicative;
+		// Each T-helper level lowers the base multiplier by 0.04, so two levels take 0.7 to 0.62.
+		SlowMultiplier = baseSlowMultiplier - GridDataContainer.Instance.Grid[GridDataContainer.Instance.Map[transform.position]].THelperBuff * BuffSlowAmountMultiplicative;
 		SlowSurroundingEnemies();
 	}
 }
