@@ -28,13 +28,15 @@ public static partial class Scenes
                 Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
                 Wave(12f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 5, 1f)),
             Spawner(new FlatHexPoint(-6, 3),
-                Wave(8f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 4, 1f))));
+                Wave(8f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 4, 1f),
+                Wave(14f, Virus(EnemyUnitNames.VirusFlu, 1.5f, 2f, 10), 2, 2f))));
         SceneManager.RegisterScene("Level03", () => BuildLevel(12f,
             Spawner(new FlatHexPoint(6, -3),
                 Wave(2f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 5, 1f),
                 Wave(14f, Bacteria(EnemyUnitNames.TheKingBacteria, 1f, 12f, 30, 3f), 1, 1f)),
             Spawner(new FlatHexPoint(0, -6),
-                Wave(6f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 6, 1f))));
+                Wave(6f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 6, 1f),
+                Wave(12f, Allergen(2.5f, 1f, 3), 4, 1f))));
     }
 
     /// <summary>

@@ -108,10 +108,10 @@ public class Bacteria : Enemy, IKillable
         }
 
         //Change on being affected by antibody
-        if (IsMarkedByAntibody && mutationTimer.TimerHasExpired)
+        if (IsMarkedByAntibody && mutationTimer != null && mutationTimer.TimerHasExpired)
         {
-            // The expired timer is not restarted here, so once it has run out Mutate is called on
-            // every following fixed step while the mark remains.
+            // Cleared so a mark mutates once; the next antibody starts a new timer.
+            mutationTimer = null;
             mutationSystem.Mutate();
             achChangeling--;
             if (achChangeling == 0)

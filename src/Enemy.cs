@@ -223,7 +223,7 @@ public abstract class Enemy : Unit, IKillable
             tempGoal = goal;
         }
 
-        if (Singleton<GridDataContainer>.Instance.Grid[NextCell].Infection != null) // Check if next cell has a virus. If so, enemy will traverse the distance to a height.
+        if (Singleton<GridDataContainer>.Instance.Grid[Singleton<GridDataContainer>.Instance.Map[newGoal]].Infection != null) // Check if the goal's cell has a virus. If so, enemy will traverse the distance to a height.
         {
             goal.y += InfectionHeight;
         }
@@ -239,7 +239,7 @@ public abstract class Enemy : Unit, IKillable
         else if (trapped && !IsEnemyWaitingForPath)
         {
             trapped = false;
-            Singleton<AchievementManager>.Instance.Trapaton--;
+            Singleton<AchievementManager>.Instance.Trapaton++;
         }
     }
 
