@@ -112,11 +112,19 @@ public static class Program
                 HealthSystem health = StemCell.CurrentStemCell.GetComponent<HealthSystem>();
                 int shown = StemCell.CurrentStemCell.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("HealthChunk") && t.localScale != Vector3.zero);
                 Console.WriteLine("Stem cell health " + health.CurrentHitpoints + " of " + health.MaxHitpoints + ", " + shown + " health chunks shown");
+                foreach (CellWall wall in FriendlyContainer.Instance.Friendlies.OfType<CellWall>())
+                {
+                    Console.WriteLine(wall.CurrentState.Identifier + " at " + wall.MyFlatHexPoint + ", health " + wall.Health.CurrentHitpoints + " of " + wall.Health.MaxHitpoints);
+                }
                 break;
             case "enemies":
                 foreach (Enemy enemy in EnemyContainer.Instance.Enemies)
                 {
-                    Console.WriteLine(enemy.TypeName + " at " + enemy.MyFlatHexPoint);
+                    Console.WriteLine(enemy.name.Replace("(Clone)", "") + " at " + enemy.MyFlatHexPoint + (enemy.IsMarkedByAntibody ? ", marked" : "") + (enemy.Slowed ? ", slowed" : ""));
+                }
+                foreach (Infection infection in EnemyContainer.Instance.Infections)
+                {
+                    Console.WriteLine("Infection at " + infection.transform.position.HexPointCoordinate() + (infection.TargetedByNKCell ? ", targeted by an NK cell" : ""));
                 }
                 break;
             case "texts":
