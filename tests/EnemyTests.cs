@@ -70,6 +70,19 @@ public class EnemyTests : GameTest
         Assert.True(allergen == null);
     }
 
+    [Fact]
+    public void AnEnemyHardeningAgainstAnAntibioticHardensItsWholeStrain()
+    {
+        Play("Level02");
+        RunTo(9.5f);
+        AntibioticShooter shooter = UpgradeManager.Instance.SavedUpgradeTree.Find(unit => unit.Identifier == UnitNames.Eosinophil).Prefab.GetComponent<AntibioticShooter>();
+        Enemy[] strain = EnemyContainer.Instance.Enemies.Where(enemy => enemy.TypeName == EnemyUnitNames.Salmonella).ToArray();
+        Assert.True(strain.Length > 1);
+        strain[0].AddEffect(shooter.HardeningEffectPrefab);
+        EngineLoop.Run(3.5f);
+        Assert.True(strain.Last().HasEffect(Effects.Units.UnitEffectType.HardenedEffect));
+    }
+
     /// <summary>
     /// Walls on every hex two steps from the stem cell, once the build phase has set the level up.
     /// </summary>
