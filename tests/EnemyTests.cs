@@ -78,9 +78,11 @@ public class EnemyTests : GameTest
         AntibioticShooter shooter = UpgradeManager.Instance.SavedUpgradeTree.Find(unit => unit.Identifier == UnitNames.Eosinophil).Prefab.GetComponent<AntibioticShooter>();
         Enemy[] strain = EnemyContainer.Instance.Enemies.Where(enemy => enemy.TypeName == EnemyUnitNames.Salmonella).ToArray();
         Assert.True(strain.Length > 1);
-        strain[0].AddEffect(shooter.HardeningEffectPrefab);
-        EngineLoop.Run(3.5f);
-        Assert.True(strain.Last().HasEffect(Effects.Units.UnitEffectType.HardenedEffect));
+        strain.Last().AddEffect(shooter.HardeningEffectPrefab);
+        EngineLoop.Run(2.5f);
+        Assert.False(strain[1].HasEffect(Effects.Units.UnitEffectType.HardenedEffect));
+        EngineLoop.Run(0.8f);
+        Assert.True(strain[1].HasEffect(Effects.Units.UnitEffectType.HardenedEffect));
     }
 
     /// <summary>
