@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using Effects.Levels;
 using Encyclopedia;
 using IAP;
 using IAP.Products;
@@ -52,17 +51,7 @@ public static partial class Scenes
         store.StoreProducts = ScriptableObject.CreateInstance<StoreProductList>();
         Sounds(manager);
 
-        // The player's items and the mock server, kept across scenes and replaced by a progress reset.
-        GameObject inventory = new GameObject("Inventory");
-        Object.DontDestroyOnLoad(inventory);
-        ServerManager server = inventory.AddComponent<ServerManager>();
-        server.ItemsToServer = ScriptableObject.CreateInstance<ItemList>();
-        Item item = EngineLoop.CreatePrefab("ScoreItem").AddComponent<Item>();
-        item.Effect = Add<LevelEffect>("ScoreEffect", item.transform);
-        Set(server.ItemsToServer, "ItemPrefabs", new[] { item });
-        // No drops yet.
-        server.ChanceToDrop = 0f;
-        inventory.AddComponent<InventoryManager>();
+        BuildInventory();
 
         GameObject encyclopedia = new GameObject("Encyclopedia");
         encyclopedia.AddComponent<CanvasGroup>();
