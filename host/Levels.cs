@@ -52,7 +52,7 @@ public static partial class Scenes
         board.AddComponent<PathContainer>();
         // The level effects' manager is internal to the game.
         board.AddComponent(typeof(LevelEffect).Assembly.GetType("Effects.Levels.LevelEffectsManager"));
-        board.AddComponent<DropManager>();
+        board.AddComponent<DropManager>().ItemDropperEffect = ItemDropperEffect();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         board.AddComponent<InputShouter>();
         // The ground the pointer hits, its top at the board's height.
@@ -105,6 +105,7 @@ public static partial class Scenes
         Button("RestartButton", pause, menus.RestartCurrentLevel, "RESTART");
         Button("MenuButton", pause, menus.BackToMenu, "MENU");
         Button("PauseEncyclopediaButton", pause, menus.OpenEncyclopedia, "ENCYCLOPEDIA");
+        Button("LoadoutEditButton", pause, menus.OpenLoadout, "LOADOUT");
         menus.SoundIcon = Button("PauseSoundButton", pause, menus.ToggleSound, "SOUND ON");
         menus.SoundsMutedIcon = Label("PauseSoundsMuted", pause, "SOUND OFF").gameObject;
         menus.MusicIcon = Button("PauseMusicButton", pause, menus.ToggleMusic, "MUSIC ON");
@@ -392,6 +393,11 @@ public static partial class Scenes
     /// </summary>
     private static void Set(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        Type type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+        {
+            type = type.BaseType;
+        }
+        type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -49,9 +49,15 @@ public static partial class Scenes
         store.EnergyStoreProducts = ScriptableObject.CreateInstance<StoreProductList>();
         store.EnergyStoreProducts.Products.Add(Product<StoreProduct>("InfiniteCharge"));
         store.StoreProducts = ScriptableObject.CreateInstance<StoreProductList>();
+        SlotUnlock slot = Product<SlotUnlock>("LoadoutSlot");
+        slot.Amount = 1;
+        ProteinMachineUpgrade machine = Product<ProteinMachineUpgrade>("ProteinMachine");
+        machine.RateMultiplierBonus = 0.5f;
+        machine.CapacityFlatBonus = 100;
+        store.StoreProducts.Products.AddRange(new StoreProduct[] { slot, machine });
         Sounds(manager);
 
-        BuildInventory();
+        BuildInventory(store.StoreProducts);
 
         GameObject encyclopedia = new GameObject("Encyclopedia");
         encyclopedia.AddComponent<CanvasGroup>();

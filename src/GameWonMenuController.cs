@@ -57,9 +57,9 @@ public class GameWonMenuController : BaseMenuController
     public void OnPlayNextLevel()
     {
         // When charges are disabled, no charge is spent. Otherwise TryToUseCharge is expected to
-        // spend the selected level's cost only when it returns true.
+        // spend the next level's cost only when it returns true.
         if (ChargeManager.Instance.Disabled || ChargeManager.Instance.TryToUseCharge(
-                LevelManager.Instance.CurrentlySelectedLevel.Data.Cost))
+                LevelManager.Instance.GetNextLevel().Data.Cost))
         {
             GameManager.Instance.GamePaused = false;
             LevelManager.Instance.PlayNextLevel();

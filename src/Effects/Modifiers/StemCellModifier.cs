@@ -30,9 +30,8 @@ namespace Effects.Modifiers
 
             if (SugarDripAmountMultiplier.Enabled)
             {
-                // The multiplier is truncated before the multiplication, so 1.5 acts as 1 and 0.5
-                // sets the amount to 0.
-                stemCell.SugarGenerator.SugarDripAmount *= (int)SugarDripAmountMultiplier.Value;
+                // The product is truncated. With a multiplier of 1.5, 2 becomes 3.
+                stemCell.SugarGenerator.SugarDripAmount = (int)(stemCell.SugarGenerator.SugarDripAmount * SugarDripAmountMultiplier.Value);
             }
 
             if (SugarDripIntervalMultiplier.Enabled)
