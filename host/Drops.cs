@@ -20,7 +20,10 @@ public static partial class Scenes
     private static ItemDrop Drop<T>(string type, float share) where T : ItemDrop
     {
         GameObject prefab = EngineLoop.CreatePrefab(type + "Drop");
-        prefab.AddComponent<SphereCollider>().radius = 0.6f;
+        // Floating over the hex, above a wall standing there.
+        SphereCollider collider = prefab.AddComponent<SphereCollider>();
+        collider.center = new Vector3(0f, 1.5f, 0f);
+        collider.radius = 0.6f;
         T drop = prefab.AddComponent<T>();
         drop.TypeIdentifier = type;
         drop.DropTypeSelectionChance = share;

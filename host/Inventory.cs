@@ -65,9 +65,10 @@ public static partial class Scenes
         view.ItemStabilityImage.gameObject.SetActive(false);
         ui.ItemPrefab = item;
 
-        UIIAP store = Add<UIIAP>("Store", screen);
+        // Awake with the splash, as the store answers there; its panel shows on the inventory screen.
+        UIIAP store = Add<UIIAP>("Store", inventory.transform);
         Button("StoreButton", screen, store.Open, "STORE");
-        store.Container = Panel("StorePanel", store.transform, false);
+        store.Container = Panel("StorePanel", screen, false);
         store.ContainerStoreProducts = Panel("StoreProducts", store.Container.transform);
         Button("StoreCloseButton", store.Container.transform, store.Close, "CLOSE");
         UIProduct product = EngineLoop.CreatePrefab("StoreProduct").AddComponent<UIProduct>();

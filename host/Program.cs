@@ -66,7 +66,7 @@ public static class Program
         switch (action[1])
         {
             case "click":
-                GameObject target = GameObject.Find(action[2]);
+                GameObject target = Target(action[2]);
                 if (target == null || !EventSystem.Click(target))
                 {
                     Console.WriteLine("Nothing to click named " + action[2]);
@@ -74,10 +74,17 @@ public static class Program
                 break;
             case "press":
             case "release":
-                GameObject pressed = GameObject.Find(action[2]);
+                GameObject pressed = Target(action[2]);
                 if (pressed == null || !(action[1] == "press" ? EventSystem.Press(pressed) : EventSystem.Release(pressed)))
                 {
                     Console.WriteLine("Nothing to " + action[1] + " named " + action[2]);
+                }
+                break;
+            case "move":
+                GameObject item = Target(action[2]);
+                if (item == null || !EventSystem.Drag(item, Target(action[3])))
+                {
+                    Console.WriteLine("Nothing to drag named " + action[2]);
                 }
                 break;
             case "swipe":
@@ -122,6 +129,10 @@ public static class Program
                 {
                     Console.WriteLine(enemy.name.Replace("(Clone)", "") + " at " + enemy.MyFlatHexPoint + (enemy.IsMarkedByAntibody ? ", marked" : "") + (enemy.Slowed ? ", slowed" : ""));
                 }
+                foreach (ItemDrop drop in UnityEngine.Object.FindObjectsOfType<ItemDrop>())
+                {
+                    Console.WriteLine(drop.TypeIdentifier + " drop at " + drop.transform.position.HexPointCoordinate());
+                }
                 foreach (Infection infection in EnemyContainer.Instance.Infections)
                 {
                     Console.WriteLine("Infection at " + infection.transform.position.HexPointCoordinate() + (infection.TargetedByNKCell ? ", targeted by an NK cell" : ""));
@@ -134,6 +145,18 @@ public static class Program
                 Console.WriteLine("Unknown action " + action[1]);
                 break;
         }
+    }
+
+    /// <summary>
+    /// The active object of that name, else the one whose label shows that text ('_' for a space); name:n is the n-th.
+    /// </summary>
+    private static GameObject Target(string name)
+    {
+        string[] parts = name.Split(':');
+        string text = parts[0].Replace('_', ' ');
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == parts[0]).Select(t => t.gameObject)
+            .Concat(UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text == text).Select(t => t.transform.parent.gameObject))
+            .Skip(parts.Length > 1 ? int.Parse(parts[1]) - 1 : 0).FirstOrDefault();
     }
 
     /// <summary>

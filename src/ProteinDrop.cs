@@ -11,7 +11,11 @@ public class ProteinDrop : ItemDrop
 
 	private void PickUpComplete (ProteinDrop drop, PlayerStatResponse response)
 	{
-		Singleton<ProteinManager>.Instance.Protein = response.ProteinAmount;
+		// A failed answer (the drop was gone from the server) leaves the protein.
+		if (response.OperationSuccess)
+		{
+			Singleton<ProteinManager>.Instance.Protein = response.ProteinAmount;
+		}
 		// Removed immediately, whether or not the response succeeded.
 		Destroy (gameObject);
 	}

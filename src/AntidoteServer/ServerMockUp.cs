@@ -76,6 +76,11 @@ namespace AntidoteServer
 			{
 				SiloProteinMax = siloProteinMax;
 			}
+
+			if (PlayerMaxLoadout == 0)
+			{
+				PlayerMaxLoadout = maxLoadout;
+			}
 		}
 
 		#region Calculations
@@ -128,6 +133,7 @@ namespace AntidoteServer
 
 			PlayerProtein = data.Protein;
 			PlayerProteinMax = data.ProteinMax;
+			PlayerMaxLoadout = data.LoadoutMax;
 			SiloProteinMax = data.SiloProteinMax;
 			SiloProteinRegenRateMultiplier = data.SiloProteinRegenMultiplier;
 			SiloLastCollect = data.SiloLastCollection;
