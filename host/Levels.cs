@@ -108,8 +108,10 @@ public static partial class Scenes
         Button("LoadoutEditButton", pause, menus.OpenLoadout, "LOADOUT");
         menus.SoundIcon = Button("PauseSoundButton", pause, menus.ToggleSound, "SOUND ON");
         menus.SoundsMutedIcon = Label("PauseSoundsMuted", pause, "SOUND OFF").gameObject;
+        menus.SoundsMutedIcon.SetActive(false);
         menus.MusicIcon = Button("PauseMusicButton", pause, menus.ToggleMusic, "MUSIC ON");
         menus.MusicMutedIcon = Label("PauseMusicMuted", pause, "MUSIC OFF").gameObject;
+        menus.MusicMutedIcon.SetActive(false);
         ChargeManagerUI charges = BuildChargeMenus(canvas);
         menus.OutOfChargesMenu = charges.BuyMenu;
         menus.GameWonMenuPrefab = GameWonMenu(charges.BuyMenu);
