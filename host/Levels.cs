@@ -17,20 +17,20 @@ public static partial class Scenes
 {
     private static void RegisterLevels()
     {
-        SceneManager.RegisterScene("Level01", () => BuildLevel(10f,
+        SceneManager.RegisterScene("Level01", () => BuildLevel(10f, BuildTutorial,
             PreBuilt(UnitNames.Monocyte, new FlatHexPoint(2, -1)),
             Spawner(new FlatHexPoint(6, -3),
                 Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
                 Wave(10f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f),
                 Wave(18f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f))));
-        SceneManager.RegisterScene("Level02", () => BuildLevel(10f,
+        SceneManager.RegisterScene("Level02", () => BuildLevel(10f, null,
             Spawner(new FlatHexPoint(6, -3),
                 Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
                 Wave(12f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 5, 1f)),
             Spawner(new FlatHexPoint(-6, 3),
                 Wave(8f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 4, 1f),
                 Wave(14f, Virus(EnemyUnitNames.VirusFlu, 1.5f, 2f, 10), 2, 2f))));
-        SceneManager.RegisterScene("Level03", () => BuildLevel(12f,
+        SceneManager.RegisterScene("Level03", () => BuildLevel(12f, null,
             Spawner(new FlatHexPoint(6, -3),
                 Wave(2f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 5, 1f),
                 Wave(14f, Bacteria(EnemyUnitNames.TheKingBacteria, 1f, 12f, 30, 3f), 1, 1f)),
@@ -42,7 +42,7 @@ public static partial class Scenes
     /// <summary>
     /// A level: the camera over the board, the stem cell at its centre, the spawners and the in-level menus.
     /// </summary>
-    private static void BuildLevel(float stemCellHealth, params Component[] placed)
+    private static void BuildLevel(float stemCellHealth, Action<Transform> tutorial, params Component[] placed)
     {
         Transform camera = Add<Camera>("Main Camera", null).transform;
         camera.position = new Vector3(0f, 20f, 0f);
@@ -121,6 +121,10 @@ public static partial class Scenes
         BuildUpgradeMenu(canvas);
         BuildSplats(canvas);
 
+        if (tutorial != null)
+        {
+            tutorial(canvas);
+        }
         Sounds(canvas.gameObject);
     }
 

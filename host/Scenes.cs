@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using Encyclopedia;
 using IAP;
 using IAP.Products;
 using Persistence;
@@ -59,14 +58,7 @@ public static partial class Scenes
 
         BuildInventory(store.StoreProducts);
 
-        GameObject encyclopedia = new GameObject("Encyclopedia");
-        encyclopedia.AddComponent<CanvasGroup>();
-        Transform panel = Panel("EncyclopediaPanel", encyclopedia.transform, false).transform;
-        UIEncyclopedia pages = encyclopedia.AddComponent<UIEncyclopedia>();
-        pages.FriendlyUnitsView = ListView("FriendlyUnitsView", panel);
-        pages.FriendlyUnitsItemContainer = pages.FriendlyUnitsView.transform.Find("Viewport").Find("Content");
-        pages.EnemyUnitsView = ListView("EnemyUnitsView", panel);
-        pages.ScrollItemsView = ListView("StoryView", panel);
+        BuildEncyclopedia();
 
         Transform canvas = new GameObject("SplashCanvas").transform;
         SplashScreen splash = canvas.gameObject.AddComponent<SplashScreen>();
