@@ -106,11 +106,13 @@ public static partial class Scenes
         Button("MenuButton", pause, menus.BackToMenu, "MENU");
         Button("PauseEncyclopediaButton", pause, menus.OpenEncyclopedia, "ENCYCLOPEDIA");
         Button("LoadoutEditButton", pause, menus.OpenLoadout, "LOADOUT");
-        menus.SoundIcon = Button("PauseSoundButton", pause, menus.ToggleSound, "SOUND ON");
-        menus.SoundsMutedIcon = Label("PauseSoundsMuted", pause, "SOUND OFF").gameObject;
+        Transform sound = Button("PauseSoundButton", pause, menus.ToggleSound).transform;
+        menus.SoundIcon = Label("PauseSoundOn", sound, "SOUND ON").gameObject;
+        menus.SoundsMutedIcon = Label("PauseSoundsMuted", sound, "SOUND OFF").gameObject;
         menus.SoundsMutedIcon.SetActive(false);
-        menus.MusicIcon = Button("PauseMusicButton", pause, menus.ToggleMusic, "MUSIC ON");
-        menus.MusicMutedIcon = Label("PauseMusicMuted", pause, "MUSIC OFF").gameObject;
+        Transform music = Button("PauseMusicButton", pause, menus.ToggleMusic).transform;
+        menus.MusicIcon = Label("PauseMusicOn", music, "MUSIC ON").gameObject;
+        menus.MusicMutedIcon = Label("PauseMusicMuted", music, "MUSIC OFF").gameObject;
         menus.MusicMutedIcon.SetActive(false);
         ChargeManagerUI charges = BuildChargeMenus(canvas);
         menus.OutOfChargesMenu = charges.BuyMenu;
@@ -191,6 +193,16 @@ public static partial class Scenes
         Button("DebugButton", debug, () => state.gameObject.SetActive(!state.gameObject.activeSelf), "DEBUG");
         Button("KillAllEnemies", debug, () => CheatManager.Instance.KillAllActiveEnemies(), "KILL ENEMIES");
         Button("UnlockUnits", debug, () => CheatManager.Instance.UnlockAllUnits(true), "UNLOCK UNITS");
+        Button("UnlockLevels", debug, () => CheatManager.Instance.UnlockAllLevels(true), "UNLOCK LEVELS");
+        Button("InfiniteCharges", debug, () => CheatManager.Instance.InfiniteCharges(true), "INFINITE CHARGES");
+        Button("NegativeSugar", debug, () => CheatManager.Instance.AllowNegativeSugar(true), "NEGATIVE SUGAR");
+        Button("StemCellHealth", debug, () => CheatManager.Instance.SetStemcellHealth(100f), "STEM CELL 100");
+        Button("KillAllFriendlies", debug, () => CheatManager.Instance.KillAllFriendlies(), "KILL FRIENDLIES");
+        Button("FastSpeed", debug, () => CheatManager.Instance.SetGameSpeed(4f), "SPEED 4");
+        Button("NormalSpeed", debug, () => CheatManager.Instance.SetGameSpeed(1f), "SPEED 1");
+        Button("FastWalls", debug, () => CheatManager.Instance.FastCellWallProduction(true), "FAST WALLS");
+        Button("LagOn", debug, () => CheatManager.Instance.SetLagAmount(true, 5), "LAG");
+        Button("LagOff", debug, () => CheatManager.Instance.SetLagAmount(false, 0), "NO LAG");
     }
 
     /// <summary>

@@ -43,6 +43,8 @@ public static partial class Scenes
         manager.AddComponent<SFXManager>().AudioSourceGameObjectTemplate = EngineLoop.CreatePrefab("Sound").AddComponent<AudioSource>();
         manager.AddComponent<CheatManager>();
         manager.AddComponent<AchievementManager>();
+        manager.AddComponent<FrameCounter>();
+        manager.AddComponent<QualityManager>();
         Set(manager.AddComponent<UpgradeManager>(), "units", Units());
         IAPManager store = manager.AddComponent<IAPManager>();
         store.EnergyStoreProducts = ScriptableObject.CreateInstance<StoreProductList>();

@@ -23,8 +23,8 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// As a new run of the game: the engine starts afresh, and the game's static events forget the
-    /// objects of the last run and the saved data is read again.
+    /// As a new run of the game: the engine starts afresh, the game's static events forget the objects of the last
+    /// run, its plain classes' instances are made anew and the saved data is read again.
     /// </summary>
     protected void Restart()
     {
@@ -36,6 +36,11 @@ public abstract class GameTest : IDisposable
                 if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !type.ContainsGenericParameters && field.GetValue(null) is Delegate handlers)
                 {
                     field.SetValue(null, handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object)).Aggregate((Delegate)null, Delegate.Combine));
+                }
+                else if (field.FieldType == type && type.IsClass && !field.IsInitOnly && !typeof(UnityEngine.Object).IsAssignableFrom(type))
+                {
+                    // A plain class's lazy instance (the sugar bank, the time modifiers, ...) starts afresh.
+                    field.SetValue(null, null);
                 }
             }
         }
