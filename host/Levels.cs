@@ -17,26 +17,27 @@ public static partial class Scenes
 {
     private static void RegisterLevels()
     {
-        SceneManager.RegisterScene("Level01", () => BuildLevel(10f, BuildTutorial,
-            PreBuilt(UnitNames.Monocyte, new FlatHexPoint(2, -1)),
-            Spawner(new FlatHexPoint(6, -3),
-                Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
-                Wave(10f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f),
-                Wave(18f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1f))));
-        SceneManager.RegisterScene("Level02", () => BuildLevel(10f, null,
-            Spawner(new FlatHexPoint(6, -3),
-                Wave(2f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 4, 1.5f),
-                Wave(12f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 5, 1f)),
-            Spawner(new FlatHexPoint(-6, 3),
-                Wave(8f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 4, 1f),
-                Wave(14f, Virus(EnemyUnitNames.VirusFlu, 1.5f, 2f, 10), 2, 2f))));
-        SceneManager.RegisterScene("Level03", () => BuildLevel(12f, null,
-            Spawner(new FlatHexPoint(6, -3),
-                Wave(2f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 5, 1f),
-                Wave(14f, Bacteria(EnemyUnitNames.TheKingBacteria, 1f, 12f, 30, 3f), 1, 1f)),
-            Spawner(new FlatHexPoint(0, -6),
-                Wave(6f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 6, 1f),
-                Wave(12f, Allergen(2.5f, 1f, 3), 4, 1f))));
+        // One prefab an enemy type a level: the wave indicator tells a type's first wave by its prefab.
+        SceneManager.RegisterScene("Level01", () =>
+        {
+            Enemy salmonella = Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5);
+            BuildLevel(10f, BuildTutorial,
+                PreBuilt(UnitNames.Monocyte, new FlatHexPoint(2, -1)),
+                Spawner(new FlatHexPoint(6, -3), Wave(2f, salmonella, 4, 1.5f), Wave(10f, salmonella, 4, 1f), Wave(18f, salmonella, 4, 1f)));
+        });
+        SceneManager.RegisterScene("Level02", () =>
+        {
+            Enemy salmonella = Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5);
+            BuildLevel(10f, null,
+                Spawner(new FlatHexPoint(6, -3), Wave(2f, salmonella, 4, 1.5f), Wave(12f, salmonella, 5, 1f)),
+                Spawner(new FlatHexPoint(-6, 3), Wave(8f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 4, 1f), Wave(14f, Virus(EnemyUnitNames.VirusFlu, 1.5f, 2f, 10), 2, 2f)));
+        });
+        SceneManager.RegisterScene("Level03", () =>
+        {
+            BuildLevel(12f, null,
+                Spawner(new FlatHexPoint(6, -3), Wave(2f, Bacteria(EnemyUnitNames.Cholera, 3f, 2f, 8), 5, 1f), Wave(14f, Bacteria(EnemyUnitNames.TheKingBacteria, 1f, 12f, 30, 3f), 1, 1f)),
+                Spawner(new FlatHexPoint(0, -6), Wave(6f, Bacteria(EnemyUnitNames.Salmonella, 2f, 3f, 5), 6, 1f), Wave(12f, Allergen(2.5f, 1f, 3), 4, 1f)));
+        });
     }
 
     /// <summary>
@@ -93,6 +94,7 @@ public static partial class Scenes
         Set(walls, "wallProgressSpinner", Add<Image>("WallSpinner", walls.transform));
         GameObject page = EngineLoop.CreatePrefab("EncyclopediaLink");
         EncyclopediaLink link = page.AddComponent<EncyclopediaLink>();
+        link.OnlyShowOnce = true;
         link.Image = page.AddComponent<Image>();
         page.AddComponent<Button>().onClick.AddListener(link.ButtonPressed);
         Add<HorizontalLayoutGroup>("EncyclopediaButtons", overlay).gameObject.AddComponent<UIEncyclopaediaButtonStrip>().ButtonPrefab = page;

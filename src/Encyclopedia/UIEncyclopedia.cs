@@ -508,11 +508,7 @@ namespace Encyclopedia
             // Pages already seen are unlocked as well as pages already unlocked.
             ObservableList<PageNames> seenPages = AntidoteData.Instance.EncyclopediaData.SeenPages;
 
-            // This mutates the saved SeenPages list itself, appending every unlocked page, which
-            // may repeat entries already there.
-            seenPages.AddRange(AntidoteData.Instance.EncyclopediaData.UnlockedPages);
-
-            foreach ( PageNames unlockedPage in seenPages )
+            foreach ( PageNames unlockedPage in seenPages.Union(AntidoteData.Instance.EncyclopediaData.UnlockedPages).ToList() )
             {
                 UnlockPage( unlockedPage );
             }
