@@ -176,7 +176,7 @@ public static class Program
     private static void PrintTexts()
     {
         Console.WriteLine("-- Texts on screen --");
-        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0))
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0 && !Canvas.Hides(t.gameObject)))
         {
             Console.WriteLine(text.name + ": " + text.text);
         }

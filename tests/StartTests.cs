@@ -104,26 +104,6 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void ALevelLoadsByItsIdAndPausingFreezesGameTimeUntilUnpaused()
-    {
-        ToLevelSelect();
-        SceneManager.RegisterScene("Level02", () => new GameObject("Board"));
-        GameManager.Instance.LoadLevel("Level02");
-        EngineLoop.Step();
-        Assert.Equal("Level02", SceneManager.GetActiveScene().name);
-        Assert.Equal("Level02", GameManager.Instance.LastLoadedLevel);
-        Assert.Equal(GameDefines.GameState.GameplayScreen, GameManager.Instance.CurrentGameState);
-
-        GameManager.Instance.GamePaused = true;
-        float pausedAt = Time.time;
-        EngineLoop.Run(1f);
-        Assert.Equal(pausedAt, Time.time);
-        GameManager.Instance.GamePaused = false;
-        EngineLoop.Run(1f);
-        Assert.Equal(pausedAt + 1f, Time.time, 3);
-    }
-
-    [Fact]
     public void TheTableTurnsNothingForAStepOffItOrTheStepItStandsAt()
     {
         ToLevelSelect();

@@ -47,8 +47,10 @@ namespace UnityEngine
         /// PlayerPrefs read from the path (null: env PLAYERPREFS_PATH, else "PlayerPrefs.json" in the working folder).</summary>
         public static void Reset(string playerPrefsPath = null)
         {
-            foreach (GameObject go in s_objects.ToArray())
-                if (!go.m_destroyed && ReferenceEquals(go.m_transform.m_parent, null)) DestroyTree(go, true);
+            // The loaded scene goes first, then what DontDestroyOnLoad kept.
+            foreach (bool kept in new[] { false, true })
+                foreach (GameObject go in s_objects.ToArray())
+                    if (!go.m_destroyed && go.m_keep == kept && ReferenceEquals(go.m_transform.m_parent, null)) DestroyTree(go, true);
             foreach (GameObject go in s_objects)
             {
                 go.m_destroyed = true;

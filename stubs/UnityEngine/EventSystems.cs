@@ -125,7 +125,7 @@ namespace UnityEngine.EventSystems
 
         private static GameObject HandlerObject<T>(GameObject go)
         {
-            if (go == null || !go.activeInHierarchy)
+            if (go == null || !go.activeInHierarchy || Canvas.Hides(go))
             {
                 return null;
             }
