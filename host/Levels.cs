@@ -234,8 +234,11 @@ public static partial class Scenes
             {
                 BuyUpgrade buy = Add<BuyUpgrade>("Buy" + unit, buttons);
                 buy.MyUnit = unit;
-                Button(unit + "Button", buy.transform, buy.OnClick, unit.ToString().ToUpper());
-                buy.LockedIndicator = Label(unit + "Locked", buy.transform, "LOCKED").gameObject;
+                // A locked unit's button is covered by the lock, which flashes it.
+                FlashButtonColor flash = Button(unit + "Button", buy.transform, buy.OnClick, unit.ToString().ToUpper()).AddComponent<FlashButtonColor>();
+                flash.TargetButton = flash.GetComponent<Button>();
+                flash.FlashColor = Color.red;
+                buy.LockedIndicator = Button(unit + "Locked", buy.transform, flash.Flash, "LOCKED");
                 SugarSpinner spinner = Panel(unit + "Sugar", buy.transform, false).AddComponent<SugarSpinner>();
                 spinner.Fill = spinner.gameObject.AddComponent<Image>();
                 spinner.Missing = Label(unit + "SugarMissing", spinner.transform);

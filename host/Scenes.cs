@@ -247,7 +247,9 @@ public static partial class Scenes
     /// </summary>
     private static GameObject Button(string name, Transform parent, UnityAction onClick, string label = null)
     {
-        Button button = Add<Image>(name, parent).gameObject.AddComponent<Button>();
+        Image image = Add<Image>(name, parent);
+        Button button = image.gameObject.AddComponent<Button>();
+        button.targetGraphic = image;
         button.onClick.AddListener(onClick);
         if (label != null)
         {

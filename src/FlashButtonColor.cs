@@ -58,6 +58,8 @@ public class FlashButtonColor : MonoBehaviour
             yield return null;
         }
 
+        // The fading half never quite reaches the button colour, so it is put back.
+        SetColor(ButtonColor);
         yield return null;
     }
 

@@ -91,6 +91,9 @@ public class PlacingTests : GameTest
         Tap(Hex(Other));
         Assert.True(Shown("M2MacrophageLocked"));
         Click("M2MacrophageButton");
+        Click("M2MacrophageLocked");
+        EngineLoop.Run(1f);
+        Assert.Equal(Color.white, GameObject.Find("M2MacrophageButton").GetComponent<Image>().color);
         CellWall wall = Grid(Other).AntidoteObject.GetComponent<CellWall>();
         Assert.Equal(UnitNames.Monocyte, wall.CurrentState.Identifier);
 
