@@ -1,4 +1,3 @@
-using System.Linq;
 using IAP;
 using UnityEngine;
 using UnityEngine.Events;

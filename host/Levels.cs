@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Effects.Levels;
@@ -41,7 +40,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A level: the camera over the board, the stem cell at its centre, the spawners and the in-level menus.
+    /// A level: the camera over the board, the stem cell at its centre and the in-level menus, beside what the caller has
+    /// placed (its spawners and pre-built units); the tutorial, when given, adds its scripts to the menus' canvas.
     /// </summary>
     private static void BuildLevel(float stemCellHealth, Action<Transform> tutorial, params Component[] placed)
     {

@@ -1,9 +1,7 @@
 using Persistence;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>

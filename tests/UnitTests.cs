@@ -1,4 +1,3 @@
-using System.Linq;
 using Gamelogic.Grids;
 using UnityEngine;
 using Xunit;
