@@ -185,11 +185,12 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The debug menu: a button shows the win and lose state, and the cheats' handlers.
+    /// The debug menu, gone from a player's build: a button shows the win and lose state, and the cheats' handlers.
     /// </summary>
     private static void BuildDebugMenu(Transform overlay)
     {
         Transform debug = Panel("DebugMenu", overlay).transform;
+        debug.gameObject.AddComponent<FailsafeDebugDestructor>();
         DebugUI state = Add<DebugUI>("DebugState", debug);
         state.TextField = state.gameObject.AddComponent<Text>();
         Button("DebugButton", debug, () => state.gameObject.SetActive(!state.gameObject.activeSelf), "DEBUG");

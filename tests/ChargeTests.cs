@@ -24,6 +24,7 @@ public class ChargeTests : GameTest
     [Fact]
     public void TheNextLevelFromTheWonMenuSpendsTheNextLevelsCost()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level02");
         LevelManager.Instance.SelectLevel(1);
         foreach (float at in new[] { 10f, 15f, 21.5f })

@@ -8,8 +8,16 @@ using Object = UnityEngine.Object;
 public class CheatTests : GameTest
 {
     [Fact]
+    public void APlayersBuildHasNoDebugMenu()
+    {
+        Play("Level01");
+        Assert.False(Shown("DebugMenu") || Shown("DebugButton"));
+    }
+
+    [Fact]
     public void EachDebugHandlerDoesWhatItSays()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level01");
         RunTo(2f);
         Click("InfiniteCharges");
@@ -48,6 +56,7 @@ public class CheatTests : GameTest
     [Fact]
     public void TheQualityStepsDownWhileTheFrameRateStaysLowAndIsSaved()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level01");
         Click("FastSpeed");
         EngineLoop.Run(4f);

@@ -77,6 +77,7 @@ public class LevelTests : GameTest
     [Fact]
     public void ClearingTheLastWaveWinsAfterTheDelayWithTheScoreSavedAndTheNextLevelUnlocked()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level01");
         string log = Output(() =>
         {
@@ -104,6 +105,7 @@ public class LevelTests : GameTest
     [Fact]
     public void TheWonMenuReplaysForAChargeAfterAskingAndPlaysTheNextLevel()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level01");
         Win(true);
         int charges = ChargeManager.Instance.AmountOfCharge;
@@ -208,6 +210,7 @@ public class LevelTests : GameTest
     [Fact]
     public void ALossReplacesAPendingWin()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level01");
         Win(false);
         StemCell.CurrentStemCell.GetComponent<HealthSystem>().DamageFriendly(100f);

@@ -82,6 +82,7 @@ public class PlacingTests : GameTest
     [Fact]
     public void ALockedUnitStaysLockedUnlessTheCheatUnlocksItAndAWallTakesTwoUpgrades()
     {
+        Debug.MakeDevelopmentBuildForTest();
         Play("Level02");
         RunTo(2f);
         SugarBank.Instance.SetSugarAmount(100);

@@ -69,6 +69,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Application.platform = RuntimePlatform.LinuxPlayer;
+            Debug.isDebugBuild = false;
             SceneManager.ResetState();
             Input.ResetState();
             Random.Reseed();

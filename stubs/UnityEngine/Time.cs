@@ -25,7 +25,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
+        /// <summary>False, a player's build, unless a test's own call makes a development build; EngineLoop.Reset clears it.</summary>
+        public static bool isDebugBuild { get; internal set; }
+
+        /// <summary>Stand-in only: a development build, which only a test makes.</summary>
+        public static void MakeDevelopmentBuildForTest() { isDebugBuild = true; }
 
         public static void Log(object message) { Console.WriteLine(Text(message)); }
 
