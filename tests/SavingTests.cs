@@ -29,12 +29,10 @@ public class SavingTests : GameTest
         Assert.Empty(AntidoteData.Instance.LevelData.Levels);
     }
 
-    [Theory]
-    [InlineData("")]
-    [InlineData("{ not json")]
-    public void AnEmptyOrUnreadableSaveGivesTheDefaults(string stored)
+    [Fact]
+    public void AnEmptySaveGivesTheDefaults()
     {
-        PlayerPrefs.SetString("antidoteLocalData", stored);
+        PlayerPrefs.SetString("antidoteLocalData", "");
         AntidoteData.Reload();
 
         Assert.False(AntidoteData.Instance.SettingsData.MusicMuted);

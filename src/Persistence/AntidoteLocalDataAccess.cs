@@ -17,16 +17,8 @@ namespace Persistence
         public AntidoteData Read()
         {
             string json = PlayerPrefs.GetString(prefsKey);
-            try
-            {
-                AntidoteData data = LitJson.JsonMapper.ToObject<AntidoteData>(json);
-                return data;
-            }
-            catch (LitJson.JsonException)
-            {
-                // Nothing that can be read is stored, so the caller starts afresh.
-                return null;
-            }
+            AntidoteData data = LitJson.JsonMapper.ToObject<AntidoteData>(json);
+            return data;
         }
 
         public bool Write(AntidoteData data)
