@@ -5,17 +5,17 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason
     {
         PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        UserCancelled, PaymentDeclined, DuplicateTransaction
     }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
     public interface IStoreListener
     {
@@ -31,8 +31,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IPurchasingModule { }
@@ -46,64 +44,50 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+        public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
 
     public sealed class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
+        internal ProductDefinition(string id) { this.id = id; }
 
         public string id { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public sealed class ProductMetadata
     {
-        public string localizedPriceString { get; internal set; }
-        public string localizedTitle { get; internal set; }
-        public string localizedDescription { get; internal set; }
+        /// <summary>Every product costs the same made-up price.</summary>
+        public string localizedPriceString { get { return "$1.99"; } }
     }
 
     public sealed class Product
     {
-        internal Product(ProductDefinition definition, bool available)
+        internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            availableToPurchase = available;
-            string price;
-            metadata = new ProductMetadata
-            {
-                localizedPriceString = StandInStore.Prices.TryGetValue(definition.id, out price) ? price : "$1.99",
-                localizedTitle = definition.id,
-                localizedDescription = ""
-            };
+            metadata = new ProductMetadata();
         }
 
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
-        public bool availableToPurchase { get; private set; }
+        /// <summary>Every product the store was given can be bought.</summary>
+        public bool availableToPurchase { get { return true; } }
 
         /// <summary>Only a product a test marked bought has a receipt.</summary>
         public bool hasReceipt { get { return StandInStore.IsBought(definition.id); } }
-        public string receipt { get { return hasReceipt ? "{\"Store\":\"StandInStore\",\"Payload\":\"" + definition.id + "\"}" : null; } }
     }
 
     public sealed class ProductCollection
     {
-        internal ProductCollection(Product[] all) { this.all = all; }
+        readonly Product[] all;
 
-        public Product[] all { get; private set; }
+        internal ProductCollection(Product[] all) { this.all = all; }
 
         public Product WithID(string id) { return all.FirstOrDefault(p => p.definition.id == id); }
     }
@@ -117,18 +101,15 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        /// <summary>Answers the listener on the next frame: failed if a test asks so or there are no products, else initialised.</summary>
+        /// <summary>Answers the listener on the next frame: failed if a test asks so, else initialised.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             StandInStore.NextFrame(() =>
             {
                 if (StandInStore.FailInitializationForTest) listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
-                else if (builder.products.Count == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                else listener.OnInitialized(new Controller(listener, builder.products.Select(d => new Product(d, true)).ToArray()), new Extensions());
+                else listener.OnInitialized(new Controller(listener, builder.products.Select(d => new Product(d)).ToArray()), null);
             });
         }
-
-        sealed class Extensions : IExtensionProvider { }
 
         sealed class Controller : IStoreController
         {
@@ -142,33 +123,22 @@ namespace UnityEngine.Purchasing
 
             public ProductCollection products { get; private set; }
 
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(products.WithID(productId) ?? new Product(new ProductDefinition(productId, ProductType.Consumable), false));
-            }
-
             /// <summary>On the next frame: a marked product goes to ProcessPurchase, any other is declined.</summary>
             public void InitiatePurchase(Product product)
             {
                 StandInStore.NextFrame(() =>
                 {
-                    if (!product.availableToPurchase) listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    else if (product.hasReceipt) listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    if (product.hasReceipt) listener.ProcessPurchase(new PurchaseEventArgs(product));
                     else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 });
             }
-
-            public void ConfirmPendingPurchase(Product product) { }
         }
     }
 
-    /// <summary>Stand-in only: the store's made-up prices and a test's control over it.</summary>
+    /// <summary>Stand-in only: a test's control over the store.</summary>
     public static class StandInStore
     {
         static readonly HashSet<string> bought = new HashSet<string>();
-
-        /// <summary>Price strings by product id; a product not listed costs "$1.99".</summary>
-        public static readonly Dictionary<string, string> Prices = new Dictionary<string, string>();
 
         /// <summary>While set, initialisation fails with PurchasingUnavailable.</summary>
         public static bool FailInitializationForTest;
