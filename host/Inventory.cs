@@ -113,20 +113,7 @@ public static partial class Scenes
     private static void DropTarget(string name, Transform parent, UnityAction onDrop, string label)
     {
         Image target = Add<Image>(name, parent);
-        target.gameObject.AddComponent<DropTrigger>().Dropped = onDrop;
+        target.gameObject.AddComponent<EventTrigger>().Drop.AddListener(onDrop);
         Label(name + "Label", target.transform, label);
-    }
-
-    /// <summary>
-    /// Unity's EventTrigger with a Drop entry, which the stand-in's EventTrigger lacks.
-    /// </summary>
-    private sealed class DropTrigger : MonoBehaviour, IDropHandler
-    {
-        internal UnityAction Dropped;
-
-        public void OnDrop(PointerEventData eventData)
-        {
-            Dropped();
-        }
     }
 }

@@ -14,14 +14,16 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
-    /// <summary>Plain stand-in of Unity's EventTrigger: a scene wires the pointer going down and up on the object to methods.</summary>
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    /// <summary>Plain stand-in of Unity's EventTrigger: a scene wires the pointer going down and up, and a drop, on the object to methods.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDropHandler
     {
         public Events.UnityEvent PointerDown = new Events.UnityEvent();
         public Events.UnityEvent PointerUp = new Events.UnityEvent();
+        public Events.UnityEvent Drop = new Events.UnityEvent();
 
         public void OnPointerDown(PointerEventData eventData) { PointerDown.Invoke(); }
         public void OnPointerUp(PointerEventData eventData) { PointerUp.Invoke(); }
+        public void OnDrop(PointerEventData eventData) { Drop.Invoke(); }
     }
 
     public struct RaycastResult
