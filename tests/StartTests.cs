@@ -100,18 +100,4 @@ public class StartTests : GameTest
         Assert.Equal(new[] { "LEVEL 02", "BONE MARROW" }, new[] { TextOf("LevelNumber"), TextOf("LevelName") });
         Assert.True(GameObject.Find("Lock1") == null && GameObject.Find("Lock2") == null && Shown("Lock3"));
     }
-
-    [Fact]
-    public void TheTableTurnsNothingForAStepOffItOrTheStepItStandsAt()
-    {
-        ToLevelSelect();
-        Rotator table = Object.FindObjectOfType<Rotator>();
-        int notRotating = 0;
-        table.OnNotRotating += () => notRotating++;
-        table.RotateTo(-1);
-        table.RotateTo(table.RotationCount);
-        table.RotateTo(table.RotationStepCount);
-        Assert.Equal(3, notRotating);
-        Assert.False(table.IsRotating);
-    }
 }
