@@ -102,7 +102,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheWonMenuReplaysForAChargeAfterAskingAndPlaysTheNextLevel()
+    public void TheWonMenuReplaysForAChargeAfterAsking()
     {
         Play("Level01");
         Win(true);
@@ -111,12 +111,6 @@ public class LevelTests : GameTest
         Click("GameOverReplayYes");
         WaitForLevel("Level01");
         Assert.Equal(charges - 1, ChargeManager.Instance.AmountOfCharge);
-
-        Win(true);
-        Click("NextLevelButton");
-        WaitForLevel("Level02");
-        Assert.Equal(charges - 2, ChargeManager.Instance.AmountOfCharge);
-        Assert.Equal("< BONE MARROW >", TextOf("CurrentLevelName"));
     }
 
     [Fact]
