@@ -64,6 +64,7 @@ public static partial class Scenes
 
         Transform canvas = new GameObject("SplashCanvas").transform;
         SplashScreen splash = canvas.gameObject.AddComponent<SplashScreen>();
+        canvas.gameObject.AddComponent<Button>().onClick.AddListener(splash.NextSlide);
         splash.SplashImages.Add(new SplashPanel { SplashElement = Label("StudioPanel", canvas, "A STUDIO PRESENTS").gameObject, ShowDuration = 1f });
         splash.SplashImages.Add(new SplashPanel { SplashElement = Label("TitlePanel", canvas, "THE IMMUNE DEFENCE").gameObject, ShowDuration = 1f });
         splash.FinalPanel = Panel("FinalPanel", canvas, false);

@@ -23,8 +23,11 @@ public class StartTests : GameTest
         Assert.Equal(Scenes.LevelSelect, SceneManager.GetActiveScene().name);
 
         Restart();
+        Load(Scenes.First);
         EngineLoop.Run(0.5f);
         Assert.False(Shown("PPrefsNotice"));
+        Click("StudioPanel");
+        Assert.True(Shown("TitlePanel") && !Shown("StudioPanel"));
     }
 
     [Fact]
