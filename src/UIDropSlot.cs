@@ -140,7 +140,7 @@ public class UIDropSlot : MonoBehaviour, IDropHandler {
 			return true;
 		}
 
-		// Complexity is refreshed only when insertion fails for lack of space.
+		// A move refreshes complexity through InventoryManager's change; a slot without space refreshes it here.
 		Singleton<UIInventory>.Instance.UpdateComplexity();
 
 		return false;

@@ -88,7 +88,7 @@ public class UIInventory : Singleton<UIInventory>
 
     private void Instance_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        if (e.PropertyName == nameof(InventoryManager.MaximumLoadoutComplexity))
+        if (e.PropertyName == nameof(InventoryManager.MaximumLoadoutComplexity) || e.PropertyName == nameof(InventoryManager.CurrentLoadoutComplexity))
         {
             UpdateComplexity();
         }

@@ -37,6 +37,7 @@ public class InventoryTests : GameTest
 
         Assert.True(EventSystem.Drag(GameObject.Find("LoadoutSlot(Clone)").GetComponentInChildren<UIItem>().gameObject, Slots("BackpackSlot(Clone)").Last()));
         Assert.Equal(3, InventoryManager.Instance.Loadout.Count);
+        Assert.Equal(InventoryManager.Instance.CurrentLoadoutComplexity + " / 15", TextOf("ComplexityValue"));
         Assert.True(EventSystem.Click(Item("Lysozyme")));
         Assert.Equal("Lysozyme", TextOf("InfoName"));
         Assert.StartsWith("• Fine quality.", TextOf("InfoStats"));
