@@ -174,10 +174,6 @@ public static partial class Scenes
         ui.PurchaseButton = ui.BuyButton.ButtonElement;
         ui.PurchaseButtonText = Label("PurchaseButtonText", ui.BuyMenu.transform);
         Button("WaitButton", ui.BuyMenu.transform, ui.OnChargesMenuExit, "WAIT");
-        ui.ConfirmationTitle = Label("ConfirmationTitle", ui.BuyMenu.transform, "PURCHASE FAILED");
-        ui.ConfirmationTitle.gameObject.SetActive(false);
-        ui.ConfirmationText = Label("ConfirmationText", ui.BuyMenu.transform);
-        ui.ConfirmationText.gameObject.SetActive(false);
         ui.HamsterTapMenu = Panel("HamsterTapMenu", ui.transform);
         ui.BuyButtonOnHamsterTap = Product("HamsterBuyButton", ui.HamsterTapMenu.transform);
         Button("HamsterWaitButton", ui.HamsterTapMenu.transform, ui.OnChargesMenuExit, "WAIT");
@@ -185,6 +181,10 @@ public static partial class Scenes
         Label("ThankYouText", ui.BoughtMenu.transform, "THANK YOU! UNLIMITED CHARGE");
         Button("ThankYouOk", ui.BoughtMenu.transform, ui.OnExit, "OK");
         ui.HackButton = Panel("MenuBlocker", ui.transform);
+        ui.ConfirmationTitle = Label("ConfirmationTitle", ui.HackButton.transform, "PURCHASE FAILED");
+        ui.ConfirmationTitle.gameObject.SetActive(false);
+        ui.ConfirmationText = Label("ConfirmationText", ui.HackButton.transform);
+        ui.ConfirmationText.gameObject.SetActive(false);
         ui.Alert = Add<UIAlert>("Alert", ui.transform);
         ui.Alert.Container = Panel("AlertContainer", ui.Alert.transform, false);
         ui.Alert.TitleText = Label("AlertTitle", ui.Alert.Container.transform);

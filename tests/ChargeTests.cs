@@ -58,4 +58,14 @@ public class ChargeTests : GameTest
         EngineLoop.Step();
         Assert.True(ChargeManager.Instance.Disabled && Shown("ThankYouMenu"));
     }
+
+    [Fact]
+    public void TheHamstersOfferShowsWhyAnUnpaidPurchaseFailed()
+    {
+        ToLevelSelect();
+        Click("Hamster");
+        Click("HamsterBuyButtonButton");
+        EngineLoop.Step();
+        Assert.Equal("PURCHASE FAILED", TextOf("ConfirmationTitle"));
+    }
 }
