@@ -64,6 +64,7 @@ public static partial class Scenes
 
         Transform canvas = new GameObject("SplashCanvas").transform;
         SplashScreen splash = canvas.gameObject.AddComponent<SplashScreen>();
+        canvas.gameObject.AddComponent<Button>().onClick.AddListener(splash.NextSlide);
         splash.SplashImages.Add(new SplashPanel { SplashElement = Label("StudioPanel", canvas, "A STUDIO PRESENTS").gameObject, ShowDuration = 1f });
         splash.SplashImages.Add(new SplashPanel { SplashElement = Label("TitlePanel", canvas, "THE IMMUNE DEFENCE").gameObject, ShowDuration = 1f });
         splash.FinalPanel = Panel("FinalPanel", canvas, false);
@@ -173,10 +174,6 @@ public static partial class Scenes
         ui.PurchaseButton = ui.BuyButton.ButtonElement;
         ui.PurchaseButtonText = Label("PurchaseButtonText", ui.BuyMenu.transform);
         Button("WaitButton", ui.BuyMenu.transform, ui.OnChargesMenuExit, "WAIT");
-        ui.ConfirmationTitle = Label("ConfirmationTitle", ui.BuyMenu.transform, "PURCHASE FAILED");
-        ui.ConfirmationTitle.gameObject.SetActive(false);
-        ui.ConfirmationText = Label("ConfirmationText", ui.BuyMenu.transform);
-        ui.ConfirmationText.gameObject.SetActive(false);
         ui.HamsterTapMenu = Panel("HamsterTapMenu", ui.transform);
         ui.BuyButtonOnHamsterTap = Product("HamsterBuyButton", ui.HamsterTapMenu.transform);
         Button("HamsterWaitButton", ui.HamsterTapMenu.transform, ui.OnChargesMenuExit, "WAIT");
@@ -184,6 +181,10 @@ public static partial class Scenes
         Label("ThankYouText", ui.BoughtMenu.transform, "THANK YOU! UNLIMITED CHARGE");
         Button("ThankYouOk", ui.BoughtMenu.transform, ui.OnExit, "OK");
         ui.HackButton = Panel("MenuBlocker", ui.transform);
+        ui.ConfirmationTitle = Label("ConfirmationTitle", ui.HackButton.transform, "PURCHASE FAILED");
+        ui.ConfirmationTitle.gameObject.SetActive(false);
+        ui.ConfirmationText = Label("ConfirmationText", ui.HackButton.transform);
+        ui.ConfirmationText.gameObject.SetActive(false);
         ui.Alert = Add<UIAlert>("Alert", ui.transform);
         ui.Alert.Container = Panel("AlertContainer", ui.Alert.transform, false);
         ui.Alert.TitleText = Label("AlertTitle", ui.Alert.Container.transform);
