@@ -42,11 +42,14 @@ public class FrameCounter : MonoBehaviour
 			// Warm-up collects Smoothing + 1 samples, and the list then stays at that length.
 			if(records.Count > Smoothing)
 				warmed = true;
-			return;
+			else
+				return;
 		}
-
-		records.RemoveAt(0);
-		records.Add(Time.deltaTime);
+		else
+		{
+			records.RemoveAt(0);
+			records.Add(Time.deltaTime);
+		}
 
 		var total = 0f;
 		foreach(var record in records)

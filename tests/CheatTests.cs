@@ -58,6 +58,9 @@ public class CheatTests : GameTest
     {
         Debug.MakeDevelopmentBuildForTest();
         Play("Level01");
+        // At the host's steady frame rate the warmed-up counter keeps the highest quality.
+        Assert.True(GameManager.Instance.GetComponent<FrameCounter>().Warmed);
+        Assert.Equal(5, QualitySettings.GetQualityLevel());
         Click("FastSpeed");
         EngineLoop.Run(4f);
         int quality = QualitySettings.GetQualityLevel();
