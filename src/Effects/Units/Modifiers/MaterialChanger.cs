@@ -13,21 +13,21 @@ namespace Effects.Units.Modifiers
 		[HideInInspector]
 		public SkinnedMeshRenderer modifierRenderer;
 
-		public bool sharedMaterial = true;
+		public bool sharedMaterial = false;
 		
 		public Material HardeningMaterial
 		{
 			get
 			{
-				// While sharedMaterial is true, every unit gets the same asset material, and
-				// SetTexture below changes it for all of them.
-				if (sharedMaterial)
+				// Once sharedMaterial is true, every later read returns the same material, and
+				// SetTexture below changes it for every unit that uses it. No material means no copy.
+				if (sharedMaterial || hardeningMaterial == null)
 				{
 					return hardeningMaterial;
 				}
 				
-				// Copies the material once and then sets the flag, so later reads return this copy
-				// instead of making a new one.
+				// By default each modifier copies the material once and then sets the flag, so
+				// later reads return this copy instead of making a new one.
 				hardeningMaterial = new Material(hardeningMaterial);
 				sharedMaterial = true;
 				
@@ -46,9 +46,9 @@ namespace Effects.Units.Modifiers
 			{
 				// One slot larger than the current set, so the hardening material goes on as an
 				// extra layer on top of the existing ones.
-				var newMaterials = new Material[modifierRenderer.materials.Length + 1];
+				var newMaterials = new Material[modifierRenderer.sharedMaterials.Length + 1];
 
-				for (var i = 0; i < modifierRenderer.materials.Length; i++)
+				for (var i = 0; i < modifierRenderer.sharedMaterials.Length; i++)
 				{
 					newMaterials[i] = modifierRenderer.sharedMaterials[i];
 				}
@@ -59,7 +59,7 @@ namespace Effects.Units.Modifiers
 				// of them has it.
 				material.SetTexture("_Mask", modifierRenderer.sharedMaterials.Where(x => x.HasProperty("_BaseTexture")).First().GetTexture("_BaseTexture"));
 				
-				newMaterials[modifierRenderer.materials.Length] = material;
+				newMaterials[modifierRenderer.sharedMaterials.Length] = material;
 
 				modifierRenderer.sharedMaterials = newMaterials;
 			}
