@@ -48,7 +48,7 @@ public class Bacteria : Enemy, IKillable
             if (blobKeyIndex == -1)
             {
 				var blobMesh = MorphMeshGenerator.Spherify(
-					this.blobRenderer.sharedMesh.Copy(), this.transform.position, this.blobRenderer.sharedMesh.bounds.extents.magnitude * 1.5f, this.blobRenderer.sharedMesh.bounds.extents.magnitude);
+					this.blobRenderer.sharedMesh.Copy(), this.blobRenderer.sharedMesh.bounds.extents.magnitude * 1.5f, this.blobRenderer.sharedMesh.bounds.extents.magnitude);
 	
 				// The shape is added to the shared mesh, so other bacteria that use the same mesh
 				// will find it already there.

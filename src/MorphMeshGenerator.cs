@@ -105,9 +105,9 @@ public static class MorphMeshGenerator {
 
     for (int i = 0; i < mesh.vertexCount; i++){
       vertices[i] = center - tv[i];
-      // The vertex keeps its direction from the mesh origin, with its length clamped to [minDist,
-      // maxDist]. For example, length 2 with (1, 0.6) becomes 1, and length 0.3 becomes 0.6.
-      vertices[i] = tv[i].normalized*Mathf.Clamp(tv[i].magnitude, minDist,maxDist);
+      // The vertex keeps its direction from the center, with its distance clamped to [minDist,
+      // maxDist]. For example, distance 2 with (1, 0.6) becomes 1, and distance 0.3 becomes 0.6.
+      vertices[i] = center - vertices[i].normalized*Mathf.Clamp(vertices[i].magnitude, minDist,maxDist);
     }
     mesh.vertices = vertices;
     mesh.RecalculateNormals();

@@ -25,7 +25,7 @@ public class NeutrophilExplode: MonoBehaviour {
       rend.material = mat;
       // Works on a scaled copy, so the shared mesh asset other renderers use stays untouched.
       blobMesh = rend.sharedMesh.Copy().ScaleMesh(0.01f);
-      Mesh sphereMesh = MorphMeshGenerator.Spherify(blobMesh.Copy(), transform.position, 0.5f, 0.5f);
+      Mesh sphereMesh = MorphMeshGenerator.Spherify(blobMesh.Copy(), 0.5f, 0.5f);
       // Blend shape deltas move each vertex and normal toward the spherified shape, and the frame
       // is full at weight 1, the most Update sets.
       blobMesh.AddBlendShapeFrame("blob", 1, blobMesh.vertices.VertexDeltas(sphereMesh.vertices), blobMesh.normals.VertexDeltas(sphereMesh.normals), null);
