@@ -56,12 +56,14 @@ public class SugarGeneratorVisuals {
         }
 
         // Renderer.materials gives per-renderer material instances, so only this renderer changes;
-        // if no material has the mask, sourceMat is null.
+        // if no material has the mask, sourceMat is null and nothing changes.
         var sourceMat = rend.materials
             .Where(x => x.GetTexture("_RGBChannelMask") != null)
             .FirstOrDefault();
 
-        sourceMat.SetTexture(channel, targetMatcap);
+        if (sourceMat != null) {
+            sourceMat.SetTexture(channel, targetMatcap);
+        }
 
     }
     public enum sugarGenerationVisualStatus {
