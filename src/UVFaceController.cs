@@ -91,8 +91,10 @@ public class UVFaceController : MonoBehaviour {
         }
 
         // Each frame schedules the next one, making the face loop indefinitely with a random hold
-        // between the frame's min and max.
-        Wait(UnityEngine.Random.Range(face.LatestFrame.DurationMin, face.LatestFrame.DurationMax), ChangeFaceFrame);
+        // between the frame's min and max. A face without frames has none to hold and stays put.
+        if (face.LatestFrame != null) {
+            Wait(UnityEngine.Random.Range(face.LatestFrame.DurationMin, face.LatestFrame.DurationMax), ChangeFaceFrame);
+        }
     }
 
     private void Wait(float duration, Action callBack) {
@@ -148,11 +150,12 @@ public class UVFaceController : MonoBehaviour {
             }
 
             // Weighted pick: with Chances 1, 3 the cumulative values are 1, 4; a roll under 1
-            // picks frame 0, otherwise frame 1.
+            // picks frame 0, otherwise frame 1. A roll that no frame is above (every Chance zero,
+            // or the roll at the total) picks the last frame.
             var chance = UnityEngine.Random.Range(0f, totalChance);
 
             int i;
-            for (i = 0; i < Frames.Count; i++) {
+            for (i = 0; i < Frames.Count - 1; i++) {
                 if(chance < Frames[i].CalculatedChance)
                     break;
 
@@ -160,9 +163,8 @@ public class UVFaceController : MonoBehaviour {
 
             LatestFrame = Frames[i];
 
-            // Column gives x; the row offset starts at 0.75, which lines up with the top row only
-            // when Rows is 4.
-            returnVal.Offset = new Vector2(Frames[i].Index%Columns * (1f / Columns), 0.75f - (Frames[i].Index / Columns) * (1f / Rows));
+            // Column gives x; rows count down from the top one, as UV y grows upward.
+            returnVal.Offset = new Vector2(Frames[i].Index%Columns * (1f / Columns), (Rows - 1 - Frames[i].Index / Columns) * (1f / Rows));
 
             return returnVal;
 
