@@ -198,7 +198,7 @@ public class AchievementManager : Singleton<AchievementManager>
         Achievements = new List<Achievement>();
         
         Achievements.Add(new Achievement(AchievementEnum.BlueBlood, "ACHIEVEMENT_ID_BLUE_BLOOD"));
-        Achievements.Add(new Achievement(AchievementEnum.CongratulationsYouLost, "ACHIEVEMENT_ID_BLUE_BLOOD"));
+        Achievements.Add(new Achievement(AchievementEnum.CongratulationsYouLost, "ACHIEVEMENT_ID_CONGRATULATIONS_YOU_LOST"));
         Achievements.Add(new Achievement(AchievementEnum.RankUp, "ACHIEVEMENT_ID_RANK_UP"));
         Achievements.Add(new Achievement(AchievementEnum.TopRank, "ACHIEVEMENT_ID_TOP_RANK"));
         Achievements.Add(new Achievement(AchievementEnum.Congratulations, "ACHIEVEMENT_ID_CONGRATULATIONS"));

@@ -103,7 +103,8 @@ public sealed class Charge
 		get
 		{
 			// Reading CurrentCompleteCharges here first brings CurrentCharge up to date.
-			return chargeData.CurrentCharge - CurrentCompleteCharges;
+			int completeCharges = CurrentCompleteCharges;
+			return chargeData.CurrentCharge - completeCharges;
 		}
 	}
 

@@ -46,7 +46,7 @@ public class JSON : MonoBehaviour {
 			case '{':
 			if(donepush){
 				hash = new Hashtable();
-				arr[arr.Count] = hash;
+				arr.Add(hash);
 				stack.Add(arr);
 				donepush = false;
 			}else{
@@ -58,7 +58,7 @@ public class JSON : MonoBehaviour {
 			break;
 			case '[':
 			if(donepush){
-				arr[arr.Count] = new ArrayList();
+				arr.Add(new ArrayList());
 				stack.Add(arr);
 				arr = (ArrayList)arr[arr.Count-1];
 			}else{
@@ -72,7 +72,7 @@ public class JSON : MonoBehaviour {
 			break;
 			case ']':
 			case '}':
-			   if(name || currentString != null)
+			   if(name || currentString != string.Empty)
 				{ 
 					if(donepush)
 					{
@@ -106,7 +106,7 @@ public class JSON : MonoBehaviour {
 				currentString = string.Empty;
 				break;
 			case ',':
-				if(name || currentString != null)
+				if(name || currentString != string.Empty)
 				{ 
 					if(donepush)
 					{
@@ -125,7 +125,7 @@ public class JSON : MonoBehaviour {
 			}
 		}
 		
-		if(name || currentString != null)
+		if(name || currentString != string.Empty)
 		{ 
 			if(donepush)
 			{

@@ -42,8 +42,12 @@ public class ScoreDataManager : Singleton<ScoreDataManager>
         if (BestScore(sceneName) < ScoreTracker.Instance.Score)
         {
             // Find only returns null when no level has this Id. In that case BestScore is -1, so a
-            // score above -1 still reaches the assignment below with nothing to assign to.
+            // score above -1 gets here with nothing to save it to, and is not saved.
             var lvlData = AntidoteData.Instance.LevelData.Levels.Find(x => x.Id == sceneName);
+            if (lvlData == null)
+            {
+                return false;
+            }
             // Score is already an int, so FloorToInt only converts it back from float and does not
             // change the value.
             lvlData.Score = Mathf.FloorToInt(ScoreTracker.instance.Score);

@@ -40,11 +40,15 @@ public class SpeedChanger : MonoBehaviour
 	/// </summary>
 	public void ChangeMultiplier(float newMultiplier)
 	{
-		// Reset followed by Activate means the new value always takes effect, even if the button
-		// was not pressed before.
+		// Reset followed by Activate gives an active button the new value at once; an inactive
+		// one takes it when next pressed.
+		bool wasActive = myTimeModifier != null;
 		Reset();
 		timeScaleMultiplier = newMultiplier;
-		Activate();
+		if (wasActive)
+		{
+			Activate();
+		}
 	}
 	
 	public void OnPointerDown()

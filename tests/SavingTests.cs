@@ -30,12 +30,21 @@ public class SavingTests : GameTest
     }
 
     [Fact]
-    public void AnEmptySaveGivesTheDefaults()
+    public void AnEmptyOrCorruptSaveGivesTheDefaults()
     {
         PlayerPrefs.SetString("antidoteLocalData", "");
         AntidoteData.Reload();
 
         Assert.False(AntidoteData.Instance.SettingsData.MusicMuted);
         Assert.Empty(AntidoteData.Instance.LevelData.Levels);
+
+        ToLevelSelect();
+        PlayerPrefs.SetString("antidoteLocalData", "{\"SettingsData\":{\"MusicMuted\":tr");
+        PlayerPrefs.SetString("antidoteServerLoadoutData", "{\"Protein\":");
+        Restart();
+        ToLevelSelect();
+
+        Assert.False(AntidoteData.Instance.SettingsData.MusicMuted);
+        Assert.Equal(200u, ServerManager.Instance.Server.PlayerProteinMax);
     }
 }

@@ -13,13 +13,21 @@ namespace AntidoteServer
         }
 
         /// <summary>
-        /// An empty or missing key yields no stored object, so a fresh LoadoutData is returned
-        /// instead.
+        /// An empty, missing or unreadable key yields no stored object, so a fresh LoadoutData is
+        /// returned instead.
         /// </summary>
         public Persistence.LoadoutData Read()
         {
             var jsonFromDevice = PlayerPrefs.GetString(prefsKey);
-            var previousData = LitJson.JsonMapper.ToObject<Persistence.LoadoutData>(jsonFromDevice);
+            Persistence.LoadoutData previousData = null;
+            try
+            {
+                previousData = LitJson.JsonMapper.ToObject<Persistence.LoadoutData>(jsonFromDevice);
+            }
+            catch (LitJson.JsonException)
+            {
+                // A corrupt or outdated string is read as nothing stored.
+            }
             if (previousData != null)
 			{
                 AntidoteAnalyticLogger.Log(AntidoteEventType.SavedLoadoutData);

@@ -37,6 +37,9 @@ namespace AntidoteServer
 		public AnimationCurve DropQualityCurve;
 
 		private ServerDataAccess dataAccess = new ServerDataAccess();
+		private uint defaultPlayerProteinMax;
+		private uint defaultSiloProteinMax;
+		private uint defaultPlayerMaxLoadout;
 
 		/// <summary>
 		/// LoadData overwrites the passed-in values with saved ones; zero maximums from a fresh
@@ -64,6 +67,9 @@ namespace AntidoteServer
 			StoreProducts = storeProducts;
 			MaxDrops = maxDrops;
 			DropQualityCurve = dropQualityCurve;
+			defaultPlayerProteinMax = playerProteinMax;
+			defaultSiloProteinMax = siloProteinMax;
+			defaultPlayerMaxLoadout = maxLoadout;
 
 			LoadData();
 
@@ -181,13 +187,17 @@ namespace AntidoteServer
 		}
 
 		/// <summary>
-		/// Clears the items before reloading, since LoadData adds to the existing list.
+		/// Clears the items before reloading, since LoadData adds to the existing list. The empty
+		/// record holds no maximums, so the constructor's defaults are set again.
 		/// </summary>
 		public void Reset()
 		{
 			dataAccess.Empty();
 			PlayerItems = new List<ItemPersistenceData>();
 			LoadData();
+			PlayerProteinMax = defaultPlayerProteinMax;
+			SiloProteinMax = defaultSiloProteinMax;
+			PlayerMaxLoadout = defaultPlayerMaxLoadout;
 		}
 		#endregion
 
@@ -195,6 +205,10 @@ namespace AntidoteServer
 		public Response StabilizeItem(string id)
 		{
 			var item = GetItem(id);
+			if (item == null)
+			{
+				return new Response(false);
+			}
 			var itemType = ItemTypes[item.TypeIdentifier];
 			// Fails when the item is already stabilised or the player has too little protein;
 			// nothing is charged on failure.
@@ -212,6 +226,10 @@ namespace AntidoteServer
 		public ItemResponse UpgradeItem(string id)
 		{
 			var item = GetItem(id);
+			if (item == null)
+			{
+				return new ItemResponse(false);
+			}
 			var upgradeCost = Item.GetUpgradeCost(item.Seed);
 			if (CanPay(upgradeCost) && item.Seed < 1f)
 			{
@@ -229,6 +247,10 @@ namespace AntidoteServer
 		public PlayerStatResponse RemoveItem(string id)
 		{
 			var item = GetItem(id);
+			if (item == null)
+			{
+				return new PlayerStatResponse(false);
+			}
 			// The refund is based on the cost of the item's next upgrade at its current seed.
 			var refund = Item.GetRefund(Item.GetUpgradeCost(item.Seed), item.Seed);
 			AddProtein(refund);
@@ -349,7 +371,7 @@ namespace AntidoteServer
 			for (int i = 0; i < ids.Count(); i++)
 			{
 				var item = GetItem(ids[i]);
-				if (!item.Stabilized)
+				if (item != null && !item.Stabilized)
 				{
 					item.StabilizationLastStartDate = DateTime.UtcNow;
 					responses.Add(new ItemResponse(true, item.TypeIdentifier, item.ServerInstanceIdentifier, item.Seed, GetStabilizationProgress(item), item.Stabilized));

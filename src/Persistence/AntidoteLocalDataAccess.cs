@@ -17,7 +17,17 @@ namespace Persistence
         public AntidoteData Read()
         {
             string json = PlayerPrefs.GetString(prefsKey);
-            AntidoteData data = LitJson.JsonMapper.ToObject<AntidoteData>(json);
+            AntidoteData data;
+            try
+            {
+                data = LitJson.JsonMapper.ToObject<AntidoteData>(json);
+            }
+            catch (LitJson.JsonException)
+            {
+                // A corrupt or outdated string reads as nothing stored, so the caller starts
+                // from the defaults.
+                return null;
+            }
             return data;
         }
 

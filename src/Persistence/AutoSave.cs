@@ -82,10 +82,15 @@ namespace Persistence
         }
 
         /// <summary>
-        /// After a reload the instance is a new object, so the component listens to the new one.
+        /// After a reload the instance is a new object, so the component leaves the old one and
+        /// listens to the new one.
         /// </summary>
         private void AntidoteData_OnReloaded(AntidoteData oldInstance)
         {
+            if (oldInstance != null)
+            {
+                oldInstance.OnDirty -= Data_OnDirty;
+            }
             StartListeningChanges();
         }
 
