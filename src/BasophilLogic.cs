@@ -93,8 +93,7 @@ public class BasophilLogic : FriendlyUnit, IDowngradable, IKillable
         {
             foreach (var unit in FriendlyContainer.Instance.GetFriendliesInNeighborhood(MyFlatHexPoint))
             {
-                IBasophilAffectable boostable = unit.GetIComponentInChildren<IBasophilAffectable>();
-                if (boostable != null)
+                foreach (IBasophilAffectable boostable in unit.GetIComponentsInChildren<IBasophilAffectable>())
                 {
                     boostable.StopBeingBasophilBoosted(this);
                 }

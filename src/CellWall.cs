@@ -73,6 +73,7 @@ public class CellWall : FriendlyUnit, IKillable
         if (component == null)
         {
             Debug.LogWarning("Trying to downgrade to a non downgradable unit");
+            return false;
         }
         // Returning to the base cell removes the child unit and shows the base graphics again.
         // Refund is computed from the old cost before CurrentState is replaced.
@@ -91,6 +92,11 @@ public class CellWall : FriendlyUnit, IKillable
             gainedSugar = CurrentState.Cost * ConstantPersentageValue / 100;
 
             CurrentState = newCell;
+            // As in Downgrade: the base cell's own weight goes back on the floor and it can be
+            // upgraded again.
+            MyFloorCell.Weight = Weight;
+            maxUpgradesReached = false;
+            UpdateStamp.PathChanged(MyFlatHexPoint);
             return true;
         }
 

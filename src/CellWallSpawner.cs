@@ -44,12 +44,12 @@ public class CellWallSpawner : MonoBehaviour {
 				animProgress = 0;
 				if (CellBubbleAnimation != null) {
 					foreach (AnimationState animState in CellBubbleAnimation) {
-						animProgress += animState.normalizedTime;
+						animProgress += animState.normalizedTime * animState.length;
 					}
 				}
-				// Counts the bubble clip's normalized time on top of the timer, so the value keeps
-				// rising while the bubble plays instead of stalling.
-				return (SpawnInterval - TimeToNextSpawnFinished + animProgress) / SpawnInterval;
+				// Counts the seconds the bubble clip has played on top of the timer, over the whole
+				// interval, so the value keeps rising while the bubble plays and reaches one as it ends.
+				return (InitialSpawnInterval - TimeToNextSpawnFinished + animProgress) / InitialSpawnInterval;
 			} else {
 				return 0;
 			}
@@ -124,10 +124,11 @@ public class CellWallSpawner : MonoBehaviour {
 
 	void Update() {
 		if (roomToSpawn && !spawning) {
-			// freeSlot can be null here; the next branch then never advances, and the spawner just
-			// jiggles until the flag changes.
+			// With no Idle slot nothing starts, and the next frame looks for one again.
 			freeSlot = GetFreeSlot();
-			StartSpawnProcess();
+			if (freeSlot != null) {
+				StartSpawnProcess();
+			}
 		}
 		else if (freeSlot != null && spawning && !animating) {
 			// With fast cellwalls the timer is skipped, and the bubble appears on the first frame

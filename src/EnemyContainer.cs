@@ -107,7 +107,7 @@ public class EnemyContainer
 
         var neighborhood = Singleton<GridDataContainer>.Instance.Grid.GetNeighbors(point);
 
-        return GetEnemiesInNeighborhood(enemies, neighborhood);
+        return GetEnemiesInNeighborhood(Enemies, neighborhood);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class EnemyContainer
     {
         var neighborhood = Singleton<GridDataContainer>.Instance.Grid.GetNeighbors(point);
 
-        return GetEnemiesInNeighborhood(enemies, neighborhood);
+        return GetEnemiesInNeighborhood(Enemies, neighborhood);
     }
 
     public IEnumerable<Enemy> GetAllEnemiesBut(System.Type[] types)
@@ -203,9 +203,9 @@ public class EnemyContainer
 
             if (distanceToEnemy < shortestDistance || closestInfection == null)
             {
-                // Infections already targeted by an NK cell are passed over without changing the
-                // best distance.
-                if (infection.gameObject.GetComponent<Infection>().TargetedByNKCell)
+                // When asked to, infections already targeted by an NK cell are passed over without
+                // changing the best distance.
+                if (ignoreTargetedByNKCell && infection.gameObject.GetComponent<Infection>().TargetedByNKCell)
                     continue;
 
                 closestInfection = infection.gameObject;
@@ -249,7 +249,7 @@ public class EnemyContainer
 
     public Enemy GetEnemyInNeighborhoodPrioritizeAntibody(FlatHexPoint point)
     {
-        return this.GetEnemyInNeighborhoodPrioritizeAntibody(point, this.enemies);
+        return this.GetEnemyInNeighborhoodPrioritizeAntibody(point, this.Enemies);
     }
 
     /// <summary>

@@ -25,8 +25,8 @@ public class FriendlyContainer
 
     List<FriendlyUnit> friendlies;
     /// <summary>
-    /// Creates the list on first read. Most members below read the field directly, so this getter
-    /// must run first.
+    /// Creates the list on first read; the members below read it through this getter or check
+    /// the field for null first.
     /// </summary>
     public List<FriendlyUnit> Friendlies { get { return friendlies = friendlies ?? new List<FriendlyUnit>(); } }
 
@@ -45,7 +45,7 @@ public class FriendlyContainer
         // or the loop throws. A cell listed twice adds its units twice.
         foreach (FlatHexPoint p in neighborhood)
         {
-            var search = from x in friendlies where x.MyFlatHexPoint == p select x.gameObject;
+            var search = from x in Friendlies where x.MyFlatHexPoint == p select x.gameObject;
 
             if (search != null)
             {
@@ -91,7 +91,7 @@ public class FriendlyContainer
 
     public List<GameObject> GetFriendliesOfTypeInDoubleNeighborHood<T>(FlatHexPoint point) where T : FriendlyUnit
     {
-        List<FriendlyUnit> friendliesOfType = friendlies.Where(x => x.GetComponentInChildren<T>() != null).ToList(); // these components are on children, not the main object
+        List<FriendlyUnit> friendliesOfType = Friendlies.Where(x => x.GetComponentInChildren<T>() != null).ToList(); // these components are on children, not the main object
 
         IEnumerable doubleNeighborPositions = point.GetDoubleNeighborhood();
 
@@ -114,7 +114,7 @@ public class FriendlyContainer
     {
         // Unlike the type filters, Infection is looked up on the unit's own object, not its
         // children.
-        return friendlies.Where(x => x.gameObject.GetComponent<Infection>() != null).ToList();
+        return Friendlies.Where(x => x.gameObject.GetComponent<Infection>() != null).ToList();
     }
 
     public GameObject CalculateClosestFriendly(List<FriendlyUnit> friendliesToCheck, FlatHexPoint myPosition)
@@ -143,7 +143,7 @@ public class FriendlyContainer
     {
         // Only the first unit found on the cell is sold. An empty cell refunds nothing and returns
         // 0.
-        FriendlyUnit f = friendlies.FirstOrDefault(x => x.MyFlatHexPoint == position);
+        FriendlyUnit f = Friendlies.FirstOrDefault(x => x.MyFlatHexPoint == position);
 
         if (f != null)
         {
@@ -166,7 +166,7 @@ public class FriendlyContainer
     // for upgrades
     public List<GameObject> GetFriendliesOfType<T>() where T : FriendlyUnit
     {
-        List<FriendlyUnit> friendliesOfType = friendlies.Where(x => x.GetComponentInChildren<T>() != null).ToList(); // these components are on children, not the main object
+        List<FriendlyUnit> friendliesOfType = Friendlies.Where(x => x.GetComponentInChildren<T>() != null).ToList(); // these components are on children, not the main object
 
         return friendliesOfType.Select(x => x.gameObject).ToList();
     }

@@ -124,6 +124,14 @@ public class Grabber : MonoBehaviour
     IEnumerator GrabAnimation(GameObject go, Action grabFinishedCallback, float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
+        // A target destroyed during the delay is not reached for; the callback still runs and the
+        // arm is hidden.
+        if (go == null)
+        {
+            grabFinishedCallback();
+            MyArm.GetComponentsInChildren<Renderer>().ToList().ForEach(x => x.enabled = false);
+            yield break;
+        }
         Vector3 vDir = go.transform.position + new Vector3(0f, go.GetComponent<Enemy>().CenterY) - MyArm.transform.position;
         vDir.Normalize();
 

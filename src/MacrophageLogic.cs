@@ -112,6 +112,12 @@ public class MacrophageLogic : FriendlyUnit, IBasophilAffectable, IDowngradable,
 		isBasophilBoosted = false;
     }
 
+    private void OnDestroy()
+    {
+        // Also when destroyed without Kill, as on a scene change.
+        UpdateStamp.OnNewBuff -= NewBuff;
+    }
+
     public void Kill()
     {
         // Unsubscribe first so later buff events do not call NewBuff on a destroyed cell.

@@ -26,6 +26,7 @@ public class NKCellLogic : FriendlyUnit, IDowngradable, IKillable
     private bool animationInProgress;
     private ObdeliaTimer timer;
     private int achImWorkingOnIt;
+    private readonly List<GameObject> markedInfections = new List<GameObject>();
 
     public Animator Animator;
     public GameObject CureShot;
@@ -173,8 +174,9 @@ public class NKCellLogic : FriendlyUnit, IDowngradable, IKillable
 
         if(closestInfectedUnit  != null)
         {
-            // The mark is undone in Kill if the cell dies before shooting.
+            // The mark is undone in Kill if the cell dies before its shot lands.
             closestInfectedUnit.GetComponent<Infection>().TargetedByNKCell = true;
+            markedInfections.Add(closestInfectedUnit);
         }
     }
 
@@ -198,11 +200,17 @@ public class NKCellLogic : FriendlyUnit, IDowngradable, IKillable
         // The slow is lifted before the object is destroyed so surrounding enemies are not left
         // slowed.
         Slow.RemoveSlowOnSurroundingEnemies();
-        if(closestInfectedUnit != null)
+        // Its shots die with it, so every infection it marked that still lives is freed for
+        // another NK cell.
+        foreach (GameObject infection in markedInfections)
         {
-            closestInfectedUnit.GetComponent<Infection>().TargetedByNKCell = false;
+            if (infection != null)
+            {
+                infection.GetComponent<Infection>().TargetedByNKCell = false;
+            }
         }
         UpdateStamp.OnNewBuff -= NewBuff;
+        Destroy(to);
         Destroy(gameObject);
     }
 

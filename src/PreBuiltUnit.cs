@@ -32,7 +32,8 @@ public class PreBuiltUnit : MonoBehaviour
 		// This method should be called
 		// at the end of the banner fly in.
 		PlaceCellWall();
-		if (UnitType != UnitNames.CellWall)
+		// No wall was placed on an invalid hex, so there is nothing to upgrade.
+		if (UnitType != UnitNames.CellWall && cellWallInstance != null)
 		{
 			// Upgrades go through Invoke rather than a direct call, so the freshly spawned wall's
 			// components get a chance to initialise first.

@@ -215,9 +215,10 @@ public class StemCell : MonoBehaviour, IKillable{
         }
 
 
-        // Raised without a null check, so at least one subscriber must be attached before any
-        // damage is dealt.
-        StemCellDamaged.Invoke();
+        // Raised only when something has subscribed.
+        if (StemCellDamaged != null) {
+            StemCellDamaged.Invoke();
+        }
     }
 
 }

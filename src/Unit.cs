@@ -15,8 +15,10 @@ public abstract class Unit : MonoBehaviour
 	{
 		get 
 		{
-            // Falls back to a parent's HealthSystem when the unit object has none of its own.
-            return GetComponent<HealthSystem>() ?? GetComponentInParent<HealthSystem>();
+            // Falls back to a parent's HealthSystem when the unit object has none of its own. The
+            // engine's null test is used, since ?? would take a missing component's placeholder.
+            HealthSystem own = GetComponent<HealthSystem>();
+            return own != null ? own : GetComponentInParent<HealthSystem>();
 		}
 	}
 

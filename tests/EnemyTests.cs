@@ -55,6 +55,23 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void AnNKCellKilledWhileItsShotFliesFreesTheInfectionForAnother()
+    {
+        Play("Level02");
+        Ring();
+        StemCell.CurrentStemCell.GetComponent<CellWallPlacer>().PlaceCellWall(new FlatHexPoint(-3, 1));
+        EngineLoop.Step();
+        Wall(new FlatHexPoint(-3, 1)).UpgradeNoCost(UpgradeManager.Instance.SavedUpgradeTree.Find(unit => unit.Identifier == UnitNames.NKCell));
+        while (GameObject.Find("CureShot(Clone)") == null)
+        {
+            EngineLoop.Step();
+        }
+        Wall(new FlatHexPoint(-3, 1)).Health.InstakillFriendly();
+        EngineLoop.Step();
+        Assert.False(EnemyContainer.Instance.Infections[0].TargetedByNKCell);
+    }
+
+    [Fact]
     public void AnAllergenDiesWhenAWallIsPutOnItsHex()
     {
         Play("Level03");
