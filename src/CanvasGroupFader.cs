@@ -19,12 +19,15 @@ public class CanvasGroupFader : MonoBehaviour
 
     public void Hide()
     {
+        // A running fade is stopped first, so only the latest Hide or Show sets the alpha.
+        StopAllCoroutines();
         Group.gameObject.SetActive(true);
         StartCoroutine(Fade(MinFade));
     }
     
     public void Show()
     {
+        StopAllCoroutines();
         Group.gameObject.SetActive(true);
         StartCoroutine(Fade(MaxFade));
     }

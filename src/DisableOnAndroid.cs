@@ -6,7 +6,10 @@ public class DisableOnAndroid : MonoBehaviour
 	[UsedImplicitly]
 	private void Awake ()
 	{
-		// Removes the whole GameObject, children included, as soon as it wakes.
-		Destroy (gameObject);
+		// On Android, removes the whole GameObject, children included, as soon as it wakes.
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			Destroy (gameObject);
+		}
 	}
 }

@@ -42,7 +42,7 @@ public class FlashButtonColor : MonoBehaviour
             }
             else
             {
-                lerpColor = Color.Lerp(lerpColor, ButtonColor, timer.NormalizedProgress / 2f);
+                lerpColor = Color.Lerp(FlashColor, ButtonColor, (timer.NormalizedProgress - 0.5f) * 2);
             }
 
             SetColor(lerpColor);
@@ -58,7 +58,7 @@ public class FlashButtonColor : MonoBehaviour
             yield return null;
         }
 
-        // The fading half never quite reaches the button colour, so it is put back.
+        // The button colour is put back once the flashes end.
         SetColor(ButtonColor);
         yield return null;
     }

@@ -17,9 +17,8 @@ public class UIDropSlotGenerator : MonoBehaviour {
 
 	public void Generate()
 	{
-		// Counts children of this transform but adds to SlotContainer; removal assumes both are
-		// the same.
-		int slotDelta = (int)SlotCount - transform.childCount;
+		// Counts, adds and removes the slots in SlotContainer.
+		int slotDelta = (int)SlotCount - SlotContainer.childCount;
 
 		if (slotDelta > 0)
 		{
@@ -38,7 +37,7 @@ public class UIDropSlotGenerator : MonoBehaviour {
 			for (int i = Math.Abs(slotDelta) - 1; i >= 0; i--)
 			{
 				// Remove arbitrary slots
-				Destroy(transform.GetChild(i).gameObject);
+				Destroy(SlotContainer.GetChild(i).gameObject);
 			}
 		}
 	}

@@ -120,6 +120,8 @@ public class UIInventory : Singleton<UIInventory>
             }
             else
             {
+                // Removed first, so opening again before the data is ready still opens once.
+                ItemManager.Instance.OnReady -= ItemManager_OnReady;
                 ItemManager.Instance.OnReady += ItemManager_OnReady;
                 Debug.Log("UIInventory waiting for data to be loaded. Opening once ready.");
             }

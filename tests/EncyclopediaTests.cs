@@ -15,12 +15,17 @@ public class EncyclopediaTests : GameTest
     public void FromTheMainMenuItsTabsListThePagesALockedOnePlaysTheErrorAndEscapeCloses()
     {
         ToLevelSelect();
+        Transform canvas = GameObject.Find("Encyclopedia").transform;
+        canvas.position = new Vector3(100f, 50f, 0f);
+        canvas.localScale = new Vector3(0.5f, 0.5f, 1f);
         Click("EncyclopediaButton");
         EngineLoop.Run(0.5f);
         Assert.True(UIEncyclopedia.Instance.IsOpen && Shown("FriendlyUnitsView"));
         Assert.Equal(0f, Time.timeScale);
         Click("EnemyUnitsTab");
         Assert.True(Shown("EnemyUnitsView") && !Shown("FriendlyUnitsView"));
+        // Under the moved and scaled canvas the list's page buttons keep their place in the layout.
+        Assert.All(Object.FindObjectsOfType<Transform>().Where(t => t.name == "PageButton(Clone)"), t => Assert.True(t.localPosition == Vector3.zero && t.localScale == Vector3.one));
         GameObject locked = Titles().First(title => title.text == "Locked").transform.parent.gameObject;
         Assert.True(UnityEngine.EventSystems.EventSystem.Click(locked));
         Assert.Contains(Object.FindObjectsOfType<AudioSource>(), source => source.isPlaying && source.clip.name == "GlobalError");

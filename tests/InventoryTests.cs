@@ -48,6 +48,18 @@ public class InventoryTests : GameTest
     }
 
     [Fact]
+    public void OpenedTwiceBeforeTheItemsAreReadyItFillsItsSlotsOnceAndClosingResumes()
+    {
+        Load(Scenes.First);
+        UIInventory.Instance.Open();
+        UIInventory.Instance.Open();
+        EngineLoop.Run(2f);
+        Assert.Equal(InventoryManager.Instance.Backpack.Count + InventoryManager.Instance.Loadout.Count, Object.FindObjectsOfType<UIItem>().Length);
+        Click("InventoryCloseButton");
+        Assert.False(GameManager.Instance.GamePaused);
+    }
+
+    [Fact]
     public void RecyclingRefundsProteinAfterAConfirmWhichStabilisingAndUpgradingCostAndAllOfItStays()
     {
         Play("Level01");

@@ -93,8 +93,17 @@ public class PlacingTests : GameTest
         Assert.True(Shown("M2MacrophageLocked"));
         Click("M2MacrophageButton");
         Click("M2MacrophageLocked");
-        EngineLoop.Run(1f);
-        Assert.Equal(Color.white, GameObject.Find("M2MacrophageButton").GetComponent<Image>().color);
+        Image image = GameObject.Find("M2MacrophageButton").GetComponent<Image>();
+        int returns = 0;
+        for (int frame = 0; frame < 50; frame++)
+        {
+            bool tinted = image.color != Color.white;
+            EngineLoop.Step();
+            returns += tinted && image.color == Color.white ? 1 : 0;
+        }
+        // Each of the three flashes fades back to the button's colour.
+        Assert.Equal(3, returns);
+        Assert.Equal(Color.white, image.color);
         CellWall wall = Grid(Other).AntidoteObject.GetComponent<CellWall>();
         Assert.Equal(UnitNames.Monocyte, wall.CurrentState.Identifier);
 

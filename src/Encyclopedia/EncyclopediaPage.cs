@@ -149,8 +149,7 @@ namespace Encyclopedia
 		private void AddButtons() {
 			foreach (T thisItem in Items) {
 				GameObject thisButton = Singleton<UIEncyclopedia>.Instance.CreatePageButton(thisItem, contentContainer);
-				// Resets the scale, since a button parented under a scaled container can pick up a
-				// different local scale.
+				// Sets the scale to one, whatever the button prefab's scale.
 				thisButton.transform.localScale = Vector3.one;
 			}
 		}

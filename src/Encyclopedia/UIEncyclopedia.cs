@@ -546,11 +546,11 @@ namespace Encyclopedia
         // Make this instance a child of the given transform object
         public GameObject CreatePageButton(IPage page, Transform parentTransform)
         {
-            // The new button is parented after it is created, and without worldPositionStays false
-            // it keeps its world transform.
+            // The new button is parented after it is created, keeping its local transform, so the
+            // layout places it.
             GameObject button = Instantiate(PageButtonPrefab);
 
-            button.transform.SetParent(parentTransform);
+            button.transform.SetParent(parentTransform, false);
 
             UIEncyclopediaPageButton comp = button.GetComponent<UIEncyclopediaPageButton>();
 
