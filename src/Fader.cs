@@ -47,10 +47,13 @@ public class Fader : MonoBehaviour
             yield return null;
         }
 
+        var end = FadeOverlay.color;
+        end.a = direction == FadeDirection.FadeOut ? 0f : 1f;
+        FadeOverlay.color = end;
+
         if (direction == FadeDirection.FadeOut)
         {
-            // Disabling the image stops it from drawing and from blocking input, though its last
-            // alpha stays close to 0, not exactly 0.
+            // Disabling the image stops it from drawing and from blocking input.
             FadeOverlay.enabled = false;
         }
     }

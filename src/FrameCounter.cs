@@ -57,9 +57,8 @@ public class FrameCounter : MonoBehaviour
 			total += record;
 		}
 
-		// Divides by Smoothing over a window of Smoothing + 1 frames; e.g. 101 frames of 0.02s
-		// gives 100 / 2.02 ≈ 49.5 FPS.
-		frameRate = Smoothing / total;
+		// Frames in the window over their time; e.g. 101 frames of 0.02s give 50 FPS.
+		frameRate = records.Count / total;
 	}
 	
 	[UsedImplicitly]

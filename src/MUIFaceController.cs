@@ -61,7 +61,7 @@ public class MUIFaceController : Singleton<MUIFaceController>
 		// timer expires. An unskippable message can only end by timeout.
 		while(((skippable && TapToContinue.gameObject.activeInHierarchy == true) || !skippable) && showTime.TimerHasExpired == false)
 		{
-			if(currentlyUnskippable == true && unskippableDelayTimer.TimerHasExpired == true)
+			if(skippable && currentlyUnskippable == true && unskippableDelayTimer.TimerHasExpired == true)
 			{
 				TapToContinue.interactable = true;
                 TapToContinuePanel.SetActive(true);

@@ -53,7 +53,7 @@ public class MenuController : Singleton<MenuController>
         var allMenuControllers = FindObjectsOfType<MenuController>();
         // Destroy takes effect at the end of the frame, so this duplicate still creates its child
         // menus below.
-        if (allMenuControllers.Count() != 1)
+        if (allMenuControllers.Count() != 1 && Instance != this)
         {
             Debug.LogError("ERROR: there are two in game menus in this scene. Destroying this one.");
             Destroy(gameObject);

@@ -7,9 +7,10 @@ public class StartAnimation : ICommand {
     public Animation objectToAnimate;
     override public IEnumerator ExecuteCommand()
     {
-        // Only warns; the Play call below still runs.
+        // Only warns and ends, without playing anything.
         if(objectToAnimate == null) {
             Debug.LogWarning("Animation not set", this.gameObject);
+            yield break;
         }
         objectToAnimate.Play();
         yield return null;

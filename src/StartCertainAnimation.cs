@@ -10,6 +10,7 @@ public class StartCertainAnimation : ICommand {
     {
         if(objectToAnimate == null) {
             Debug.LogWarning("Animation not set");
+            yield break;
         }
 
         // Registers the clip on layer 1 and blends it in, so it plays over animations on lower

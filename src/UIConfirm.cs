@@ -41,22 +41,25 @@ public class UIConfirm : MonoBehaviour {
 
 	public void Yes()
 	{
-		if (yesCallback != null)
-		{
-			yesCallback();
-		}
-
+		// Closed before the callback runs, so a dialog the callback opens stays open.
+		System.Action callback = yesCallback;
 		Close();
+
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 
 	public void No()
 	{
-		if (noCallback != null)
-		{
-			noCallback();
-		}
-
+		System.Action callback = noCallback;
 		Close();
+
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 
 	#endregion

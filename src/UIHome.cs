@@ -26,7 +26,7 @@ public class UIHome : MonoBehaviour
 
 	/// <summary>
 	/// Tap counter for the hidden unlock: each face tap adds 1 and Update drains it by elapsed
-	/// seconds, so taps must outpace time.
+	/// seconds down to zero, so taps must outpace time.
 	/// </summary>
 	float UnlockAllChecker;
 
@@ -58,7 +58,7 @@ public class UIHome : MonoBehaviour
 			}
 		}
 
-		UnlockAllChecker -= Time.deltaTime;
+		UnlockAllChecker = Mathf.Max(0f, UnlockAllChecker - Time.deltaTime);
 	}
 
 	void OnDestroy()

@@ -56,6 +56,12 @@ public class UIItem : MonoBehaviour, IPointerClickHandler, IDragHandler, IBeginD
         Context.PropertyChanged += Context_PropertyChanged;
     }
 
+    private void OnDestroy()
+    {
+        // The item data outlives this view, so the handler is removed with it.
+        Context.PropertyChanged -= Context_PropertyChanged;
+    }
+
     private void Context_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
         if (e.PropertyName == nameof(Item.Seed))

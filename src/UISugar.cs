@@ -98,7 +98,7 @@ public class UISugar : Singleton<UISugar> {
         // do an animation by running time from 0 to 1
         // and the amount gathered this level of banking
         // lerping that
-        if(sugarAmount % singleCost > lastAmount % singleCost){
+        if(sugarAmount > lastAmount){
             if(increasedBounce.length > 1){
                 StartCoroutine(BounceIcon(increasedBounce));
             }

@@ -102,9 +102,9 @@ public class WaveIndicator : MonoBehaviour
                 }
 
                 StartCoroutine(NewEnemyIncoming(w.EnemyType, img));
-                // The slide lasts for the lead time, or for the full remaining start time when
+                // The slide lasts for the lead time, or for the time left until the start when
                 // that is shorter, so it ends when the wave starts.
-                waveIndicatorUI.Indicate(img, HowManySecodsBeforeSpawnWeIndicate >= w.WaveStartTime ? w.WaveStartTime : HowManySecodsBeforeSpawnWeIndicate, w.Order);
+                waveIndicatorUI.Indicate(img, HowManySecodsBeforeSpawnWeIndicate >= w.WaveStartTime - timeSinceStartCalled ? w.WaveStartTime - timeSinceStartCalled : HowManySecodsBeforeSpawnWeIndicate, w.Order);
             }
         }
     }

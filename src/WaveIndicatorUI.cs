@@ -61,7 +61,7 @@ public class WaveIndicatorUI : MonoBehaviour
             imgScaleX = enemyIndicator.GetComponent<Image>().sprite.rect.width
           / enemyUnit.rect.width;
         }
-        enemyIndicator.GetComponent<RectTransform>().localScale = enemyIndicator.GetComponent<RectTransform>().localScale / imgScaleX;
+        enemyIndicator.GetComponent<RectTransform>().localScale = enemyIndicator.GetComponent<RectTransform>().localScale * imgScaleX;
 
         enemyIndicator.GetComponent<Image>().sprite = enemyUnit;
         StartCoroutine(IndicateEnemy(enemyIndicator, timeToIndicateFor, offSetY));
