@@ -40,11 +40,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void AnNKCellCuresAnInfectionNearIt()
     {
-        Play("Level02");
-        Ring();
-        StemCell.CurrentStemCell.GetComponent<CellWallPlacer>().PlaceCellWall(new FlatHexPoint(-3, 1));
-        EngineLoop.Step();
-        Wall(new FlatHexPoint(-3, 1)).UpgradeNoCost(UpgradeManager.Instance.SavedUpgradeTree.Find(unit => unit.Identifier == UnitNames.NKCell));
+        NKCellInTheRing();
         while (EnemyContainer.Instance.Infections.Count == 0)
         {
             EngineLoop.Step();
@@ -57,11 +53,7 @@ public class EnemyTests : GameTest
     [Fact]
     public void AnNKCellKilledWhileItsShotFliesFreesTheInfectionForAnother()
     {
-        Play("Level02");
-        Ring();
-        StemCell.CurrentStemCell.GetComponent<CellWallPlacer>().PlaceCellWall(new FlatHexPoint(-3, 1));
-        EngineLoop.Step();
-        Wall(new FlatHexPoint(-3, 1)).UpgradeNoCost(UpgradeManager.Instance.SavedUpgradeTree.Find(unit => unit.Identifier == UnitNames.NKCell));
+        NKCellInTheRing();
         while (GameObject.Find("CureShot(Clone)") == null)
         {
             EngineLoop.Step();
@@ -115,6 +107,18 @@ public class EnemyTests : GameTest
             StemCell.CurrentStemCell.GetComponent<CellWallPlacer>().PlaceCellWall(point);
         }
         return ring;
+    }
+
+    /// <summary>
+    /// Level02 with the ring of walls and an NK cell on the wall at (-3, 1).
+    /// </summary>
+    private void NKCellInTheRing()
+    {
+        Play("Level02");
+        Ring();
+        StemCell.CurrentStemCell.GetComponent<CellWallPlacer>().PlaceCellWall(new FlatHexPoint(-3, 1));
+        EngineLoop.Step();
+        Wall(new FlatHexPoint(-3, 1)).UpgradeNoCost(UpgradeManager.Instance.SavedUpgradeTree.Find(unit => unit.Identifier == UnitNames.NKCell));
     }
 
     private static CellWall Wall(FlatHexPoint point)
