@@ -114,12 +114,10 @@ public sealed class Charge
 		{
 			// With 2.25 charges the progress is 0.25, so 150 s have elapsed and 8.5 minutes
 			// remain.
-			float timeToNextChargerInSeconds = TimeToChargeOneEnergy.Minutes * 60 * ProgressToNextCharge;
-			float timeToNextChargeMinutes = timeToNextChargerInSeconds / 60f;
+			float elapsedSeconds = TimeToChargeOneEnergy.Minutes * 60 * ProgressToNextCharge;
+			float elapsedMinutes = elapsedSeconds / 60f;
 
-			TimeSpan time = TimeSpan.FromMinutes(TimeToChargeOneEnergy.Minutes - timeToNextChargeMinutes);
-
-			return time;
+			return TimeSpan.FromMinutes(TimeToChargeOneEnergy.Minutes - elapsedMinutes);
 		}
 	}
 
