@@ -392,9 +392,9 @@ namespace AntidoteServer
 			if (((float)SiloProtein / (float)SiloProteinMax) >= SiloProteinMinCollect || forced) {
 				AddProtein(SiloProtein);
 
-				var secondsUntilNextBatch = (1f/SiloProteinRegenRate) * SiloProteinNextBatchProgress;
+				var secondsIntoBatch = (1f/SiloProteinRegenRate) * SiloProteinNextBatchProgress;
 
-				SiloLastCollect = (forced) ? DateTime.UtcNow : DateTime.UtcNow.AddSeconds(-secondsUntilNextBatch);
+				SiloLastCollect = (forced) ? DateTime.UtcNow : DateTime.UtcNow.AddSeconds(-secondsIntoBatch);
 			}
 		}
 
