@@ -158,8 +158,7 @@ public class LevelManager : Singleton<LevelManager>
 
 		if (!nextLevel.Locked)
 		{
-			int index = SavedLevels.IndexOf(nextLevel);
-			currentIndex = index;
+			currentIndex = SavedLevels.IndexOf(nextLevel);
 			PlayCurrent();
 		}
 	}

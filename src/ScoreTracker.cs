@@ -197,8 +197,7 @@ public class ScoreTracker : Singleton<ScoreTracker>
     /// </summary>
     public int CalculateFinalScore()
     {
-        int finalScore = score;
-        return Mathf.FloorToInt(finalScore * (StemCell.CurrentStemCell.GetComponent<HealthSystem>().GetHealth() / StemCell.CurrentStemCell.GetComponent<HealthSystem>().GetMaxHealth()));
+        return Mathf.FloorToInt(score * (StemCell.CurrentStemCell.GetComponent<HealthSystem>().GetHealth() / StemCell.CurrentStemCell.GetComponent<HealthSystem>().GetMaxHealth()));
     }
 
     /// <summary>

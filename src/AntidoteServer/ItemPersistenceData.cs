@@ -38,9 +38,7 @@ namespace AntidoteServer
 
 		public DateTime StabilizationLastStartDate {
 			get {
-				var minDateTime = DateTime.MinValue;
-
-				return minDateTime.AddSeconds(Convert.ToDouble(StabilizationLastStart));
+				return DateTime.MinValue.AddSeconds(Convert.ToDouble(StabilizationLastStart));
 			}
 
 			set {
