@@ -40,21 +40,21 @@ public static class GameObjectExtensions
 	#region invoke voodoo
 	// This could be improved with reflection, but I can't get the MethodInfo to be accepted by Invoke
 	public delegate void InvokeMethod();
-	public static void TypeSafeInvoke(this MonoBehaviour str, InvokeMethod invocation, float time)
+	public static void TypeSafeInvoke(this MonoBehaviour behaviour, InvokeMethod invocation, float time)
 	{
 		// Only the method name is passed on, so the delegate's target is ignored and the method is
-		// looked up on str.
-		str.Invoke(invocation.Method.Name, time);
+		// looked up on behaviour.
+		behaviour.Invoke(invocation.Method.Name, time);
 	}
 	
-	public static void TypeSafeInvokeRepeating(this MonoBehaviour str, InvokeMethod invocation, float time, float repeatRate)
+	public static void TypeSafeInvokeRepeating(this MonoBehaviour behaviour, InvokeMethod invocation, float time, float repeatRate)
 	{
-		str.InvokeRepeating(invocation.Method.Name, time, repeatRate);
+		behaviour.InvokeRepeating(invocation.Method.Name, time, repeatRate);
 	}
 	
-	public static void TypeSafeCancelInvoke(this MonoBehaviour str, InvokeMethod invocation)
+	public static void TypeSafeCancelInvoke(this MonoBehaviour behaviour, InvokeMethod invocation)
 	{
-		str.CancelInvoke(invocation.Method.Name);
+		behaviour.CancelInvoke(invocation.Method.Name);
 	}
 	#endregion
 	

@@ -9,14 +9,14 @@ public static class StringExtensions
         if (string.IsNullOrEmpty(s))
             return s;
 
-        var sb = s;
-        sb = sb.Replace("&apos;", "'");
-        sb = sb.Replace("&quot;", "\"");
-        sb = sb.Replace("&gt;", ">");
-        sb = sb.Replace("&lt;", "<");
+        var unescaped = s;
+        unescaped = unescaped.Replace("&apos;", "'");
+        unescaped = unescaped.Replace("&quot;", "\"");
+        unescaped = unescaped.Replace("&gt;", ">");
+        unescaped = unescaped.Replace("&lt;", "<");
         // &amp; is replaced last, so "&amp;lt;" becomes "&lt;" and not "<".
-        sb = sb.Replace("&amp;", "&");
-        return sb;
+        unescaped = unescaped.Replace("&amp;", "&");
+        return unescaped;
     }
 
     /// <summary>
