@@ -162,12 +162,12 @@ public sealed class CurrentLevelStateManager
 
         // Spawners are ordered by descending z, so the spawner with the highest z gets wave number
         // 1.
-        var ss = spawners.OrderByDescending(x => x.gameObject.transform.position.z).ToList();
+        var orderedSpawners = spawners.OrderByDescending(x => x.gameObject.transform.position.z).ToList();
 
-        foreach (var item in ss)
+        foreach (var spawner in orderedSpawners)
         {
-            // NOTE: ss.IndexOf(item) is the actual wave index of the spawner in the level, if we have several!
-            item.SendStrippedWaveDataToIndicator(ss.IndexOf(item) + 1);
+            // NOTE: orderedSpawners.IndexOf(spawner) is the actual wave index of the spawner in the level, if we have several!
+            spawner.SendStrippedWaveDataToIndicator(orderedSpawners.IndexOf(spawner) + 1);
         }
     }
 
