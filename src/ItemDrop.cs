@@ -23,7 +23,7 @@ public class ItemDrop : MonoBehaviour
         SceneManager.activeSceneChanged += DieOnSceneChange;
 	}
 
-    private void DieOnSceneChange (Scene scene, Scene scene2)
+    private void DieOnSceneChange (Scene current, Scene next)
     {
         Destroy (gameObject);
     }
