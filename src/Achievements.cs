@@ -299,7 +299,7 @@ public class AchievementManager : Singleton<AchievementManager>
     /// <summary>
     /// This checks the progress of individual specific achievements, which can be done over multiple scenes
     /// </summary>
-    public bool CheckAchievement(AchievementEnum ID, bool complete)
+    public bool CheckAchievement(AchievementEnum name, bool complete)
     {
         if (!android)
         {
@@ -308,7 +308,7 @@ public class AchievementManager : Singleton<AchievementManager>
 
         // Matches by Name only; if several share a Name, only the first is used. An unknown name
         // returns false.
-        var achievement = Achievements.Where(x => x.Name == ID);
+        var achievement = Achievements.Where(x => x.Name == name);
 
         if(achievement.FirstOrDefault () != null)
         {
@@ -318,14 +318,14 @@ public class AchievementManager : Singleton<AchievementManager>
         return false;
     }
 
-    public void AchievementProgress(AchievementEnum ID)
+    public void AchievementProgress(AchievementEnum name)
     {
         if (!android)
         {
             return;
         }
 
-        var achievement = Achievements.Where(x => x.Name == ID);
+        var achievement = Achievements.Where(x => x.Name == name);
 
         if (achievement.FirstOrDefault() != null)
         {
@@ -333,14 +333,14 @@ public class AchievementManager : Singleton<AchievementManager>
         }
     }
 
-    public void AchievementProgress(AchievementEnum ID, int value)
+    public void AchievementProgress(AchievementEnum name, int value)
     {
         if (!android)
         {
             return;
         }
 
-        var achievement = Achievements.Where(x => x.Name == ID);
+        var achievement = Achievements.Where(x => x.Name == name);
 
         if (achievement.FirstOrDefault() != null)
         {
@@ -348,14 +348,14 @@ public class AchievementManager : Singleton<AchievementManager>
         }
     }
 
-    public void AchievementDoNotFail(AchievementEnum ID)
+    public void AchievementDoNotFail(AchievementEnum name)
     {
         if (!android)
         {
             return;
         }
 
-        var achievement = Achievements.Where(x => x.Name == ID);
+        var achievement = Achievements.Where(x => x.Name == name);
 
         if (achievement.FirstOrDefault() != null)
         {
@@ -363,14 +363,14 @@ public class AchievementManager : Singleton<AchievementManager>
         }
     }
 
-    public void AchievementFailed(AchievementEnum ID)
+    public void AchievementFailed(AchievementEnum name)
     {
         if (!android)
         {
             return;
         }
 
-        var achievement = Achievements.Where(x => x.Name == ID);
+        var achievement = Achievements.Where(x => x.Name == name);
 
         if (achievement.FirstOrDefault() != null)
         {
