@@ -87,7 +87,7 @@ public class AntibioticShooter : MonoBehaviour {
 		vDir.Normalize ();
 		var q = Quaternion.LookRotation (vDir, Vector3.up);
 
-		var antibiotic = Instantiate (AntibioticPrefab, vPos, q) as GameObject;
+		var antibiotic = Instantiate (AntibioticPrefab, vPos, q);
 
 		var AnimationTime = ShotAnimationTime;
 		var AnimationCounter = 0f;

@@ -12,7 +12,7 @@ public class AntibodySystem : MonoBehaviour
 	private void Start()
 	{
 		// The marker is placed HeightOffset along the cell's own up axis, not world up.
-		marker = Instantiate(Marker, this.transform.position + this.transform.up * HeightOffset, this.transform.rotation) as GameObject;
+		marker = Instantiate(Marker, this.transform.position + this.transform.up * HeightOffset, this.transform.rotation);
 		// Parented so the marker moves with the cell.
 		marker.transform.parent = this.transform;
 	}

@@ -315,7 +315,7 @@ public class BCellLogic : FriendlyUnit, IDowngradable, IKillable
 
 	private void AddAntibody(Enemy e)
 	{
-        GameObject	a = Instantiate(Antibody, e.AntibodyAttachPoint == null ? e.transform.position : e.AntibodyAttachPoint.position, e.AntibodyAttachPoint == null ? Quaternion.identity : e.AntibodyAttachPoint.rotation) as GameObject;
+        GameObject	a = Instantiate(Antibody, e.AntibodyAttachPoint == null ? e.transform.position : e.AntibodyAttachPoint.position, e.AntibodyAttachPoint == null ? Quaternion.identity : e.AntibodyAttachPoint.rotation);
         if (a != null)
         {
             // The antibody is parented to the attach point or the invader, so it moves with it and

@@ -179,7 +179,7 @@ public class CellWall : FriendlyUnit, IKillable
             AchievementManager.Instance.AchievementFailed(AchievementEnum.MonoMonocyte);
         }
 
-		GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity) as GameObject;
+		GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity);
 		FriendlyUnit newUnit = newObj.GetComponent<FriendlyUnit>();
         this.HealthSystem.SetCurrentDamageMaterial(newUnit.DamageMaterial, newUnit.DamageRenderer);
         AntidoteAnalyticLogger.Log(AntidoteEventType.FriendlyUpgraded);
@@ -209,7 +209,7 @@ public class CellWall : FriendlyUnit, IKillable
 
     private void Downgrade(Upgrade newCell)
     {
-        GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity) as GameObject;
+        GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity);
         FriendlyUnit newUnit = newObj.GetComponent<FriendlyUnit>();
         this.HealthSystem.SetCurrentDamageMaterial(newUnit.DamageMaterial, newUnit.DamageRenderer);
         AntidoteAnalyticLogger.Log(AntidoteEventType.FriendlyDownGraded);
@@ -272,7 +272,7 @@ public class CellWall : FriendlyUnit, IKillable
                 {
                     p.tBuffedParticles = new GameObject();
                 }
-                tBuffedParticles = Instantiate(p.tBuffedParticles, transform.position, Quaternion.identity) as GameObject;
+                tBuffedParticles = Instantiate(p.tBuffedParticles, transform.position, Quaternion.identity);
                 tBuffedParticles.transform.parent = this.transform;
             }
         }
@@ -284,7 +284,7 @@ public class CellWall : FriendlyUnit, IKillable
 
     public void InstantiateWalls()
     {
-        FortifiedWalls = Instantiate(FortifiedWallsPrefab, transform.position, Quaternion.identity) as GameObject;
+        FortifiedWalls = Instantiate(FortifiedWallsPrefab, transform.position, Quaternion.identity);
         WallUp = FortifiedWalls.transform.FindChild("WallTop").gameObject;
         WallUpRight = FortifiedWalls.transform.FindChild("WallTopRight").gameObject;
         WallDownRight = FortifiedWalls.transform.FindChild("WallBottomRight").gameObject;

@@ -55,7 +55,7 @@ public class CellWallPlacer : MonoBehaviour
         Vector3 position = new Vector3(GridDataContainer.Instance.Map[point].x,
 									   0.5f,
                                        GridDataContainer.Instance.Map[point].z);
-        GameObject newCellWall = (GameObject)Instantiate(CellWallPrefab, position, Quaternion.identity);
+        GameObject newCellWall = Instantiate(CellWallPrefab, position, Quaternion.identity);
         FriendlyContainer.Instance.Friendlies.Add(newCellWall.GetComponent<FriendlyUnit>());
         
 		newCellWall.transform.parent = CellWallParent.transform;

@@ -92,7 +92,7 @@ public class Digester : MonoBehaviour
 
     void CreateChewParticleSystem()
     {
-        this.chewParticleSystem = (GameObject)Instantiate(ChewParticleSystemPrefab, transform.position, transform.rotation);
+        this.chewParticleSystem = Instantiate(ChewParticleSystemPrefab, transform.position, transform.rotation);
         this.chewParticleSystem.transform.parent = this.transform;
         foreach (ParticleSystem ps in chewParticleSystem.GetComponentsInChildren<ParticleSystem>()) {
             // Particles stay off until Eat starts them, so an idle digester shows no chewing.

@@ -46,7 +46,7 @@ public static class EnemyInstantiator
     public static Enemy InstantiateEnemy(Enemy prefab, Vector3 position, int strain, bool untracked)
     {
         InstantiateEnemySpawnParent();
-        var entity = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity) as Enemy;
+        var entity = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
         var mutation = entity.gameObject.GetComponent<Mutation>();
         if (mutation != null)
         {
@@ -82,7 +82,7 @@ public static class EnemyInstantiator
     {
         InstantiateEnemySpawnParent();
 
-        var result = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity) as GameObject;
+        var result = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
         result.transform.parent = EnemySpawnParent.transform;
         return result;
     }

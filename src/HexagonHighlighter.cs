@@ -51,7 +51,7 @@ public class HexagonHighlighter : MonoBehaviour
     private void HighlightTarget(Transform target)
     {
         // Spawn the prefab.
-        var highlighter = Instantiate(HighlightPrefab, target.position, Quaternion.identity, transform) as GameObject;
+        var highlighter = Instantiate(HighlightPrefab, target.position, Quaternion.identity, transform);
 
         // Convert the position from world space to screen space.
         var screenPos = (Vector2) Camera.main.WorldToScreenPoint(target.position);

@@ -108,7 +108,7 @@ public class NKCellLogic : FriendlyUnit, IDowngradable, IKillable
             }
             else
             {
-                StartCoroutine(CureShotFly(Instantiate(CureShot, SyringeBone.transform.position, Quaternion.identity) as GameObject, CureShotFlyTime * Vector3.Distance(transform.position, closestInfectedUnit.transform.position), closestInfectedUnit.transform.position, closestInfectedUnit.GetComponent<Infection>().Kill));
+                StartCoroutine(CureShotFly(Instantiate(CureShot, SyringeBone.transform.position, Quaternion.identity), CureShotFlyTime * Vector3.Distance(transform.position, closestInfectedUnit.transform.position), closestInfectedUnit.transform.position, closestInfectedUnit.GetComponent<Infection>().Kill));
             }
 
             // Counts down per shot. Progress is reported only when it hits exactly zero.
@@ -137,7 +137,7 @@ public class NKCellLogic : FriendlyUnit, IDowngradable, IKillable
         if(tempciu != null)
         {
            
-            StartCoroutine(CureShotFly(Instantiate(CureShot, SyringeBone.transform.position, Quaternion.identity) as GameObject, CureShotFlyTime * Vector3.Distance(transform.position, tempciu.transform.position), tempciu.transform.position, tempciu.GetComponent<Infection>().Kill));
+            StartCoroutine(CureShotFly(Instantiate(CureShot, SyringeBone.transform.position, Quaternion.identity), CureShotFlyTime * Vector3.Distance(transform.position, tempciu.transform.position), tempciu.transform.position, tempciu.GetComponent<Infection>().Kill));
         }
 
         yield return null;

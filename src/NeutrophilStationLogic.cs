@@ -89,7 +89,7 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 		spawnTimer += Time.deltaTime;
 		if (spawnTimer >= SpawnInterval && curCount < MaxCount)
 		{
-			GameObject neutrophil = (GameObject)Instantiate(NeutrophilPrefab, SpawnPoint, Quaternion.identity);
+			GameObject neutrophil = Instantiate(NeutrophilPrefab, SpawnPoint, Quaternion.identity);
 			AddNeutrophil(neutrophil);
 			spawnTimer = 0f;
 			SpawnNeutrophil.PlaySound(transform);

@@ -67,7 +67,7 @@ public class PreBuiltUnit : MonoBehaviour
 		// Snaps to the grid cell's centre instead of the raw transform position, at a fixed height
 		// of 0.5.
 		var worldTarget = new Vector3(GridDataContainer.Instance.Map[cell].x, 0.5f, GridDataContainer.Instance.Map[cell].z);
-		var placedCellWall = (GameObject) Instantiate(CellWallPrefab, worldTarget, Quaternion.identity);
+		var placedCellWall = Instantiate(CellWallPrefab, worldTarget, Quaternion.identity);
 		cellWallInstance = placedCellWall.GetComponent<CellWall>();
 
 		FriendlyContainer.Instance.Friendlies.Add(placedCellWall.GetComponent<FriendlyUnit>());
