@@ -188,8 +188,7 @@ public class CellWallSpawner : MonoBehaviour {
 
 
 	CellWallSlot GetFreeSlot() {
-		var slot = Slots.FirstOrDefault(x => x.DummyCell.CurrentState == DummyCellScript.DummyCellState.Idle);
-		return slot;
+		return Slots.FirstOrDefault(x => x.DummyCell.CurrentState == DummyCellScript.DummyCellState.Idle);
 	}
 
 	void CellBubbleAppear() {

@@ -130,20 +130,16 @@ public class EnemyContainer
 
     static IEnumerable<Enemy> GetEnemiesInNeighborhood(IEnumerable<Enemy> allEnemiesOfTypes, IEnumerable<FlatHexPoint> neighborhood)
     {
-        var selectedEnemies = allEnemiesOfTypes.Where(enemy =>
+        return allEnemiesOfTypes.Where(enemy =>
             (enemy != null) &&
             neighborhood.Contains(enemy.MyFlatHexPoint) &&
             !enemy.IsReserved
         );
-
-        return selectedEnemies;
     }
 
     public IEnumerable<Enemy> GetEnemiesInCellExcludeTypes(System.Type[] types, FlatHexPoint point)
     {
-        var enemiesInTheCell = GetEnemiesInCell(GetAllEnemiesBut(types), point);
-
-        return enemiesInTheCell;
+        return GetEnemiesInCell(GetAllEnemiesBut(types), point);
     }
 
     /// <summary>
@@ -152,12 +148,10 @@ public class EnemyContainer
     /// </summary>
     static IEnumerable<Enemy> GetEnemiesInCell(IEnumerable<Enemy> allEnemiesOfTypes, FlatHexPoint point)
     {
-        var enemiesInCell = allEnemiesOfTypes.Where(enemy =>
+        return allEnemiesOfTypes.Where(enemy =>
             (enemy != null) &&
             (enemy.MyFlatHexPoint == point)
         );
-
-        return enemiesInCell;
     }
 
     Enemy CalculateClosestEnemy(IEnumerable<Enemy> enemiesInTheNeighborhood, FlatHexPoint myPosition)

@@ -126,8 +126,7 @@ public class EosinophilLogic : FriendlyUnit, IDowngradable, IKillable
         var bacterias = EnemyContainer.Instance.GetEnemiesInNeighborhood(new Type[] { typeof(Bacteria) }, MyFlatHexPoint);
         // Takes the first suitable unreserved bacterium in neighbourhood order, not strictly the
         // nearest one.
-        var target = bacterias.FirstOrDefault(x => antibioticShooter.IsSuitableTarget(x) && !x.IsReserved);
-        return target;
+        return bacterias.FirstOrDefault(x => antibioticShooter.IsSuitableTarget(x) && !x.IsReserved);
     }
 
     public void Kill()

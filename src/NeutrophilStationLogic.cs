@@ -42,8 +42,7 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 	{
 		get
 		{
-			float things = (BaseSpawnInterval + buffSpawnInterval) * (1f - BasophilFactor * basophilMultiplier);
-			return things*antibodyEffector;
+			return (BaseSpawnInterval + buffSpawnInterval) * (1f - BasophilFactor * basophilMultiplier) * antibodyEffector;
 		}
 	}
 

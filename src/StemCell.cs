@@ -84,9 +84,7 @@ public class StemCell : MonoBehaviour, IKillable{
 
         var neighbors = Singleton<GridDataContainer>.Instance.Grid.GetNeighbors(StemCellCoordinate);
 
-        foreach (FlatHexPoint n in neighbors) {
-
-            var neighbor = n;
+        foreach (FlatHexPoint neighbor in neighbors) {
 
             //if cell wall is currently spawned in this place, mark as nonpassable instead
             if (GetComponent<CellWallSpawner>().Slots.Any(x => StemCellToolKit.HexPointCoordinate(x.DummyCell.gameObject.transform.position) == neighbor)) {
