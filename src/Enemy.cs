@@ -321,8 +321,8 @@ public abstract class Enemy : Unit, IKillable
             var stemCellTransform = StemCell.CurrentStemCell.transform;
             if (stemCellTransform != null)
             {
-                var stemCell = stemCellTransform.GetComponent<HealthSystem>();
-                if (stemCell != null)
+                var stemCellHealth = stemCellTransform.GetComponent<HealthSystem>();
+                if (stemCellHealth != null)
                 {
                     // Enemies that do no damage still die on arrival, but nothing is added to the
                     // score.
@@ -330,7 +330,7 @@ public abstract class Enemy : Unit, IKillable
                     {
                         StemCell.CurrentStemCell.GetComponent<StemCell>().DamageTaken(transform.position + Vector3.up*0.75f);
                         Singleton<ScoreTracker>.Instance.AddDamageTaken(GetDamage());
-                        stemCell.DamageFriendly(GetDamage());
+                        stemCellHealth.DamageFriendly(GetDamage());
                     }
                 }
             }

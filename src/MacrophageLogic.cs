@@ -68,8 +68,8 @@ public class MacrophageLogic : FriendlyUnit, IBasophilAffectable, IDowngradable,
         {
             // While basophil-boosted, allergens are excluded. A Gefilus result is dropped rather
             // than replaced, so the cell idles that frame.
-            var antibody = EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibodyButExclude(new[] { typeof(Allergen) }, MyFlatHexPoint);
-            return antibody != null && antibody.TypeName != EnemyUnitNames.Gefilus ? antibody : null;
+            var enemy = EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibodyButExclude(new[] { typeof(Allergen) }, MyFlatHexPoint);
+            return enemy != null && enemy.TypeName != EnemyUnitNames.Gefilus ? enemy : null;
         }
 
         return EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibody(MyFlatHexPoint);

@@ -77,8 +77,8 @@ public class MonocyteLogic : FriendlyUnit, IBasophilAffectable, IDowngradable, I
     {
         if (isBasophilBoosted)
         {
-            var antibody = EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibodyButExclude(new[] { typeof(Allergen) }, MyFlatHexPoint);
-            return antibody != null && antibody.TypeName != EnemyUnitNames.Gefilus ? antibody : null;
+            var enemy = EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibodyButExclude(new[] { typeof(Allergen) }, MyFlatHexPoint);
+            return enemy != null && enemy.TypeName != EnemyUnitNames.Gefilus ? enemy : null;
         }
 
 		return EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibody(MyFlatHexPoint);

@@ -66,8 +66,8 @@ public class MyeloDentriticLogic : FriendlyUnit, IBasophilAffectable, IDowngrada
             {
                 if (isBasophilBoosted)
                 {
-                    var antibody = EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibodyButExclude(new[] { typeof(Allergen) }, MyFlatHexPoint);
-                    target = antibody != null && antibody.TypeName != EnemyUnitNames.Gefilus ? antibody : null;
+                    var enemy = EnemyContainer.Instance.GetEnemyInNeighborhoodPrioritizeAntibodyButExclude(new[] { typeof(Allergen) }, MyFlatHexPoint);
+                    target = enemy != null && enemy.TypeName != EnemyUnitNames.Gefilus ? enemy : null;
                 }
                 else
 				{

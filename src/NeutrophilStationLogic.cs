@@ -182,9 +182,9 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 	public void FindMyeloidDentriticCellsInRange()
 	{
 		List<GameObject> list = FriendlyContainer.Instance.GetFriendliesOfTypeInDoubleNeighborHood<MyeloDentriticLogic>(MyFlatHexPoint);
-		foreach (GameObject station in list)
+		foreach (GameObject dendriticCell in list)
 		{
-			station.GetComponentInChildren<MyeloDentriticLogic>().AddNeutrophilStationInRange(gameObject);
+			dendriticCell.GetComponentInChildren<MyeloDentriticLogic>().AddNeutrophilStationInRange(gameObject);
 		}
 	}
 
