@@ -315,13 +315,13 @@ public class BCellLogic : FriendlyUnit, IDowngradable, IKillable
 
 	private void AddAntibody(Enemy e)
 	{
-        GameObject	a = Instantiate(Antibody, e.AntibodyAttachPoint == null ? e.transform.position : e.AntibodyAttachPoint.position, e.AntibodyAttachPoint == null ? Quaternion.identity : e.AntibodyAttachPoint.rotation);
-        if (a != null)
+        GameObject	antibody = Instantiate(Antibody, e.AntibodyAttachPoint == null ? e.transform.position : e.AntibodyAttachPoint.position, e.AntibodyAttachPoint == null ? Quaternion.identity : e.AntibodyAttachPoint.rotation);
+        if (antibody != null)
         {
             // The antibody is parented to the attach point or the invader, so it moves with it and
             // goes away with it.
-            a.transform.parent = e.AntibodyAttachPoint == null ? e.transform : e.AntibodyAttachPoint;
-            e.NotifyOnAntibodyAttached(a);
+            antibody.transform.parent = e.AntibodyAttachPoint == null ? e.transform : e.AntibodyAttachPoint;
+            e.NotifyOnAntibodyAttached(antibody);
         }
 	}
 

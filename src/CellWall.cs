@@ -69,8 +69,8 @@ public class CellWall : FriendlyUnit, IKillable
 
     public bool TryToDownGradeTo(UnitNames unit, ref float gainedSugar)
     {
-        IDowngradable component = gameObject.GetComponentInChildren<IDowngradable>();
-        if (component == null)
+        IDowngradable downgradable = gameObject.GetComponentInChildren<IDowngradable>();
+        if (downgradable == null)
         {
             Debug.LogWarning("Trying to downgrade to a non downgradable unit");
             return false;
@@ -79,7 +79,7 @@ public class CellWall : FriendlyUnit, IKillable
         // Refund is computed from the old cost before CurrentState is replaced.
         if (unit == UnitNames.Leukocyte)
         {
-            component.Downgrade();
+            downgradable.Downgrade();
 
             foreach (var item in transform.FindChild("Graphics").GetComponentsInChildren<Renderer>())
             {
@@ -104,7 +104,7 @@ public class CellWall : FriendlyUnit, IKillable
 
         if (upgradeTo != null)
         {
-            component.Downgrade();
+            downgradable.Downgrade();
             
             gameObject.AddComponent<UpgradeMorph>().Setup(.5f);
             

@@ -114,11 +114,11 @@ public class DummyCellScript : MonoBehaviour
 
     private IEnumerator WaitForSolid(Animation anim)
     {
-        foreach (AnimationState ass in anim)
+        foreach (AnimationState state in anim)
         {
             // Once is needed so isPlaying turns false; a looping state would keep the wait below
             // running forever.
-            ass.wrapMode = WrapMode.Once;
+            state.wrapMode = WrapMode.Once;
         }
 
         anim.Play();
@@ -131,19 +131,19 @@ public class DummyCellScript : MonoBehaviour
         
         // Every state is sampled at 0.01 s with full weight to pose the object near the first
         // frame, then disabled so the pose stays put.
-        foreach (AnimationState ass in anim)
+        foreach (AnimationState state in anim)
         {
-            ass.time = .01f;
-            ass.weight = 1f;
+            state.time = .01f;
+            state.weight = 1f;
 
-            ass.enabled = true;
+            state.enabled = true;
         }
 
         anim.Sample();
         
-        foreach (AnimationState ass in anim)
+        foreach (AnimationState state in anim)
         {
-            ass.enabled = false;
+            state.enabled = false;
         }
 
         StartSpawning();

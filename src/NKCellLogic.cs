@@ -130,14 +130,14 @@ public class NKCellLogic : FriendlyUnit, IDowngradable, IKillable
     private IEnumerator WaitForShootAnimation(float time)
     {
         // Copied before clearing, because the infection may be gone once the delay ends.
-        GameObject tempciu = closestInfectedUnit;
+        GameObject infectedUnit = closestInfectedUnit;
         closestInfectedUnit = null;
         yield return new WaitForSeconds(time);
 
-        if(tempciu != null)
+        if(infectedUnit != null)
         {
            
-            StartCoroutine(CureShotFly(Instantiate(CureShot, SyringeBone.transform.position, Quaternion.identity), CureShotFlyTime * Vector3.Distance(transform.position, tempciu.transform.position), tempciu.transform.position, tempciu.GetComponent<Infection>().Kill));
+            StartCoroutine(CureShotFly(Instantiate(CureShot, SyringeBone.transform.position, Quaternion.identity), CureShotFlyTime * Vector3.Distance(transform.position, infectedUnit.transform.position), infectedUnit.transform.position, infectedUnit.GetComponent<Infection>().Kill));
         }
 
         yield return null;

@@ -119,7 +119,7 @@ public class StemCell : MonoBehaviour, IKillable{
 
     HealthSystem healthSystem;
 
-    CameraShake cameraCameraShake;
+    CameraShake cameraShake;
 
 	public float DamageBumpStrength = 0.05f;
 
@@ -176,8 +176,8 @@ public class StemCell : MonoBehaviour, IKillable{
 		if (Camera.main != null) {
 			// Adds a new CameraShake component on every hit, so several hits in a row stack their
 			// shakes.
-			cameraCameraShake = Camera.main.gameObject.AddComponent<CameraShake>();
-			cameraCameraShake.Setup(Camera.main.transform, 70f, 1.08f, 0.05f);
+			cameraShake = Camera.main.gameObject.AddComponent<CameraShake>();
+			cameraShake.Setup(Camera.main.transform, 70f, 1.08f, 0.05f);
 		}
 
 		if (OnHitParticles != null) {

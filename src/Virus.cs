@@ -202,19 +202,19 @@ public class Virus : Enemy
 
     public void Attack()
     {
-        var temp = EnemyInstantiator.InstantiateInfection(this.InfectionPrefab, this.attackTarget.transform.position);
-        Infection infectionsInstance = temp.GetComponent<Infection>();
-        if (infectionsInstance != null)
+        var infectionObject = EnemyInstantiator.InstantiateInfection(this.InfectionPrefab, this.attackTarget.transform.position);
+        Infection infection = infectionObject.GetComponent<Infection>();
+        if (infection != null)
         {
-            EnemyContainer.Instance.Infections.Add(infectionsInstance);
+            EnemyContainer.Instance.Infections.Add(infection);
             // Must run before the friendly is removed, as its grid point is read from
             // attackTarget.
-            Singleton<GridDataContainer>.Instance.UpdateFloorCell(attackTarget.MyFlatHexPoint, null, temp, 1, true);
+            Singleton<GridDataContainer>.Instance.UpdateFloorCell(attackTarget.MyFlatHexPoint, null, infectionObject, 1, true);
 
             FriendlyContainer.Instance.Friendlies.Remove(this.attackTarget);
             this.attackTarget.DisableBehaviour = false;
-            infectionsInstance.InfectedCell = this.attackTarget.gameObject;
-            infectionsInstance.Virus = this.gameObject;
+            infection.InfectedCell = this.attackTarget.gameObject;
+            infection.Virus = this.gameObject;
             // The virus leaves the enemy list here, though it stays alive until the infection
             // kills it.
             EnemyContainer.Instance.Enemies.Remove(this.gameObject.GetComponent<Enemy>());
