@@ -83,8 +83,8 @@ public class BCellLogic : FriendlyUnit, IDowngradable, IKillable
 
     private Renderer laserRingRenderer;
 
-    private Material lrm;
-    private Color  lrmC;
+    private Material laserRingMaterial;
+    private Color  laserRingColor;
 
     private Vector3 ringStartScale = Vector3.zero;
 
@@ -141,9 +141,9 @@ public class BCellLogic : FriendlyUnit, IDowngradable, IKillable
             laserRingRenderer = laserRing.GetComponent<Renderer>();
             // Copies the material so tint changes affect only this cell's ring, not others sharing
             // it.
-            lrm = new Material(laserRingRenderer.material);
-            lrmC = lrm.GetColor("_TintColor");
-            laserRingRenderer.material = lrm;
+            laserRingMaterial = new Material(laserRingRenderer.material);
+            laserRingColor = laserRingMaterial.GetColor("_TintColor");
+            laserRingRenderer.material = laserRingMaterial;
             laserRingRenderer.enabled = false;
         }
 	}
@@ -204,7 +204,7 @@ public class BCellLogic : FriendlyUnit, IDowngradable, IKillable
                         // The pulse speeds up with progress, from ringPulseSpeed to twice that;
                         // the sine can go negative and flip the scale.
                         laserRing.localScale = ringStartScale * Mathf.Sin(Time.time * (ringPulseSpeed + (timer.NormalizedProgress * ringPulseSpeed)));
-                        lrm.SetColor("_TintColor", lrmC * alpha);
+                        laserRingMaterial.SetColor("_TintColor", laserRingColor * alpha);
                     }
                 }
             }

@@ -267,12 +267,12 @@ public class CellWall : FriendlyUnit, IKillable
             }
             else
             {
-                var p = FriendlyContainer.Instance.GetFriendliesOfTypeInNeighborHood<THelperLogic>(MyFlatHexPoint).First().GetComponentInChildren<THelperLogic>();
-                if (p.tBuffedParticles == null)
+                var helper = FriendlyContainer.Instance.GetFriendliesOfTypeInNeighborHood<THelperLogic>(MyFlatHexPoint).First().GetComponentInChildren<THelperLogic>();
+                if (helper.tBuffedParticles == null)
                 {
-                    p.tBuffedParticles = new GameObject();
+                    helper.tBuffedParticles = new GameObject();
                 }
-                tBuffedParticles = Instantiate(p.tBuffedParticles, transform.position, Quaternion.identity);
+                tBuffedParticles = Instantiate(helper.tBuffedParticles, transform.position, Quaternion.identity);
                 tBuffedParticles.transform.parent = this.transform;
             }
         }

@@ -247,13 +247,13 @@ public abstract class Enemy : Unit, IKillable
     {
         if (Vector3.Distance(transform.position, tempGoal) > DistanceToMove)
         {
-            var t = tempGoal;
-            t.y = transform.position.y;
-            this.transform.LookAt(t);
+            var lookTarget = tempGoal;
+            lookTarget.y = transform.position.y;
+            this.transform.LookAt(lookTarget);
             this.transform.position = Vector3.MoveTowards(this.transform.position, tempGoal, DistanceToMove);
-            float t1 = randomisedAnimationOffset + Time.time;
+            float t = randomisedAnimationOffset + Time.time;
             // The footstep plays once in each 0.1 wide window of the animation cycle's fraction.
-            if (MovementSoundTiming + 0.1f > t1 - Mathf.Floor(t1) && t1 - Mathf.Floor(t1) > MovementSoundTiming)
+            if (MovementSoundTiming + 0.1f > t - Mathf.Floor(t) && t - Mathf.Floor(t) > MovementSoundTiming)
             {
                 if (!movementSoundPlaying)
                 {

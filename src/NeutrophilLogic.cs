@@ -336,7 +336,7 @@ public class NeutrophilLogic : MonoBehaviour
 
 	/// <summary>
 	/// AddNeutrophil sets ParentNeutrophilStation to the new station, so the old parent is held in
-	/// tmp and restored. The new parent is stored for when the cell arrives.
+	/// oldParent and restored. The new parent is stored for when the cell arrives.
 	/// </summary>
 	public void SwitchStations(GameObject targetStation, GameObject targetMyeloid, float speed)
 	{
@@ -345,10 +345,10 @@ public class NeutrophilLogic : MonoBehaviour
 		this.targetStation = targetStation;
 		SwitchingStations = true;
 		ParentNeutrophilStation.RemoveFromList(gameObject);
-		NeutrophilStationLogic tmp = ParentNeutrophilStation;
+		NeutrophilStationLogic oldParent = ParentNeutrophilStation;
 		targetStation.GetComponentInChildren<NeutrophilStationLogic>().AddNeutrophil(gameObject);
 		newParentNeutrophilStation = ParentNeutrophilStation;
-		ParentNeutrophilStation = tmp;
+		ParentNeutrophilStation = oldParent;
 		this.speed = speed;
 	}
 }

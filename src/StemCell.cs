@@ -188,8 +188,8 @@ public class StemCell : MonoBehaviour, IKillable{
 		}
 
 		if (StemCharacter != null) {
-			CameraShake cs1 = gameObject.AddComponent<CameraShake>();
-			cs1.Setup(StemCharacter, 30f, 1.2f, 0.1f);
+			CameraShake characterShake = gameObject.AddComponent<CameraShake>();
+			characterShake.Setup(StemCharacter, 30f, 1.2f, 0.1f);
 		}
 
 		if (DamageLevelParticles != null && healthSystem != null) {
@@ -208,8 +208,8 @@ public class StemCell : MonoBehaviour, IKillable{
         Transform sphereTransform = transform.FindChild("Sphere");
         GameObject sphere = sphereTransform != null ? sphereTransform.gameObject : null;
         if (sphere != null) {
-            CameraShake cs2 = sphere.AddComponent<CameraShake>();
-			cs2.Setup(sphere.transform, 200f, 1.1f, 0.07f);
+            CameraShake sphereShake = sphere.AddComponent<CameraShake>();
+			sphereShake.Setup(sphere.transform, 200f, 1.1f, 0.07f);
         }
 
 
