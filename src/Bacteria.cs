@@ -133,7 +133,7 @@ public class Bacteria : Enemy, IKillable
             {
                 duration -= Time.deltaTime;
                 AntibodyShakeBone.transform.localEulerAngles = 
-                    new Vector3(AntibodyShakeBone.localEulerAngles.x, startYRot + Mathf.Sin(Time.time * (1/frequency)) * strength, AntibodyShakeBone.localEulerAngles.z);;
+                    new Vector3(AntibodyShakeBone.localEulerAngles.x, startYRot + Mathf.Sin(Time.time * (1/frequency)) * strength, AntibodyShakeBone.localEulerAngles.z);
                 yield return null;
             }
         }

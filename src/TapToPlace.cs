@@ -76,7 +76,7 @@ public class TapToPlace : StemCellUI
 		// This flag must be cleared in TapToPlaceCancel, which every exit path calls.
 		Singleton<GridDataContainer>.Instance.Grid[hexCoords].IsBeingBuiltOn = true;
 		var hexcell = new Vector3(Singleton<GridDataContainer>.Instance.Map[StemCellToolKit.HexPointCoordinate(tapToPlaceSpawnPosition)].x, 0,
-			Singleton<GridDataContainer>.Instance.Map[StemCellToolKit.HexPointCoordinate(tapToPlaceSpawnPosition)].z); ;
+			Singleton<GridDataContainer>.Instance.Map[StemCellToolKit.HexPointCoordinate(tapToPlaceSpawnPosition)].z);
 		ActivateGhostCellAt(hexcell, TapToPlaceConfirmTime);
 	}
 
