@@ -193,22 +193,22 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 		UpdateStamp.OnNewBuff -= NewBuff;
 		// Cells still digesting are unparented so they finish eating and score before destroying
 		// themselves; the rest are destroyed with the station.
-		foreach (GameObject helper in CurrentlyActiveNeutrophils)
+		foreach (GameObject neutrophil in CurrentlyActiveNeutrophils)
 		{
-			GameObject target = helper.GetComponent<NeutrophilLogic>().CurrentTarget;
+			GameObject target = neutrophil.GetComponent<NeutrophilLogic>().CurrentTarget;
 			if (target != null && target.GetComponent<Enemy>() != null)
 			{
 				target.GetComponent<Enemy>().IsReserved = false;
 			}
-			Digester digester = helper.GetComponent<Digester>();
+			Digester digester = neutrophil.GetComponent<Digester>();
 			Debug.Log(digester);
 			if (digester != null && digester.Busy)
 			{
-				helper.transform.parent = null;
+				neutrophil.transform.parent = null;
 			}
 			else
 			{
-				Destroy(helper);
+				Destroy(neutrophil);
 			}
 		}
 		Destroy(gameObject);

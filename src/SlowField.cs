@@ -17,9 +17,9 @@ public class SlowField : MonoBehaviour
 	{
 		IEnumerable<Enemy> enemyList =
 			EnemyContainer.Instance.GetEnemiesInNeighborhoodAllTypes(GridDataContainer.Instance.Map[transform.position]);
-		foreach (Enemy t in enemyList)
+		foreach (Enemy enemy in enemyList)
 		{
-			t.ApplySlowFromSurroundingLymphocytes();
+			enemy.ApplySlowFromSurroundingLymphocytes();
 		}
 	}
 
@@ -31,11 +31,11 @@ public class SlowField : MonoBehaviour
 		}
         FlatHexPoint slowFieldPosition = GridDataContainer.Instance.Map[transform.position];
 		IEnumerable<Enemy> enemyList = EnemyContainer.Instance.GetEnemiesInNeighborhoodAllTypes(slowFieldPosition);
-		foreach (Enemy t in enemyList)
+		foreach (Enemy enemy in enemyList)
 		{
 			// Dividing by the multiplier undoes the slow: 0.7 × (1 / 0.7) = 1. This holds only if
 			// SlowMultiplier has not changed since the slow was applied.
-			t.GetComponent<Enemy>().ChangeCurrentSpeed(1 / SlowMultiplier);
+			enemy.GetComponent<Enemy>().ChangeCurrentSpeed(1 / SlowMultiplier);
 		}
 	}
 
