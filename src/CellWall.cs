@@ -69,8 +69,8 @@ public class CellWall : FriendlyUnit, IKillable
 
     public bool TryToDownGradeTo(UnitNames unit, ref float gainedSugar)
     {
-        IDowngradable component = gameObject.GetComponentInChildren<IDowngradable>();
-        if (component == null)
+        IDowngradable downgradable = gameObject.GetComponentInChildren<IDowngradable>();
+        if (downgradable == null)
         {
             Debug.LogWarning("Trying to downgrade to a non downgradable unit");
             return false;
@@ -79,7 +79,7 @@ public class CellWall : FriendlyUnit, IKillable
         // Refund is computed from the old cost before CurrentState is replaced.
         if (unit == UnitNames.Leukocyte)
         {
-            component.Downgrade();
+            downgradable.Downgrade();
 
             foreach (var item in transform.FindChild("Graphics").GetComponentsInChildren<Renderer>())
             {
@@ -104,7 +104,7 @@ public class CellWall : FriendlyUnit, IKillable
 
         if (upgradeTo != null)
         {
-            component.Downgrade();
+            downgradable.Downgrade();
             
             gameObject.AddComponent<UpgradeMorph>().Setup(.5f);
             
@@ -179,7 +179,7 @@ public class CellWall : FriendlyUnit, IKillable
             AchievementManager.Instance.AchievementFailed(AchievementEnum.MonoMonocyte);
         }
 
-		GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity) as GameObject;
+		GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity);
 		FriendlyUnit newUnit = newObj.GetComponent<FriendlyUnit>();
         this.HealthSystem.SetCurrentDamageMaterial(newUnit.DamageMaterial, newUnit.DamageRenderer);
         AntidoteAnalyticLogger.Log(AntidoteEventType.FriendlyUpgraded);
@@ -209,7 +209,7 @@ public class CellWall : FriendlyUnit, IKillable
 
     private void Downgrade(Upgrade newCell)
     {
-        GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity) as GameObject;
+        GameObject newObj = Instantiate(newCell.Prefab, transform.position, Quaternion.identity);
         FriendlyUnit newUnit = newObj.GetComponent<FriendlyUnit>();
         this.HealthSystem.SetCurrentDamageMaterial(newUnit.DamageMaterial, newUnit.DamageRenderer);
         AntidoteAnalyticLogger.Log(AntidoteEventType.FriendlyDownGraded);
@@ -267,12 +267,12 @@ public class CellWall : FriendlyUnit, IKillable
             }
             else
             {
-                var p = FriendlyContainer.Instance.GetFriendliesOfTypeInNeighborHood<THelperLogic>(MyFlatHexPoint).First().GetComponentInChildren<THelperLogic>();
-                if (p.tBuffedParticles == null)
+                var helper = FriendlyContainer.Instance.GetFriendliesOfTypeInNeighborHood<THelperLogic>(MyFlatHexPoint).First().GetComponentInChildren<THelperLogic>();
+                if (helper.tBuffedParticles == null)
                 {
-                    p.tBuffedParticles = new GameObject();
+                    helper.tBuffedParticles = new GameObject();
                 }
-                tBuffedParticles = Instantiate(p.tBuffedParticles, transform.position, Quaternion.identity) as GameObject;
+                tBuffedParticles = Instantiate(helper.tBuffedParticles, transform.position, Quaternion.identity);
                 tBuffedParticles.transform.parent = this.transform;
             }
         }
@@ -284,7 +284,7 @@ public class CellWall : FriendlyUnit, IKillable
 
     public void InstantiateWalls()
     {
-        FortifiedWalls = Instantiate(FortifiedWallsPrefab, transform.position, Quaternion.identity) as GameObject;
+        FortifiedWalls = Instantiate(FortifiedWallsPrefab, transform.position, Quaternion.identity);
         WallUp = FortifiedWalls.transform.FindChild("WallTop").gameObject;
         WallUpRight = FortifiedWalls.transform.FindChild("WallTopRight").gameObject;
         WallDownRight = FortifiedWalls.transform.FindChild("WallBottomRight").gameObject;

@@ -42,8 +42,7 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 	{
 		get
 		{
-			float things = (BaseSpawnInterval + buffSpawnInterval) * (1f - BasophilFactor * basophilMultiplier);
-			return things*antibodyEffector;
+			return (BaseSpawnInterval + buffSpawnInterval) * (1f - BasophilFactor * basophilMultiplier) * antibodyEffector;
 		}
 	}
 
@@ -89,7 +88,7 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 		spawnTimer += Time.deltaTime;
 		if (spawnTimer >= SpawnInterval && curCount < MaxCount)
 		{
-			GameObject neutrophil = (GameObject)Instantiate(NeutrophilPrefab, SpawnPoint, Quaternion.identity);
+			GameObject neutrophil = Instantiate(NeutrophilPrefab, SpawnPoint, Quaternion.identity);
 			AddNeutrophil(neutrophil);
 			spawnTimer = 0f;
 			SpawnNeutrophil.PlaySound(transform);
@@ -183,9 +182,9 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 	public void FindMyeloidDentriticCellsInRange()
 	{
 		List<GameObject> list = FriendlyContainer.Instance.GetFriendliesOfTypeInDoubleNeighborHood<MyeloDentriticLogic>(MyFlatHexPoint);
-		foreach (GameObject station in list)
+		foreach (GameObject dendriticCell in list)
 		{
-			station.GetComponentInChildren<MyeloDentriticLogic>().AddNeutrophilStationInRange(gameObject);
+			dendriticCell.GetComponentInChildren<MyeloDentriticLogic>().AddNeutrophilStationInRange(gameObject);
 		}
 	}
 
@@ -194,22 +193,22 @@ public class NeutrophilStationLogic : FriendlyUnit, IBasophilAffectable, IDowngr
 		UpdateStamp.OnNewBuff -= NewBuff;
 		// Cells still digesting are unparented so they finish eating and score before destroying
 		// themselves; the rest are destroyed with the station.
-		foreach (GameObject helper in CurrentlyActiveNeutrophils)
+		foreach (GameObject neutrophil in CurrentlyActiveNeutrophils)
 		{
-			GameObject target = helper.GetComponent<NeutrophilLogic>().CurrentTarget;
+			GameObject target = neutrophil.GetComponent<NeutrophilLogic>().CurrentTarget;
 			if (target != null && target.GetComponent<Enemy>() != null)
 			{
 				target.GetComponent<Enemy>().IsReserved = false;
 			}
-			Digester digester = helper.GetComponent<Digester>();
+			Digester digester = neutrophil.GetComponent<Digester>();
 			Debug.Log(digester);
 			if (digester != null && digester.Busy)
 			{
-				helper.transform.parent = null;
+				neutrophil.transform.parent = null;
 			}
 			else
 			{
-				Destroy(helper);
+				Destroy(neutrophil);
 			}
 		}
 		Destroy(gameObject);

@@ -84,9 +84,7 @@ public class StemCell : MonoBehaviour, IKillable{
 
         var neighbors = Singleton<GridDataContainer>.Instance.Grid.GetNeighbors(StemCellCoordinate);
 
-        foreach (FlatHexPoint n in neighbors) {
-
-            var neighbor = n;
+        foreach (FlatHexPoint neighbor in neighbors) {
 
             //if cell wall is currently spawned in this place, mark as nonpassable instead
             if (GetComponent<CellWallSpawner>().Slots.Any(x => StemCellToolKit.HexPointCoordinate(x.DummyCell.gameObject.transform.position) == neighbor)) {
@@ -121,7 +119,7 @@ public class StemCell : MonoBehaviour, IKillable{
 
     HealthSystem healthSystem;
 
-    CameraShake cameraCameraShake;
+    CameraShake cameraShake;
 
 	public float DamageBumpStrength = 0.05f;
 
@@ -178,8 +176,8 @@ public class StemCell : MonoBehaviour, IKillable{
 		if (Camera.main != null) {
 			// Adds a new CameraShake component on every hit, so several hits in a row stack their
 			// shakes.
-			cameraCameraShake = Camera.main.gameObject.AddComponent<CameraShake>();
-			cameraCameraShake.Setup(Camera.main.transform, 70f, 1.08f, 0.05f);
+			cameraShake = Camera.main.gameObject.AddComponent<CameraShake>();
+			cameraShake.Setup(Camera.main.transform, 70f, 1.08f, 0.05f);
 		}
 
 		if (OnHitParticles != null) {
@@ -190,8 +188,8 @@ public class StemCell : MonoBehaviour, IKillable{
 		}
 
 		if (StemCharacter != null) {
-			CameraShake cs1 = gameObject.AddComponent<CameraShake>();
-			cs1.Setup(StemCharacter, 30f, 1.2f, 0.1f);
+			CameraShake characterShake = gameObject.AddComponent<CameraShake>();
+			characterShake.Setup(StemCharacter, 30f, 1.2f, 0.1f);
 		}
 
 		if (DamageLevelParticles != null && healthSystem != null) {
@@ -210,8 +208,8 @@ public class StemCell : MonoBehaviour, IKillable{
         Transform sphereTransform = transform.FindChild("Sphere");
         GameObject sphere = sphereTransform != null ? sphereTransform.gameObject : null;
         if (sphere != null) {
-            CameraShake cs2 = sphere.AddComponent<CameraShake>();
-			cs2.Setup(sphere.transform, 200f, 1.1f, 0.07f);
+            CameraShake sphereShake = sphere.AddComponent<CameraShake>();
+			sphereShake.Setup(sphere.transform, 200f, 1.1f, 0.07f);
         }
 
 
