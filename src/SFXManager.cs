@@ -107,7 +107,7 @@ public class SFXManager : Singleton<SFXManager>
 		{
 			// The pool only grows. Each new source is kept across scene loads and parented here,
 			// so the mute setting reaches it.
-			freeAudioSource = (AudioSource)Instantiate(AudioSourceGameObjectTemplate);
+			freeAudioSource = Instantiate(AudioSourceGameObjectTemplate);
 			DontDestroyOnLoad(freeAudioSource);
 			freeAudioSource.transform.parent = transform;
 			audioSources.Add(freeAudioSource);

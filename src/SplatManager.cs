@@ -22,12 +22,12 @@ public class SplatManager : Singleton<SplatManager> {
 
         switch (type) {
             case SplatType.SugarGenerated:
-                mySplat = Instantiate(SugarSplat, projectedPosition, Quaternion.identity) as Splat;
+                mySplat = Instantiate(SugarSplat, projectedPosition, Quaternion.identity);
 
                 break;
 
             case SplatType.SugarSpent:
-                mySplat = Instantiate(SugarSpentSplat, projectedPosition, Quaternion.identity) as Splat;
+                mySplat = Instantiate(SugarSpentSplat, projectedPosition, Quaternion.identity);
                 // Only the spent and refunded types show a number; for the others textValue is
                 // ignored.
                 mySplat.SetTextTarget(textValue);
@@ -35,24 +35,24 @@ public class SplatManager : Singleton<SplatManager> {
                 break;
 
             case SplatType.SugarRefunded:
-                mySplat = Instantiate(SugarRefundedSplat, projectedPosition, Quaternion.identity) as Splat;
+                mySplat = Instantiate(SugarRefundedSplat, projectedPosition, Quaternion.identity);
                 mySplat.SetTextTarget(textValue);
 
                 break;
 
             case SplatType.FriendlyDamaged:
-                mySplat = Instantiate(DamageSplat, projectedPosition, Quaternion.identity) as Splat;
+                mySplat = Instantiate(DamageSplat, projectedPosition, Quaternion.identity);
 
                 break;
 
             case SplatType.NotEnoughSugar:
-                mySplat = Instantiate(NotEnoughSugarSplat, projectedPosition, Quaternion.identity) as Splat;
+                mySplat = Instantiate(NotEnoughSugarSplat, projectedPosition, Quaternion.identity);
 
                 break;
 
             case SplatType.MaxUpgradesReached:
 
-                mySplat = Instantiate(MaxUpgradesReachedSplat, projectedPosition, Quaternion.identity) as Splat;
+                mySplat = Instantiate(MaxUpgradesReachedSplat, projectedPosition, Quaternion.identity);
 
                 break;
 

@@ -70,7 +70,7 @@ public class StemCellHealthVisuals : MonoBehaviour {
 		for (int i = 0; i < hitPoints; i++) {
 			HealthChunk chunk;
 			if (i >= chunks.Count) {
-				Transform t = (Instantiate(healthChunkPrefab, transform) as GameObject).transform;
+				Transform t = Instantiate(healthChunkPrefab, transform).transform;
 
 				t.localPosition = Vector3.zero;
 				chunk = new HealthChunk (t, true, t.localScale);
