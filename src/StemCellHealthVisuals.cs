@@ -87,24 +87,24 @@ public class StemCellHealthVisuals : MonoBehaviour {
 	}
 
 	void UpdateHealthVisuals(float amount) {
-		int gained = (int)amount;
+		int health = (int)amount;
 		var changedChunks = new LinkedList<HealthChunk> ();
 	
 		//increase circles if necessary
-		if (gained > chunks.Count) {
+		if (health > chunks.Count) {
 			ConstructHealthArc ();
 		} else {
 
-			if (gained < lastVisualizedHealth) {
+			if (health < lastVisualizedHealth) {
 				// A negative amount is clamped to 0, so every chunk is switched off.
-				for (int i = chunks.Count - 1; i >= (gained < 0 ? 0 : gained); i--) {
+				for (int i = chunks.Count - 1; i >= (health < 0 ? 0 : health); i--) {
 					if (chunks [i].Enabled) {
 						chunks [i].Enabled = false;
 						changedChunks.AddLast (chunks [i]);
 					}
 				}
-			} else if (gained > lastVisualizedHealth) {
-				for (int i = 0; i < gained; i++) {
+			} else if (health > lastVisualizedHealth) {
+				for (int i = 0; i < health; i++) {
 					if (!chunks [i].Enabled) {
 						chunks [i].Enabled = true;
 						changedChunks.AddLast (chunks [i]);
@@ -116,7 +116,7 @@ public class StemCellHealthVisuals : MonoBehaviour {
 				runningCoroutine = StartCoroutine (ChunkScaler (changedChunks, chunkScaleTime));
 			}
 
-			lastVisualizedHealth = gained;
+			lastVisualizedHealth = health;
 		}
 	}
 
