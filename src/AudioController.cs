@@ -43,16 +43,16 @@ public class AudioEvent
 		{
 			return Clips.First().Clip;
 		}
-		float totalDropRate = Clips.Sum(f => f.Weight);
+		float totalWeight = Clips.Sum(f => f.Weight);
 		
-		float pass1 = UnityEngine.Random.Range(0f, totalDropRate);
+		float roll = UnityEngine.Random.Range(0f, totalWeight);
 		
 		float current = 0;
 		
 		foreach (AudioWithWeight c in Clips)
 		{
 			current += c.Weight;
-			if (current < pass1)
+			if (current < roll)
 				continue;
 			
 			return c.Clip;
