@@ -64,11 +64,11 @@ public static class MorphMeshGenerator {
     return pairs;
   }
 
-  private static Mesh Morph3(V1V3Pair[] array, Mesh source, Mesh target){
+  private static Mesh Morph3(V1V3Pair[] pairs, Mesh source, Mesh target){
     Mesh mesh = new Mesh();
-    Vector3[] vertices = new Vector3[array.Length];
-    for(int v = 0; v < array.Length; v++){
-        vertices[v] = (target.vertices[array[v].fakeTri[0]]) * array[v].baryc.x + (target.vertices[array[v].fakeTri[1]]) * array[v].baryc.y + (target.vertices[array[v].fakeTri[2]]) * (1f - (array[v].baryc.x + array[v].baryc.y));
+    Vector3[] vertices = new Vector3[pairs.Length];
+    for(int v = 0; v < pairs.Length; v++){
+        vertices[v] = (target.vertices[pairs[v].fakeTri[0]]) * pairs[v].baryc.x + (target.vertices[pairs[v].fakeTri[1]]) * pairs[v].baryc.y + (target.vertices[pairs[v].fakeTri[2]]) * (1f - (pairs[v].baryc.x + pairs[v].baryc.y));
     }
     mesh.vertices = vertices;
     mesh.triangles = source.triangles;
@@ -78,16 +78,16 @@ public static class MorphMeshGenerator {
     mesh.RecalculateBounds();
     return mesh;
   }
-  private static Mesh Morph(int[] array, Mesh source, Mesh target){
+  private static Mesh Morph(int[] pairs, Mesh source, Mesh target){
     Mesh mesh = new Mesh();
-    Vector3[] vertices = new Vector3[array.Length];
+    Vector3[] vertices = new Vector3[pairs.Length];
 
     Vector3[] tv = target.vertices;
 
     for(int v = 0; v < vertices.Length; v++){
       // Each output vertex sits exactly on its paired target vertex, so the vertex count and order
       // match the source.
-      vertices[v] = tv[array[v]];
+      vertices[v] = tv[pairs[v]];
     }
 
     mesh.vertices = vertices;
