@@ -6,14 +6,14 @@ public class NeutrophilExplode: MonoBehaviour {
   private Mesh blobMesh;
   private float time = 0f;
   private float duration;
-  private GameObject de;
+  private GameObject deathEffect;
   private float power = 4;
   private float shakeRange = 0.05f;
-  private int bsIndex;
+  private int blendShapeIndex;
 
   public void Setup(float duration = 1.0f, Material mat = null, GameObject deathEffect = null){
     rend = GetComponentInChildren<SkinnedMeshRenderer>();
-    de = deathEffect;
+    this.deathEffect = deathEffect;
     this.duration = duration;
     if(rend == null) {
       Debug.Log("No renderer found!");
@@ -31,7 +31,7 @@ public class NeutrophilExplode: MonoBehaviour {
       blobMesh.AddBlendShapeFrame("blob", 1, blobMesh.vertices.VertexDeltas(sphereMesh.vertices), blobMesh.normals.VertexDeltas(sphereMesh.normals), null);
       rend.sharedMesh = blobMesh;
 
-      bsIndex = blobMesh.GetBlendShapeIndex("blob");
+      blendShapeIndex = blobMesh.GetBlendShapeIndex("blob");
     }
   }
 
@@ -41,11 +41,11 @@ public class NeutrophilExplode: MonoBehaviour {
       time += Time.deltaTime;
       // The weight is (time/duration)^4, so the blob builds slowly and then fast. At half the
       // duration it is 0.0625.
-      rend.SetBlendShapeWeight(bsIndex, Mathf.Pow(time/duration, power));
+      rend.SetBlendShapeWeight(blendShapeIndex, Mathf.Pow(time/duration, power));
       transform.position += new Vector3(UnityEngine.Random.Range(-shakeRange,shakeRange),UnityEngine.Random.Range(-shakeRange,shakeRange),UnityEngine.Random.Range(-shakeRange,shakeRange));
       if(time>duration){
-        if(de != null){
-          Instantiate(de, transform.position, de.transform.rotation);
+        if(deathEffect != null){
+          Instantiate(deathEffect, transform.position, deathEffect.transform.rotation);
         }
         // The explosion triggers a strong, fast-decaying shake with a 0.2 second delay.
         Camera.main.gameObject.AddComponent<CameraShake>().Setup(Camera.main.transform, 30, 1.08f, 0.05f, 0.2f);
