@@ -19,15 +19,15 @@ public class CameraShake : MonoBehaviour {
     this.dampen = dampen;
     this.elasticity = elasticity;
     this.delay = delay;
-    bool next = false;
+    bool foundOtherShake = false;
     foreach (CameraShake shake in gameObject.GetComponents<CameraShake>()) {// Find other, still active CameraShake instances, to retain the original position of them all (since if a shake originates while another one is running, the original position would be that of the one that's already shaking).
       if(shake != this && shake != null){
         originalPosition = gameObject.GetComponent<CameraShake>().originalPosition;
-        next = true;
+        foundOtherShake = true;
         break;
       }
     }
-    if(!next){
+    if(!foundOtherShake){
       originalPosition = tr.position;
     }
   }
@@ -40,7 +40,7 @@ public class CameraShake : MonoBehaviour {
       this.dampen = dampen;
       this.elasticity = elasticity;
       this.delay = delay;
-      bool next = false;
+      bool foundOtherShake = false;
       // More than 8 shakes on one object means this one removes itself at once.
       if(gameObject.GetComponents<CameraShake>().Length>8){//Limit the amount of shakes at once to 8, to avoid unneeded insantaneous shakes from framerate lags.
         Destroy(this);
@@ -51,11 +51,11 @@ public class CameraShake : MonoBehaviour {
       foreach (CameraShake shake in gameObject.GetComponents<CameraShake>()) {// Find other, still active CameraShake instances, to retain the original position of them all (since if a shake originates while another one is running, the original position would be that of the one that's already shaking).
         if(shake != this && shake != null){
           originalPosition = gameObject.GetComponent<CameraShake>().originalPosition;
-          next = true;
+          foundOtherShake = true;
           break;
         }
       }
-      if(!next){
+      if(!foundOtherShake){
         originalPosition = tr.position;
       }
     }
