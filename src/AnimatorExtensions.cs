@@ -2,11 +2,11 @@ using UnityEngine;
 
 public static class AnimatorExtensions {
 
-    public static bool HasParameter(this Animator a, string parameterName) {
+    public static bool HasParameter(this Animator animator, string parameterName) {
         // Linear scan over the parameters, comparing names case-sensitively.
-        foreach(AnimatorControllerParameter i in a.parameters)
+        foreach(AnimatorControllerParameter parameter in animator.parameters)
         {
-            if( i.name == parameterName)
+            if( parameter.name == parameterName)
             {
                 return true;
             }
