@@ -79,7 +79,7 @@ public class WaveIndicator : MonoBehaviour
             // Picked once on the first check, so wave data added after that cannot become the last
             // wave.
             lastWave = waveData.OrderBy(x => x.WaveStartTime).LastOrDefault();
-            waveIndicatorUI.CalcualteForfsdfsdf(amountOfSpawners);
+            waveIndicatorUI.CalculateLaneHeight(amountOfSpawners);
             firstCall = false;
         }
 

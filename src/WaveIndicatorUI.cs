@@ -21,7 +21,7 @@ public class WaveIndicatorUI : MonoBehaviour
     private Vector3 startPosition;
     private Vector3 endPosition;
     private RectTransform myRect;
-    private float partOfTheWidth;
+    private float laneHeight;
 
     public void Awake()
     {
@@ -32,12 +32,12 @@ public class WaveIndicatorUI : MonoBehaviour
         CheckFlag.SetActive(false);
     }
 
-    public void CalcualteForfsdfsdf(int amountOfSpawners)
+    public void CalculateLaneHeight(int amountOfSpawners)
     {
-        var base100 = (amountOfSpawners + 1f);
+        var laneCount = (amountOfSpawners + 1f);
         // This equals 1/(spawners+1): with 3 spawners, each lane is a quarter of the rect height.
-        var percentage = (100f / base100 )/ 100 ;
-        partOfTheWidth = myRect.rect.height * percentage;
+        var laneFraction = (100f / laneCount )/ 100 ;
+        laneHeight = myRect.rect.height * laneFraction;
     }
 
     public void Indicate(Sprite enemyUnit, float timeToIndicateFor, int order)
@@ -45,23 +45,23 @@ public class WaveIndicatorUI : MonoBehaviour
         var enemyIndicator = Instantiate(ModelIndicator, transform) as GameObject;
 
         // Order picks the lane: each step moves the indicator down by one lane height.
-        var offSetY = new Vector3(0, partOfTheWidth * order, 0);
+        var offSetY = new Vector3(0, laneHeight * order, 0);
         enemyIndicator.GetComponent<RectTransform>().localPosition = startPosition - offSetY;
         enemyIndicator.GetComponent<RectTransform>().Rotate(new Vector3(0, 180, 0));
-        float imgScaleX;
+        float imgScale;
         // The sprite is scaled along its longer side so it matches the model sprite's size on that
         // side.
         if (enemyUnit.rect.height>enemyUnit.rect.width)
         {
-            imgScaleX = enemyIndicator.GetComponent<Image>().sprite.rect.height
+            imgScale = enemyIndicator.GetComponent<Image>().sprite.rect.height
            / enemyUnit.rect.height;
         }
         else
         {
-            imgScaleX = enemyIndicator.GetComponent<Image>().sprite.rect.width
+            imgScale = enemyIndicator.GetComponent<Image>().sprite.rect.width
           / enemyUnit.rect.width;
         }
-        enemyIndicator.GetComponent<RectTransform>().localScale = enemyIndicator.GetComponent<RectTransform>().localScale * imgScaleX;
+        enemyIndicator.GetComponent<RectTransform>().localScale = enemyIndicator.GetComponent<RectTransform>().localScale * imgScale;
 
         enemyIndicator.GetComponent<Image>().sprite = enemyUnit;
         StartCoroutine(IndicateEnemy(enemyIndicator, timeToIndicateFor, offSetY));
