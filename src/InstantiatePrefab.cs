@@ -12,7 +12,7 @@ public class InstantiatePrefab : ICommand
     public override IEnumerator ExecuteCommand()
     {
         // Rotation is Euler angles in degrees; the instance is not kept or parented here.
-        GameObject instance = (GameObject)UnityEngine.Object.Instantiate(Prefab, Positon, Quaternion.Euler(Rotation));
+        UnityEngine.Object.Instantiate(Prefab, Positon, Quaternion.Euler(Rotation));
 
         // Realtime wait, so the delay still elapses while time scale is zero.
         yield return new WaitForSecondsRealtime(WaitTime);

@@ -36,7 +36,7 @@ public class UIChildArranger : MonoBehaviour
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			// ColumnCount must be above zero or the division throws.
-			int row = (int)i / ColumnCount;
+			int row = i / ColumnCount;
 			int column = i % ColumnCount;
 
 			RectTransform child = (RectTransform)transform.GetChild(i);

@@ -66,7 +66,7 @@ public class UIEncyclopaediaButtonStrip : Singleton<UIEncyclopaediaButtonStrip>
 
     public void ShowButton(PageNames page)
     {
-        GameObject spawnedButton = (GameObject)Instantiate(ButtonPrefab);
+        GameObject spawnedButton = Instantiate(ButtonPrefab);
         OnNewEncyclopaediaButtonPopup.PlaySound(transform);
         // Passing false keeps the prefab's local layout values instead of its world position, so
         // the HorizontalLayoutGroup can place the button.

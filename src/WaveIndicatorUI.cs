@@ -42,7 +42,7 @@ public class WaveIndicatorUI : MonoBehaviour
 
     public void Indicate(Sprite enemyUnit, float timeToIndicateFor, int order)
     {
-        var enemyIndicator = Instantiate(ModelIndicator, transform) as GameObject;
+        var enemyIndicator = Instantiate(ModelIndicator, transform);
 
         // Order picks the lane: each step moves the indicator down by one lane height.
         var offSetY = new Vector3(0, laneHeight * order, 0);

@@ -307,7 +307,7 @@ namespace Encyclopedia
 		/// childOffset.
 		/// </summary>
 		private GameObject CreateTree(UnitTreePage context, Transform parentTransform, List<int> level) {
-			GameObject tree = (GameObject)
+			GameObject tree =
 				GameObject.Instantiate(Singleton<UIEncyclopedia>.Instance.TreeElementPrefab);
 			tree.transform.SetParent(parentTransform);
 
@@ -403,7 +403,7 @@ namespace Encyclopedia
 					UnityEngine.Object.Destroy (viewRef.guideAnimation);
 				}
 
-				viewRef.guideAnimation = UnityEngine.Object.Instantiate (Context.GuideAnimation, viewRef.guideAnimationParent) as GameObject;
+				viewRef.guideAnimation = UnityEngine.Object.Instantiate (Context.GuideAnimation, viewRef.guideAnimationParent);
 				RectTransform rt = viewRef.guideAnimation.GetComponent<RectTransform> ();
 
 				// Zero offsets plus the parent's anchors make the animation fit the parent's rect.
