@@ -328,8 +328,7 @@ public class UIInventory : Singleton<UIInventory>
     private void Item_OnClickedHandler(PointerEventData eventData)
     {
         // The pressed object is taken as the clicked item, and the info panel shows its details.
-        UIItem target = eventData.pointerPress.GetComponent<UIItem>();
-        SelectedItem = target;
+        SelectedItem = eventData.pointerPress.GetComponent<UIItem>();
         Info.UpdateInfo(SelectedItem);
         Info.Show();
     }

@@ -163,8 +163,7 @@ public class UISugar : Singleton<UISugar> {
             while(Time.time < endTime){
                 // The weight falls from 1 to 0 as time runs out, so the fill moves from the start
                 // value to the target.
-                float tempProgress = Mathf.Lerp(targetAmount, startAmount, (endTime - Time.time) / duration );
-                sugarProgressSpinner.fillAmount = tempProgress;
+                sugarProgressSpinner.fillAmount = Mathf.Lerp(targetAmount, startAmount, (endTime - Time.time) / duration );
                 yield return null;
             }
             sugarProgressSpinner.fillAmount = targetAmount;

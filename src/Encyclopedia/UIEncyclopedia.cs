@@ -552,9 +552,7 @@ namespace Encyclopedia
 
             button.transform.SetParent(parentTransform, false);
 
-            UIEncyclopediaPageButton comp = button.GetComponent<UIEncyclopediaPageButton>();
-
-            comp.SetContext(page);
+            button.GetComponent<UIEncyclopediaPageButton>().SetContext(page);
 
             return button;
         }

@@ -40,17 +40,13 @@ namespace Encyclopedia
             if (pageContext != null)
             {
                 // Remove the action of the previous button context
-                Button b = GetComponent<Button>();
-
-                b.onClick.RemoveListener(Click);
+                GetComponent<Button>().onClick.RemoveListener(Click);
             }
         }
 
         private void AddContextRelations()
         {
-            Button b = GetComponent<Button>();
-
-            b.onClick.AddListener(Click);
+            GetComponent<Button>().onClick.AddListener(Click);
         }
 
         /// <summary>
@@ -76,19 +72,17 @@ namespace Encyclopedia
         /// </summary>
         public void UpdateButtonAppearance()
         {
-            Image dynamicImage = DynamicButtonImage;
-
             if ( DynamicButtonText != null )
             {
                 DynamicButtonText.text = (ShowTitle) ? pageContext.Title : string.Empty;
             }
             if ( pageContext.ButtonImage != null )
             {
-                dynamicImage.sprite = pageContext.ButtonImage;
+                DynamicButtonImage.sprite = pageContext.ButtonImage;
             }
             if ( !pageContext.Enabled )
             {
-                dynamicImage.sprite = LockedImage;
+                DynamicButtonImage.sprite = LockedImage;
             }
         }
 
