@@ -41,9 +41,9 @@ public class Fader : MonoBehaviour
         while (!fadeTimer.TimerHasExpired)
         {
             float fadeAmount = fadeTimer.NormalizedProgress;
-            var temp = FadeOverlay.color;
-            temp.a = direction == FadeDirection.FadeOut ? 1f - fadeAmount : fadeAmount;
-            FadeOverlay.color = temp;
+            var color = FadeOverlay.color;
+            color.a = direction == FadeDirection.FadeOut ? 1f - fadeAmount : fadeAmount;
+            FadeOverlay.color = color;
             yield return null;
         }
 

@@ -18,10 +18,10 @@ public class NewIconJiggler : MonoBehaviour
   
     void Update()
     {
-        Vector3 temp = target.localPosition;
+        Vector3 position = target.localPosition;
         // The curve is sampled at scaled Time.time, so the motion halts when timeScale is 0. The
         // curve needs a looping wrap mode to keep moving past its last key.
-        temp.y = HeightJigglePattern.Evaluate(Time.time) * JiggleStrength + originalY;
-        target.localPosition = temp;
+        position.y = HeightJigglePattern.Evaluate(Time.time) * JiggleStrength + originalY;
+        target.localPosition = position;
     }
 }
