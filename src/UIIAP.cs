@@ -46,9 +46,9 @@ public class UIIAP : MonoBehaviour {
 	}
 
 	void CreateProductButton(StoreProduct product) {
-		GameObject gameobject = Instantiate(ProductButtonPrefab);
-		gameobject.transform.SetParent(ContainerStoreProducts.transform);
-		UIProduct uiProduct = gameobject.GetComponent<UIProduct>();
+		GameObject productButton = Instantiate(ProductButtonPrefab);
+		productButton.transform.SetParent(ContainerStoreProducts.transform);
+		UIProduct uiProduct = productButton.GetComponent<UIProduct>();
 		// Instantiate runs Awake at once but Start only later, so UIProduct.Start already sees
 		// this Context and shows the price.
 		uiProduct.Context = product;

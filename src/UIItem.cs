@@ -116,8 +116,8 @@ public class UIItem : MonoBehaviour, IPointerClickHandler, IDragHandler, IBeginD
 
         if (eventData.pointerCurrentRaycast.gameObject != null)
         {
-            UIDropSlot hoveredLoadoutSlot = eventData.pointerCurrentRaycast.gameObject.GetComponentInParent<UIDropSlot>();
-            HoverHighlightSlot(hoveredLoadoutSlot);
+            UIDropSlot hoveredSlot = eventData.pointerCurrentRaycast.gameObject.GetComponentInParent<UIDropSlot>();
+            HoverHighlightSlot(hoveredSlot);
         }
     }
 
