@@ -94,21 +94,21 @@ public class SwipeListener : MonoBehaviour {
   }
 
   SwipeDirection GetSwipeDirection (Vector2 start, Vector2 end) {
-    Vector2 v = end - start;
-    Vector2 nv = Vector2.zero;
+    Vector2 swipe = end - start;
+    Vector2 axis = Vector2.zero;
 
     // The larger axis wins; a tie, like a perfect diagonal, counts as vertical.
-    if (Mathf.Abs(v.x) > Mathf.Abs(v.y)) {
-      nv = Vector2.right * Mathf.Sign(v.x);
+    if (Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y)) {
+      axis = Vector2.right * Mathf.Sign(swipe.x);
     } else {
-      nv = Vector2.up * Mathf.Sign(v.y);
+      axis = Vector2.up * Mathf.Sign(swipe.y);
     }
 
-    if (nv.x != 0 && nv.x > 0) {
+    if (axis.x != 0 && axis.x > 0) {
       return SwipeDirection.Right;
-    } else if (nv.x != 0 && nv.x <= 0) {
+    } else if (axis.x != 0 && axis.x <= 0) {
       return SwipeDirection.Left;
-    } else if (nv.y != 0 && nv.y > 0) {
+    } else if (axis.y != 0 && axis.y > 0) {
       return SwipeDirection.Up;
     } else {
       return SwipeDirection.Down;
