@@ -30,7 +30,7 @@ public class UIInfo : MonoBehaviour
     {
         List<string> lines = new List<string>();
         lines.Add("• " + Singleton<InventoryManager>.Instance.GetItemQuality(item).Name + " quality.");
-        foreach (var modifierStat in item.Stats.Where(delegate (ModifierStat i) { return !i.Hidden && i.Enabled; }))
+        foreach (var modifierStat in item.Stats.Where(delegate (ModifierStat stat) { return !stat.Hidden && stat.Enabled; }))
         {
             lines.Add("• " + Formats.FormatByUnit(modifierStat.Value, modifierStat.Unit) + " " + (modifierStat.Name.Length > 0 ? modifierStat.Name : "Unnamed stat"));
         }
