@@ -113,7 +113,7 @@ public static partial class Scenes
     private static void DropTarget(string name, Transform parent, UnityAction onDrop, string label)
     {
         Image target = Add<Image>(name, parent);
-        target.gameObject.AddComponent<EventTrigger>().Drop.AddListener(onDrop);
+        target.gameObject.AddComponent<EventTrigger>().triggers.Add(Trigger(EventTriggerType.Drop, onDrop));
         Label(name + "Label", target.transform, label);
     }
 }

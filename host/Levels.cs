@@ -77,8 +77,8 @@ public static partial class Scenes
         menus.PlayImage = Sprite("Play");
         SpeedChanger speed = Add<SpeedChanger>("SpeedButton", overlay);
         EventTrigger hold = speed.gameObject.AddComponent<EventTrigger>();
-        hold.PointerDown.AddListener(speed.OnPointerDown);
-        hold.PointerUp.AddListener(speed.OnPointerUp);
+        hold.triggers.Add(Trigger(EventTriggerType.PointerDown, speed.OnPointerDown));
+        hold.triggers.Add(Trigger(EventTriggerType.PointerUp, speed.OnPointerUp));
         menus.ScoreCanvas = Panel("ScoreCanvas", overlay);
         Add<ScoreUI>("ScoreUI", menus.ScoreCanvas.transform).Amount = Label("Score", menus.ScoreCanvas.transform);
         menus.SugarCanvas = Panel("SugarCanvas", overlay);

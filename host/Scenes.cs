@@ -5,6 +5,7 @@ using IAP.Products;
 using Persistence;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -257,6 +258,16 @@ public static partial class Scenes
             Label(name + "Label", button.transform, label);
         }
         return button.gameObject;
+    }
+
+    /// <summary>
+    /// An event trigger's entry that calls the action on the event.
+    /// </summary>
+    private static EventTrigger.Entry Trigger(EventTriggerType type, UnityAction action)
+    {
+        EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+        entry.callback.AddListener(data => action());
+        return entry;
     }
 
     private static IAP.UIProduct Product(string name, Transform parent)

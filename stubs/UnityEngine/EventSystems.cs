@@ -14,16 +14,44 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
+    public enum EventTriggerType
+    {
+        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
+        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
+        Submit = 15, Cancel = 16
+    }
+
     /// <summary>Plain stand-in of Unity's EventTrigger: a scene wires the pointer going down and up, and a drop, on the object to methods.</summary>
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDropHandler
     {
-        public Events.UnityEvent PointerDown = new Events.UnityEvent();
-        public Events.UnityEvent PointerUp = new Events.UnityEvent();
-        public Events.UnityEvent Drop = new Events.UnityEvent();
+        [Serializable]
+        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
 
-        public void OnPointerDown(PointerEventData eventData) { PointerDown.Invoke(); }
-        public void OnPointerUp(PointerEventData eventData) { PointerUp.Invoke(); }
-        public void OnDrop(PointerEventData eventData) { Drop.Invoke(); }
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
+
+        public List<Entry> triggers { get { return m_Delegates; } set { m_Delegates = value; } }
+
+        public void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+        public void OnDrop(PointerEventData eventData) { Execute(EventTriggerType.Drop, eventData); }
+
+        private void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry entry in triggers)
+            {
+                if (entry.eventID == id && entry.callback != null)
+                {
+                    entry.callback.Invoke(eventData);
+                }
+            }
+        }
     }
 
     public struct RaycastResult

@@ -1,11 +1,13 @@
-// Plain stand-in of Unity's UnityEvent: listeners are added in code and invoked in order; a clone's listeners on
-// objects of the template call their clones.
+// Plain stand-in of Unity's UnityEvent and UnityEvent<T0>: listeners are added in code and invoked in order; a clone's
+// listeners on objects of the template call their clones.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class UnityEvent
@@ -21,6 +23,22 @@ namespace UnityEngine.Events
             foreach (UnityAction call in listeners.ToArray())
             {
                 call();
+            }
+        }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0>
+    {
+        private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in listeners.ToArray())
+            {
+                call(arg0);
             }
         }
     }

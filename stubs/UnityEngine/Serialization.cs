@@ -49,6 +49,11 @@ namespace UnityEngine
 
         static bool IsPlainClass(Type t) { return t.IsClass && !t.IsArray && IsUserType(t); }
 
+        static bool IsUnityAction(Type t)
+        {
+            return t == typeof(Events.UnityAction) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityAction<>);
+        }
+
         /// <summary>Fills null serialized strings, arrays, lists and [Serializable] class values, as a scene or prefab would.</summary>
         internal static void Fill(object o) { Fill(o, 0); }
 
@@ -99,7 +104,7 @@ namespace UnityEngine
             if (!ReferenceEquals(o, null)) return map.TryGetValue(o, out Object m) ? m : o;
             Type t = v.GetType();
             if (v is string || t.IsPrimitive || t.IsEnum) return v;
-            if (v is Events.UnityAction call) return call.Target is Object target && map.TryGetValue(target, out Object clone) ? Delegate.CreateDelegate(t, clone, call.Method) : v;
+            if (v is Delegate call && IsUnityAction(t)) return call.Target is Object target && map.TryGetValue(target, out Object clone) ? Delegate.CreateDelegate(t, clone, call.Method) : v;
             if (v is Delegate || depth + 1 >= MaxDepth) return Skip;
             if (v is Array a)
             {
