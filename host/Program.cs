@@ -88,7 +88,7 @@ public static class Program
                 }
                 break;
             case "swipe":
-                Vector2 direction = action[2] == "left" ? Vector2.right * -1f : action[2] == "right" ? Vector2.right : action[2] == "up" ? Vector2.up : Vector2.up * -1f;
+                Vector2 direction = action[2] == "left" ? Vector2.left : action[2] == "right" ? Vector2.right : action[2] == "up" ? Vector2.up : Vector2.down;
                 Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
                 Input.QueuePointerDown(centre - direction * Screen.width * 0.45f);
                 Input.QueuePointerMove(centre);
