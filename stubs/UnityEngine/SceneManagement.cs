@@ -1,6 +1,7 @@
 // Plain stand-in of Unity's scene management: scenes are builders the host registers by name; loads happen at the start of a frame.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -20,9 +21,9 @@ namespace UnityEngine.SceneManagement
         static string s_next;
         static Scene s_active = new Scene("");
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event Action<Scene, Scene> activeSceneChanged;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         /// <summary>Stand-in only: the builder that creates a scene's objects when it is loaded.</summary>
         public static void RegisterScene(string name, Action build) { s_builders[name] = build; }
@@ -91,8 +92,8 @@ namespace UnityEngine.SceneManagement
             EngineLoop.UnloadScene();
             s_active = new Scene(name);
             EngineLoop.BuildScene(build);
-            Raise(sceneLoaded, h => ((Action<Scene, LoadSceneMode>)h)(s_active, LoadSceneMode.Single));
-            Raise(activeSceneChanged, h => ((Action<Scene, Scene>)h)(old, s_active));
+            Raise(sceneLoaded, h => ((UnityAction<Scene, LoadSceneMode>)h)(s_active, LoadSceneMode.Single));
+            Raise(activeSceneChanged, h => ((UnityAction<Scene, Scene>)h)(old, s_active));
         }
 
         static void Raise(Delegate handlers, Action<Delegate> call)
