@@ -14,12 +14,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public enum EventTriggerType
-    {
-        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
-        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14,
-        Submit = 15, Cancel = 16
-    }
+    public enum EventTriggerType { PointerDown, PointerUp, PointerClick, Drop }
 
     /// <summary>Plain stand-in of Unity's EventTrigger: a scene wires the pointer going down and up, and a drop, on the object to methods.</summary>
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDropHandler
@@ -36,7 +31,7 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
 
-        public List<Entry> triggers { get { return m_Delegates; } set { m_Delegates = value; } }
+        public List<Entry> triggers { get { return m_Delegates; } }
 
         public void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
         public void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
