@@ -14,16 +14,39 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
+    public enum EventTriggerType { PointerDown, PointerUp, PointerClick, Drop }
+
     /// <summary>Plain stand-in of Unity's EventTrigger: a scene wires the pointer going down and up, and a drop, on the object to methods.</summary>
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDropHandler
     {
-        public Events.UnityEvent PointerDown = new Events.UnityEvent();
-        public Events.UnityEvent PointerUp = new Events.UnityEvent();
-        public Events.UnityEvent Drop = new Events.UnityEvent();
+        [Serializable]
+        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
 
-        public void OnPointerDown(PointerEventData eventData) { PointerDown.Invoke(); }
-        public void OnPointerUp(PointerEventData eventData) { PointerUp.Invoke(); }
-        public void OnDrop(PointerEventData eventData) { Drop.Invoke(); }
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
+
+        public List<Entry> triggers { get { return m_Delegates; } }
+
+        public void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+        public void OnDrop(PointerEventData eventData) { Execute(EventTriggerType.Drop, eventData); }
+
+        private void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry entry in triggers)
+            {
+                if (entry.eventID == id && entry.callback != null)
+                {
+                    entry.callback.Invoke(eventData);
+                }
+            }
+        }
     }
 
     public struct RaycastResult
